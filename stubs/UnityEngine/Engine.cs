@@ -9,17 +9,12 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public class AsyncOperation : YieldInstruction { public bool isDone => true; public float progress => 1; }
+	public class AsyncOperation : YieldInstruction { public bool isDone => true; }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-		internal object m_Wait;
-		internal float m_Until;
 		internal bool m_Done;
 	}
 
@@ -31,8 +26,6 @@ namespace UnityEngine
 		static readonly List<(Object obj, float at)> s_Destroy = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 
-		/// <summary>Exceptions thrown by the game's callbacks (logged as Unity does, and kept for tests).</summary>
-		public static readonly List<Exception> Exceptions = new List<Exception>();
 		/// <summary>Lines the device stand-ins report (ads, sign-in, URLs...), also printed on standard output.</summary>
 		public static event Action<string> Reported;
 		internal static void Report(string line) { Console.WriteLine(line); Reported?.Invoke(line); }
@@ -43,18 +36,15 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.time += Time.deltaTime;
-			Time.frameCount++;
 			Input.BeginFrame();
 			foreach (var b in Behaviours()) if (!b.m_Started && b.m_Awoken && b.isActiveAndEnabled) { b.m_Started = true; Send(b, "Start"); }
 			foreach (var b in Behaviours()) if (b.m_Started && b.isActiveAndEnabled) Send(b, "FixedUpdate");
 			Physics2D.Step();
 			foreach (var b in Behaviours()) if (b.m_Started && b.isActiveAndEnabled) Send(b, "Update");
-			StepCoroutines(false);
-			foreach (var b in Behaviours()) if (b.m_Started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+			StepCoroutines();
 			foreach (var cam in Objects.ToArray())
 				if (!cam.m_Dead && cam.activeInHierarchy && cam.GetComponentNoAdd(typeof(Camera)) is Camera c && c.enabled)
 					foreach (var b in cam.m_Components.OfType<MonoBehaviour>().ToArray()) if (b.isActiveAndEnabled) Send(b, "OnPostRender");
-			StepCoroutines(true);
 			foreach (var d in s_Destroy.Where(d => d.at <= Time.time + 1e-4f).ToList()) { s_Destroy.Remove(d); DestroyNow(d.obj); }
 			Input.EndFrame();
 		}
@@ -86,13 +76,7 @@ namespace UnityEngine
 				var r = m.Invoke(b, m.GetParameters().Length == 0 ? null : args.Take(1).ToArray());
 				if (r is IEnumerator e) StartCoroutine(b, e);
 			}
-			catch (TargetInvocationException ex) { Fail(ex.InnerException); }
-		}
-
-		static void Fail(Exception ex)
-		{
-			Exceptions.Add(ex);
-			Debug.LogException(ex);
+			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
 		}
 
 		internal static void Awake(Component c)
@@ -116,19 +100,13 @@ namespace UnityEngine
 			return co;
 		}
 
-		static void StepCoroutines(bool endOfFrame)
+		/// <summary>The game's coroutines yield only null (or a nested routine): each resumes once a frame, after Update.</summary>
+		static void StepCoroutines()
 		{
 			foreach (var co in Coroutines.ToArray())
 			{
 				if (co.m_Done || !co.m_Owner || !co.m_Owner.gameObject.activeInHierarchy) { if (!co.m_Owner) Coroutines.Remove(co); continue; }
-				bool ready = co.m_Wait switch
-				{
-					WaitForEndOfFrame _ => endOfFrame,
-					WaitForSeconds _ => !endOfFrame && Time.time >= co.m_Until - 1e-4f,
-					Coroutine other => !endOfFrame && other.m_Done,
-					_ => !endOfFrame,
-				};
-				if (ready) Advance(co);
+				Advance(co);
 			}
 			Coroutines.RemoveAll(c => c.m_Done);
 		}
@@ -139,12 +117,9 @@ namespace UnityEngine
 			{
 				bool more;
 				try { more = co.m_Stack.Peek().MoveNext(); }
-				catch (Exception ex) { Fail(ex); co.m_Done = true; return; }
+				catch (Exception ex) { Debug.LogException(ex); co.m_Done = true; return; }
 				if (!more) { co.m_Stack.Pop(); continue; }
-				var cur = co.m_Stack.Peek().Current;
-				if (cur is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
-				co.m_Wait = cur;
-				if (cur is WaitForSeconds w) co.m_Until = Time.time + w.m_Seconds;
+				if (co.m_Stack.Peek().Current is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
 				return;
 			}
 			co.m_Done = true;
@@ -175,21 +150,19 @@ namespace UnityEngine
 		}
 
 		// ---- instantiate
-		internal static Object Instantiate(Object original, Transform parent, (Vector3 pos, Quaternion rot)? at)
+		internal static Object Instantiate(Object original)
 		{
-			if (original is GameObject g) return InstantiateTree(g, parent, at);
-			if (original is Component c) { var copy = InstantiateTree(c.gameObject, parent, at); return copy.m_Components[c.gameObject.m_Components.IndexOf(c)]; }
+			if (original is GameObject g) return InstantiateTree(g);
+			if (original is Component c) { var copy = InstantiateTree(c.gameObject); return copy.m_Components[c.gameObject.m_Components.IndexOf(c)]; }
 			var o = original.ShallowCopy();
 			return o;
 		}
 
-		static GameObject InstantiateTree(GameObject src, Transform parent, (Vector3 pos, Quaternion rot)? at)
+		static GameObject InstantiateTree(GameObject src)
 		{
 			var map = new Dictionary<Object, Object>();
 			var copy = Clone(src, map);
 			copy.name = src.name + "(Clone)";
-			if (parent != null) copy.transform.SetParent(parent, false);
-			if (at != null) { copy.transform.position = at.Value.pos; copy.transform.rotation = at.Value.rot; }
 			foreach (var c in map.Values.OfType<Component>()) Remap(c, map);
 			AwakeTree(copy);
 			return copy;
@@ -197,7 +170,7 @@ namespace UnityEngine
 
 		static GameObject Clone(GameObject src, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, m_ActiveSelf = src.m_ActiveSelf, m_Placeholder = src.m_Placeholder };
+			var g = new GameObject(src.name, false) { tag = src.tag, m_ActiveSelf = src.m_ActiveSelf, m_Placeholder = src.m_Placeholder };
 			map[src] = g;
 			map[src.transform] = g.transform;
 			g.transform.localPosition = src.transform.localPosition;

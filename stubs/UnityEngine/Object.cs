@@ -26,20 +26,13 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Destroy(obj, 0);
 		public static void Destroy(Object obj, float t) { if (obj) Engine.QueueDestroy(obj, Time.time + t); }
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Instantiate(original, null, (position, rotation));
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, (position, rotation));
-		public static Object Instantiate(Object original) => Engine.Instantiate(original, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Instantiate(original, null, (position, rotation));
-
-		public static T FindObjectOfType<T>() where T : Object =>
-			Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components).OfType<T>().FirstOrDefault();
+		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
+		public static Object Instantiate(Object original) => Engine.Instantiate(original);
 
 		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.m_Id = s_NextId++; o.m_Dead = false; return o; }
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum PrimitiveType { Quad = 5 }
 
 	public sealed class GameObject : Object
 	{
@@ -49,14 +42,9 @@ namespace UnityEngine
 		/// <summary>A blank placeholder for missing art: GetComponent of a missing type adds it.</summary>
 		internal bool m_Placeholder;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
@@ -71,7 +59,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => m_ActiveSelf && !m_Dead && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -102,19 +89,6 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Dead).OfType<T>().ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			void Walk(GameObject g)
-			{
-				if (!includeInactive && !g.activeInHierarchy) return;
-				list.AddRange(g.GetComponents<T>());
-				foreach (var ch in g.transform.m_Children.ToArray()) Walk(ch.gameObject);
-			}
-			Walk(this);
-			return list.ToArray();
-		}
 
 		/// <summary>An active object in the scene by name (or a path "a/b" from a root).</summary>
 		public static GameObject Find(string name)
@@ -149,12 +123,9 @@ namespace UnityEngine
 		public Transform transform => m_GO?.transform;
 		public override string name { get => m_GO?.name; set => m_GO.name = value; }
 		public string tag { get => m_GO.tag; set => m_GO.tag = value; }
-		public bool CompareTag(string t) => m_GO.tag == t;
 		public T GetComponent<T>() => m_GO.GetComponent<T>();
 		public Component GetComponent(Type type) => m_GO.GetComponent(type);
 		public T[] GetComponents<T>() => m_GO.GetComponents<T>();
-		public T GetComponentInChildren<T>() => m_GO.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GO.GetComponentsInChildren<T>(includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -174,7 +145,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -183,10 +154,8 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get => m_Parent; set => SetParent(value, true); }
-		public Transform root => m_Parent == null ? this : m_Parent.root;
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
-		public IEnumerator GetEnumerator() => m_Children.ToList().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -218,7 +187,6 @@ namespace UnityEngine
 			get => m_Parent == null ? localRotation : m_Parent.rotation * localRotation;
 			set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
 
 		public Vector3 TransformPoint(Vector3 v)
@@ -255,8 +223,4 @@ namespace UnityEngine
 		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string h) { } }
 }

@@ -47,10 +47,7 @@ namespace UnityEngine
 	public sealed class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 		public Vector2 relativeVelocity { get; internal set; }
 	}
 
@@ -60,9 +57,6 @@ namespace UnityEngine
 		public Vector2 point { get; internal set; }
 		public Vector2 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
-		public Transform transform => collider?.transform;
-		public Rigidbody2D rigidbody => collider?.attachedRigidbody;
 		public static implicit operator bool(RaycastHit2D h) => h.collider != null;
 	}
 
@@ -98,13 +92,13 @@ namespace UnityEngine
 					Vector2 va = ra != null ? ra.velocity : Vector2.zero, vc = rc != null ? rc.velocity : Vector2.zero;
 					Bounce(ra, rc, Math.Max(c.bounciness, a.bounciness), normal, depth);
 					if (s_Touching.Contains((a, c))) continue;
-					Send(a, c, "OnCollisionEnter2D", new Collision2D { collider = c, otherCollider = a, relativeVelocity = vc - va });
-					Send(c, a, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = c, relativeVelocity = va - vc });
+					Send(a, c, "OnCollisionEnter2D", new Collision2D { collider = c, relativeVelocity = vc - va });
+					Send(c, a, "OnCollisionEnter2D", new Collision2D { collider = a, relativeVelocity = va - vc });
 				}
 			foreach (var p in s_Touching.Where(p => !touching.Contains(p) && p.Item1.Live && p.Item2.Live))
 			{
-				Send(p.Item1, p.Item2, "OnCollisionExit2D", new Collision2D { collider = p.Item2, otherCollider = p.Item1 });
-				Send(p.Item2, p.Item1, "OnCollisionExit2D", new Collision2D { collider = p.Item1, otherCollider = p.Item2 });
+				Send(p.Item1, p.Item2, "OnCollisionExit2D", new Collision2D { collider = p.Item2 });
+				Send(p.Item2, p.Item1, "OnCollisionExit2D", new Collision2D { collider = p.Item1 });
 			}
 			var oldTriggers = s_Triggers;
 			s_Triggers = triggers;
@@ -215,7 +209,7 @@ namespace UnityEngine
 				if (dir == Vector2.zero) continue;
 				float t = Cast(col, origin, dir, out var n);
 				if (t >= 0 && t <= distance)
-					hits.Add(new RaycastHit2D { collider = col, point = origin + dir * t, normal = n, distance = t, fraction = float.IsInfinity(distance) ? 0 : t / distance });
+					hits.Add(new RaycastHit2D { collider = col, point = origin + dir * t, normal = n, distance = t });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

@@ -10,12 +10,11 @@ namespace UnityEngine
 		public int height { get; protected set; }
 	}
 
-	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, RGB24 = 3 }
+	public enum TextureFormat { ARGB32 = 5 }
 
 	public sealed class Texture2D : Texture
 	{
 		Color32[] m_Pixels;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
 			this.width = width;
@@ -28,7 +27,7 @@ namespace UnityEngine
 			for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = new Color32(0, 0, 0, 255);
 		}
 		public void Apply() { }
-		/// <summary>A real PNG of the texture (RGBA, 8 bits, stored without compression in zlib).</summary>
+		/// <summary>A real PNG of the texture (RGBA, 8 bits, zlib-compressed).</summary>
 		public byte[] EncodeToPNG()
 		{
 			var ms = new System.IO.MemoryStream();
@@ -73,16 +72,12 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Rect rect { get; private set; }
-		public Rect textureRect => rect;
-		public Texture2D texture { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; } = 100;
+		public Rect textureRect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
-			new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+			new Sprite { textureRect = rect, name = texture?.name ?? "" };
 		/// <summary>A blank sprite (missing art), by default 100 pixels square.</summary>
 		internal static Sprite Blank(string name, float w = 100, float h = 100) =>
-			new Sprite { name = name, rect = new Rect(0, 0, w == 0 ? 100 : w, h == 0 ? 100 : h), pivot = new Vector2(0.5f, 0.5f) };
+			new Sprite { name = name, textureRect = new Rect(0, 0, w == 0 ? 100 : w, h == 0 ? 100 : h) };
 	}
 
 	public sealed class Shader : Object

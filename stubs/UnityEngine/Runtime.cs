@@ -8,10 +8,9 @@ namespace UnityEngine
 		public static float deltaTime => 1f / 60f;
 		public static float fixedDeltaTime => 1f / 60f;
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
@@ -46,8 +45,8 @@ namespace UnityEngine
 		static int Setting(string name, int def) => int.TryParse(Environment.GetEnvironmentVariable(name), out var v) ? v : def;
 	}
 
-	public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+	public enum RuntimePlatform { Android = 11 }
+	public enum SystemLanguage { English = 10, Japanese = 22 }
 
 	public static class Application
 	{
@@ -71,8 +70,8 @@ namespace UnityEngine
 		public static void LogException(Exception ex) => Console.Error.WriteLine(ex);
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredShading = 3 }
+	public enum CameraClearFlags { Depth = 3 }
+	public enum RenderingPath { VertexLit = 0 }
 
 	public struct Ray
 	{

@@ -33,30 +33,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 a);
-	public delegate void UnityAction<T0, T1, T2>(T0 a, T1 b, T2 c);
-	public class UnityEvent
-	{
-		readonly List<UnityAction> m_Calls = new List<UnityAction>();
-		public void AddListener(UnityAction call) => m_Calls.Add(call);
-		public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-		public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
-	}
-	public abstract class UnityEvent<T0>
-	{
-		readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-		public void Invoke(T0 a) { foreach (var c in m_Calls.ToArray()) c(a); }
-	}
-	public abstract class UnityEvent<T0, T1, T2>
-	{
-		readonly List<UnityAction<T0, T1, T2>> m_Calls = new List<UnityAction<T0, T1, T2>>();
-		public void AddListener(UnityAction<T0, T1, T2> call) => m_Calls.Add(call);
-		public void RemoveListener(UnityAction<T0, T1, T2> call) => m_Calls.Remove(call);
-		public void Invoke(T0 a, T1 b, T2 c) { foreach (var x in m_Calls.ToArray()) x(a, b, c); }
-	}
+	// The game derives its ad view events from these and never adds a listener or invokes them.
+	public abstract class UnityEvent<T0> { }
+	public abstract class UnityEvent<T0, T1, T2> { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -67,7 +46,7 @@ namespace UnityEngine.SceneManagement
 
 namespace TMPro
 {
-	public enum TextAlignmentOptions { TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516 }
+	public enum TextAlignmentOptions { TopLeft = 257, Left = 513, Center = 514, Right = 516 }
 	[Flags] public enum FontStyles { Normal = 0, Bold = 1, Italic = 2 }
 
 	public sealed class TMP_FontAsset : UnityEngine.Object { public Material material; }
