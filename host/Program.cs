@@ -66,15 +66,27 @@ static class Program
 
 	static bool Named(GameObject g, string name) => g.name == name || g.name == name + "(Clone)";
 
-	/// <summary>The screen point of the index-th active object of that name.</summary>
+	/// <summary>The screen point of the index-th object of that name that the screen listing shows.</summary>
 	static Vector2 Where(string name, int index)
 	{
-		var g = Engine.ActiveObjects.Where(o => Named(o, name)).ElementAtOrDefault(index);
-		if (g == null) throw new ArgumentException("no active object " + name);
+		var g = Engine.ActiveObjects.Where(o => Named(o, name) && Shown(o) != null).ElementAtOrDefault(index);
+		if (g == null) throw new ArgumentException("no object " + name + " on screen");
 		return Camera.main.WorldToScreenPoint(g.transform.position);
 	}
 
 	// GetComponents, not GetComponent: a blank placeholder would add what it is asked for.
+	/// <summary>What an active object shows: the number or text, "" for a sprite; null when nothing is drawn.</summary>
+	static string Shown(GameObject g)
+	{
+		if (g.transform.lossyScale.x == 0 || g.transform.lossyScale.y == 0) return null; // scaled to nothing: not drawn
+		if (g.transform.parent != null && g.transform.parent.GetComponents<Torrario.Common.DrawNum>().Length > 0) return null;
+		if (g.GetComponents<Torrario.Common.DrawNum>().FirstOrDefault() is Torrario.Common.DrawNum n) return "= " + n.GetNum();
+		if (g.GetComponents<TextMesh>().FirstOrDefault() is TextMesh tm && !string.IsNullOrEmpty(tm.text)) return "\"" + tm.text.Replace("\n", "\\n") + "\"";
+		if (g.GetComponents<TMPro.TextMeshPro>().FirstOrDefault() is TMPro.TextMeshPro tp && tp.enabled && !string.IsNullOrEmpty(tp.text)) return "\"" + tp.text.Replace("\n", "\\n") + "\"";
+		if (g.GetComponents<SpriteRenderer>().FirstOrDefault() is SpriteRenderer sr && sr.enabled && sr.sprite != null && sr.color.a > 0) return "";
+		return null;
+	}
+
 	/// <summary>Active objects that show something: name, screen position, text or number shown; and the
 	/// sounds playing.</summary>
 	static void Screen()
@@ -82,13 +94,7 @@ static class Program
 		foreach (var g in Engine.ActiveObjects)
 		{
 			foreach (var au in g.GetComponents<AudioSource>().Where(au => au.isPlaying)) Console.WriteLine(g.name + " plays " + au.clip.name);
-			if (g.transform.parent != null && g.transform.parent.GetComponents<Torrario.Common.DrawNum>().Length > 0) continue;
-			string shown = null;
-			if (g.GetComponents<Torrario.Common.DrawNum>().FirstOrDefault() is Torrario.Common.DrawNum n) shown = "= " + n.GetNum();
-			else if (g.GetComponents<TextMesh>().FirstOrDefault() is TextMesh tm && !string.IsNullOrEmpty(tm.text)) shown = "\"" + tm.text.Replace("\n", "\\n") + "\"";
-			else if (g.GetComponents<TMPro.TextMeshPro>().FirstOrDefault() is TMPro.TextMeshPro tp && tp.enabled && !string.IsNullOrEmpty(tp.text)) shown = "\"" + tp.text.Replace("\n", "\\n") + "\"";
-			else if (g.GetComponents<SpriteRenderer>().FirstOrDefault() is SpriteRenderer sr && sr.enabled && sr.sprite != null && sr.color.a > 0) shown = "";
-			if (shown == null || g.transform.lossyScale.x == 0 || g.transform.lossyScale.y == 0) continue; // scaled to nothing: not drawn
+			if (Shown(g) is not string shown) continue;
 			var p = Camera.main.WorldToScreenPoint(g.transform.position);
 			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} ({1:F0},{2:F0}) {3}", g.name, p.x, p.y, shown).TrimEnd());
 		}

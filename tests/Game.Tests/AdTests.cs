@@ -23,7 +23,7 @@ namespace Game.Tests
 		public void TheResultPanelShowsTheNativeAdWhoseTapIsAClickNotAClose()
 		{
 			var s = Play.Run(Home + "tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 700;" + Shot + Shot
-				+ "screen;tap NendNativeBanner;frames 30;screen;tap botton_close;frames 300;screen", EventTests.Save(1, 1, 0, 0)).Split("--\n");
+				+ "screen;tap square16;frames 30;screen;tap botton_close;frames 300;screen", EventTests.Save(1, 1, 0, 0)).Split("--\n");
 			Assert.Contains("Nend.LoadNativeAd", s[0]);
 			Assert.Contains("Nend.Activate NendNativeBanner", s[0]);
 			Assert.Contains("square16(Clone) (288,412)", s[0]);

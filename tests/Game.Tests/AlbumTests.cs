@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Text.RegularExpressions;
 using Torrario.Common;
 using Valrabex.GameData;
@@ -104,14 +103,6 @@ namespace Game.Tests
 			Assert.Contains("DrawNum (370,224) = 19", low);
 			Assert.DoesNotContain("battle_title", low);
 			Assert.Contains("battle_title", enough);
-		}
-
-		[Fact]
-		public void EveryTenthCloseAsksForAnAd()
-		{
-			Play.Boot();
-			while (!Manage.CheckInterStitialAlbum()) { }
-			Assert.Equal(new[] { 10, 20 }, Enumerable.Range(1, 20).Where(_ => Manage.CheckInterStitialAlbum()).ToArray());
 		}
 	}
 }

@@ -125,7 +125,7 @@ namespace Game.Tests
 		{
 			string save = ChanceSave(1, "1,2,4,5,6,7,8,9,10");
 			string o = Play.Run(Search(1) + "frames 700;drag 288 182 288 32 10;frames 300;screen;frames 440;screen;" +
-				"tap botton_close;frames 200;tap textwait;frames 300;screen", save);
+				"tap botton_close;frames 200;tap textwait;" + string.Concat(Enumerable.Repeat("frames 10;screen;", 30)), save);
 			var s = Play.Screens(o);
 			Assert.Contains("battleEND_win_en(Clone)", s[0]);
 			Assert.Contains("\"You win! Let's be friends!\"", s[0]);
@@ -135,8 +135,15 @@ namespace Game.Tests
 			Assert.Equal("1", Num(s[1], 168, 470));
 			Assert.Contains("TORRARIOPlayGameLeaderboardsSubmit", o);
 			Assert.Contains("TORRARIOPlayGameAchievementUnlock ACHIEVEMENT_ID_FRIENDS_10", o);
-			Assert.Contains("area_panel02_en(Clone)", s[2]);
-			Assert.Equal("2000", Num(s[2], 328, 947));
+			// Home comes back with the map where it was (its left end); area 2's panel pops in at its table place
+			// (-180, 200), then "new area" shows and goes.
+			int back = System.Array.FindIndex(s, x => x.Contains("home_city")), shown = System.Array.FindIndex(s, x => x.Contains("area_panel02_en")),
+				told = System.Array.FindIndex(s, x => x.Contains("newarea_en")), gone = System.Array.FindLastIndex(s, x => x.Contains("newarea_en")) + 1;
+			Assert.True(back > 1 && back < shown && shown < told && told < gone && gone < s.Length - 1);
+			var city = At(s[^2], "home_city(Clone)");
+			Assert.True(city.x > 288 && city == At(s[back], "home_city(Clone)"));
+			Assert.Equal(new Vector2(city.x - 180, city.y + 200), At(s[^2], "area_panel02_en(Clone)"));
+			Assert.Equal("2000", Num(s[^2], 328, 947));
 			// saved: the next start finds area 1 with no friend left to meet
 			string home = Play.Run("frames 120;tap title_bg;frames 200;screen", save);
 			Assert.Matches(@"area_panel01_en\(Clone\) \(.*\n.*= 0\n", home);

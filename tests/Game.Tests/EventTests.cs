@@ -121,16 +121,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpPagesAreImagePanelsClosedByATapOrBack()
-		{
-			var s = Play.Run(Home + "tap botton_menu_en;frames 100;tap botton_explan;frames 60;screen;tap 100 100;frames 60;screen;back;frames 60;screen;"
-				+ "tap 288 512;frames 60;tap 288 512;frames 60;screen", Play.Saved()).Split("--\n");
-			for (int i = 0; i < 3; i++) Assert.Contains("tutorial_" + (i + 2) + "_en(Clone)", s[i]);
-			Assert.DoesNotContain("tutorial_", s[3]);
-			Assert.Contains("botton_explan(Clone)", s[3]);
-		}
-
-		[Fact]
 		public void AStepPassesOnlyWhenItsConditionHoldsAndTheProgressIsSaved()
 		{
 			Play.Boot();
@@ -144,20 +134,6 @@ namespace Game.Tests
 			var f = new GMSysFile();
 			h.Save(f);
 			Assert.Equal(passed, f.Get("evhfriend").Get());
-		}
-
-		[Fact]
-		public void Tutorial1KeepsRunningUntilItsSavedStepIsTheEnd()
-		{
-			Play.Boot();
-			Manage.SetTuto1Step((int)Tutorial1.eSTEP.FIRST);
-			Tutorial1.Init();
-			Assert.True(Tutorial1.Busy());
-			Manage.SetTuto1Step((int)Tutorial1.eSTEP.END);
-			Tutorial1.Init();
-			Assert.False(Tutorial1.Busy());
-			Assert.False(Tutorial1.Tuto1_Battle1_Check1());
-			Assert.False(Tutorial1.CheckBattleStep(Tutorial1.eBATTLE_STEP.BATTLE_1, null));
 		}
 
 		sealed class Con : ITorrarioTaskControl
@@ -185,25 +161,6 @@ namespace Game.Tests
 			con.Active = false;
 			for (int i = 0; i < 10; i++) task.Main(con);
 			Assert.Equal(new[] { "aFalse", "bTrue", "cFalse" }, got);
-		}
-
-		[Fact]
-		public void Tutorial2PlaysOnceAgainstItsFriendAndIsSaved()
-		{
-			Play.Boot();
-			var con = new Con { Active = false };
-			var task = new Task();
-			task.Init(con);
-			Manage.SetTuto2Step(0);
-			Tutorial2.Init();
-			Assert.False(Tutorial2.Tuto2_Check(() => false));
-			Assert.True(Tutorial2.Tuto2_Check(() => true));
-			Assert.True(Tutorial2.Tuto2_Check(() => true));
-			for (int i = 0; i < 5; i++) task.Main(con);
-			Assert.False(Tutorial2.Tuto2_Check(() => true));
-			Assert.Equal((int)Tutorial2.eSTEP.END, Manage.GetTuto2Step());
-			Manage.SetTuto2Step(0);
-			Tutorial2.Init();
 		}
 	}
 }

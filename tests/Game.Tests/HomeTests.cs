@@ -74,7 +74,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFailedMovieShowsTheErrorThenThePanelAgainAndNoAp()
 		{
-			var s = Play.Screens(Play.Run(Home + "tap botton_mov_en;frames 60;tap botton_mov2_en;frames 60;screen;tap botton_close 1;frames 60;screen;tap botton_close;frames 60;screen", Save(0), adFails: true));
+			var s = Play.Screens(Play.Run(Home + "tap botton_mov_en;frames 60;tap botton_mov2_en;frames 60;screen;tap botton_close;frames 60;screen;tap botton_close;frames 60;screen", Save(0), adFails: true));
 			Assert.Contains("\"Video playback failed.\"", s[0]);
 			Assert.DoesNotContain("botton_mov2_en", s[0]);
 			Assert.DoesNotContain("failed", s[1]);
@@ -84,43 +84,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TooLittleApOrCoinsShowAMessageThatGoes()
+		public void TooFewCoinsShowAMessageThatGoes()
 		{
-			var s = Play.Screens(Play.Run(Home + "tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 10;screen;frames 100;screen;" +
-				"tap botton_close;frames 60;tap botton_back;frames 100;tap botton_shop;frames 100;tap shop_buy_en;frames 10;screen;frames 100;screen", Save(0)));
-			Assert.Contains("errorTXT_ap_en", s[0]);
-			Assert.DoesNotContain("errorTXT_ap_en", s[1]);
-			// then the movie panel opens
-			Assert.Contains("botton_mov2_en", s[1]);
-			Assert.Contains("errorTXT_coin_en", s[2]);
-			Assert.DoesNotContain("errorTXT_coin_en", s[3]);
-		}
-
-		[Fact]
-		public void WinningTheBattleThatClearsArea1OpensArea2()
-		{
-			// area 1's friends but the last met (and their event passed), its chance gauge full
-			string save = Play.Saved(() =>
-			{
-				var area1 = Area.GetAreaDataArray()[0];
-				foreach (var f in area1.m_FirendIDList.SkipLast(1)) f.ToBecomeFriends();
-				while (EventData.GetEventHeartman("friend").CheckEventTrigger()) { }
-				while (!area1.IsCpChance()) area1.AddCurrentCp();
-			});
-			// to the right end, then a search with the chance gauge full: a battle, won within seven shots
-			string play = Home + "tap botton_change_1;frames 60;tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 600;" +
-				string.Concat(Enumerable.Repeat("drag 288 182 288 60 20;frames 400;", 7)) + "screen;tap botton_close;" + string.Concat(Enumerable.Repeat("frames 10;screen;", 30));
-			var s = Play.Screens(Play.Run(play, save));
-			Assert.Contains("result_win_en", s[0]);
-			float[] city = At(Line(s[^2], "home_city"));
-			int back = Array.FindIndex(s, x => Line(x, $"home_city(Clone) ({576 - city[0]},") != null), shown = Array.FindIndex(s, x => x.Contains("area_panel02_en")),
-				told = Array.FindIndex(s, x => x.Contains("newarea_en")), gone = Array.FindLastIndex(s, x => x.Contains("newarea_en")) + 1;
-			// The map comes back at the right end where it was, scrolls to the left end (area 2 is at x -180), the panel
-			// pops in there, then "new area" shows and goes.
-			Assert.True(city[0] > 288);
-			Assert.Equal(city, At(Line(s[shown], "home_city")));
-			Assert.True(back > 0 && back < shown && shown < told && told < gone && gone < s.Length - 1);
-			Assert.Equal(new[] { city[0] - 180, city[1] + 200 }, At(Line(s[^2], "area_panel02_en")));
+			var s = Play.Screens(Play.Run(Home + "tap botton_shop;frames 100;tap shop_buy_en;frames 10;screen;frames 100;screen", Save(0)));
+			Assert.Contains("errorTXT_coin_en", s[0]);
+			Assert.DoesNotContain("errorTXT_coin_en", s[1]);
 		}
 
 		/// <summary>Runs check on areas made here from the table as on a first launch, each with one friend of its own

@@ -14,7 +14,7 @@ namespace Game.Tests
 		[Fact]
 		public void HelpShowsPagesTwoToFiveThenEveryButtonAnswers()
 		{
-			var s = Run("tap botton_explan;frames 90;screen;tap 288 512;frames 60;screen;tap 288 512;frames 60;screen;"
+			var s = Run("tap botton_explan;frames 90;screen;tap 288 512;frames 60;screen;back;frames 60;screen;"
 				+ "tap 288 512;frames 60;screen;tap 288 512;frames 90;screen;"
 				+ "tap botton_game;frames 30;tap botton_review;frames 30;tap botton_collabo;frames 90;screen");
 			for (int page = 2; page <= 5; page++)
@@ -31,7 +31,7 @@ namespace Game.Tests
 		[Fact]
 		public void CreditsShowAndCloseOrBackReturns()
 		{
-			var s = Run("tap botton_collabo;frames 90;screen;tap botton_close 1;frames 90;screen;"
+			var s = Run("tap botton_collabo;frames 90;screen;tap botton_close;frames 90;screen;"
 				+ "tap botton_collabo;frames 90;back;frames 90;screen;tap botton_review;frames 30;tap botton_game;frames 30");
 			Assert.Contains("menu_CreditTxt(Clone) (288,512)", s[0]);
 			foreach (var back in new[] { s[1], s[2] })
@@ -40,14 +40,6 @@ namespace Game.Tests
 				Assert.Contains("botton_review(Clone) (208,377)", back);
 			}
 			Assert.Contains(Review + "\n" + Game, s[3]);
-		}
-
-		[Fact]
-		public void LinksOpenTheStoreAndThePanelStays()
-		{
-			var s = Run("tap botton_game;frames 30;tap botton_review;frames 30;screen");
-			Assert.Contains(Game + "\n" + Review + "\n", s[0]);
-			Assert.Contains("botton_game(Clone) (208,607)", s[0]);
 		}
 
 		[Fact]

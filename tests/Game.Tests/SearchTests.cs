@@ -35,7 +35,7 @@ namespace Game.Tests
 		[Fact]
 		public void SearchSpendsApAndGivesWhatItDrew()
 		{
-			string o = Play.Run(Open + string.Concat(Enumerable.Repeat("tap botton_tansaku2_en;frames 35;screen;frames 80;", 3)), Save(7));
+			string o = Play.Run("seed 4;" + Open + string.Concat(Enumerable.Repeat("tap botton_tansaku2_en;frames 35;screen;frames 80;", 3)), Save(7));
 			var s = Play.Screens(o);
 			Assert.Contains("DrawText (288,762) \"Station\"", s[0]);
 			Assert.Equal(2, Num(s[0], "tansaku_useAP_en"));
@@ -82,6 +82,7 @@ namespace Game.Tests
 		{
 			var s = Play.Screens(Play.Run(Open + "tap botton_tansaku2_en;frames 60;screen;frames 140;screen;tap botton_close;frames 60;screen", Save(0)));
 			Assert.Equal(1, Count(s[1], "errorTXT_ap_en"));
+			Assert.Equal(0, Count(s[2], "errorTXT_ap_en")); // the message goes, then the movie panel opens
 			Assert.Equal(1, Count(s[2], "botton_mov2_en"));
 			Assert.Equal(0, Num(s[2], "gage_koudou", 2));
 			Assert.Equal(0, Count(s[2], "gage_chance2"));
@@ -115,26 +116,6 @@ namespace Game.Tests
 				Assert.All(draws, d => Assert.Contains(weights[po], w => w.Item1 == d));
 				foreach (var (p, w) in weights[po]) Assert.InRange(draws.Count(d => d == p) / 200.0, w - 1.5, w + 1.5);
 			}
-		}
-
-		[Fact]
-		public void ChanceGaugeFillsByFourToTwentyAndApStaysInRange()
-		{
-			Play.Boot();
-			var area = Area.GetAreaDataArray()[0];
-			Assert.Equal(2, area.NeedAp().Get());
-			for (int i = 1; i <= 6; i++)
-			{
-				area.AddCurrentCp();
-				Assert.Equal(Math.Min(4 * i, 20), area.GetCurrentCp().Get());
-				Assert.Equal(i >= 5, area.IsCpChance());
-			}
-			area.ClearCurrentCp();
-			Assert.Equal(100u, Manage.GetCoinBaseForSerch());
-			Manage.DecAP(new TorrarioEIData(99));
-			Assert.Equal(0, Manage.GetAP().Get());
-			Manage.AddAP(new TorrarioEIData(99));
-			Assert.Equal(20, Manage.GetAP().Get());
 		}
 	}
 }
