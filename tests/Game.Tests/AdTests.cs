@@ -11,7 +11,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBannerShowsOnTitleAndHomeAndGoesWhenAnotherScreenOpens()
 		{
-			var s = Play.Run("frames 120;screen;tap title_bg;frames 300;screen;tap botton_shop;frames 100;screen;back;frames 200;screen", Play.Saved()).Split("--\n");
+			var s = Play.Screens(Play.Run("frames 120;screen;tap title_bg;frames 300;screen;tap botton_shop;frames 100;screen;back;frames 200;screen", Play.Saved()));
 			Assert.Contains(Show, s[0]);
 			Assert.Contains(Show, s[1]);
 			Assert.DoesNotContain(Hide, s[1]);
@@ -22,8 +22,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheResultPanelShowsTheNativeAdWhoseTapIsAClickNotAClose()
 		{
-			var s = Play.Run(Home + "tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 700;" + Shot + Shot
-				+ "screen;tap square16;frames 30;screen;tap botton_close;frames 300;screen", EventTests.Save(1, 1, 0, 0)).Split("--\n");
+			var s = Play.Screens(Play.Run(Home + "tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 700;" + Shot + Shot
+				+ "screen;tap square16;frames 30;screen;tap botton_close;frames 300;screen", EventTests.Save(1, 1, 0, 0)));
 			Assert.Contains("Nend.LoadNativeAd", s[0]);
 			Assert.Contains("Nend.Activate NendNativeBanner", s[0]);
 			Assert.Contains("square16(Clone) (288,412)", s[0]);

@@ -32,7 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void PagesShowJoinedFriendsAndTurnWithArrowsAndFlicks()
 		{
-			var s = Play.Run(Open + "screen;tap botton_change_1;frames 100;screen;drag 150 500 400 500 10;frames 100;screen", Save(50)).Split("--\n");
+			var s = Play.Screens(Play.Run(Open + "screen;tap botton_change_1;frames 100;screen;drag 150 500 400 500 10;frames 100;screen", Save(50)));
 			Assert.Contains("C_001(Clone) (193,862)", s[0]);
 			Assert.Contains("C_004(Clone) (193,352)", s[0]);
 			Assert.Contains("result_ratD(Clone) (118,834)", s[0]);
@@ -48,7 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void PagesWrapBothWays()
 		{
-			var s = Play.Run(Open + "tap botton_change_0;frames 100;screen;drag 400 500 150 500 10;frames 100;screen", Save(50)).Split("--\n");
+			var s = Play.Screens(Play.Run(Open + "tap botton_change_0;frames 100;screen;drag 400 500 150 500 10;frames 100;screen", Save(50)));
 			Assert.Contains("DrawNum (118,902) = 91\n", s[0]);
 			Assert.Contains("DrawNum (118,902) = 1\n", s[1]);
 		}
@@ -56,7 +56,7 @@ namespace Game.Tests
 		[Fact]
 		public void TapOnAFriendOpensItsInfoAndEndsItsNewBadge()
 		{
-			var s = Play.Run(Open + "screen;tap C_001;frames 60;screen;tap botton_close 1;frames 60;screen", Save(50)).Split("--\n");
+			var s = Play.Screens(Play.Run(Open + "screen;tap C_001;frames 60;screen;tap botton_close 1;frames 60;screen", Save(50)));
 			foreach (var t in new[] { "album_cpbg_en", "\"Aoi\"", "\"17\"", "\"Cake\"", "\"Cold\"", "\"Station\"", "\"A friend from the Station.\"",
 				"C_001(Clone) (156,602)", "result_ratD(Clone) (118,235)", "DrawNum (216,235) = 0", "DrawNum (370,224) = 50" })
 				Assert.Contains(t, s[1]);
@@ -69,7 +69,7 @@ namespace Game.Tests
 		{
 			string o = Play.Run(Open + "tap C_001;frames 60;tap album_battle_start;frames 400;screen;drag 288 182 288 40 10;frames 400;" +
 				"tap botton_close;frames 400;screen;tap album_battle_start;frames 400;screen", Save(50));
-			var s = o.Split("--\n");
+			var s = Play.Screens(o);
 			Assert.Contains("StartCircle(Clone)", s[0]);
 			Assert.Contains("DrawText (288,986) \"Aoi\"", s[0]);
 			Assert.Contains("album_cpbg_en", s[1]);
@@ -84,7 +84,7 @@ namespace Game.Tests
 		{
 			string o = Play.Run(Open + "tap botton_close;frames 120;tap botton_album_en;frames 200;back;frames 120;screen;" +
 				"tap botton_album_en;frames 200;back;frames 60;screen;frames 40;screen", Save(50, 7));
-			var s = o.Split("--\n");
+			var s = Play.Screens(o);
 			Assert.DoesNotContain("AlbumFlickArea", s[0]);
 			Assert.DoesNotContain("Interstitial", s[0]);
 			Assert.Contains("TORRARIOAdMobInterstitialAdShow", s[1]);

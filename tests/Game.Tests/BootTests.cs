@@ -11,7 +11,7 @@ namespace Game.Tests
 		[Fact]
 		public void BootShowsTitleAndMusicThenATapOpensHome()
 		{
-			var screens = Play.Run("frames 120;screen;tap title_bg;frames 200;screen", Play.Saved()).Split("--\n");
+			var screens = Play.Screens(Play.Run("frames 120;screen;tap title_bg;frames 200;screen", Play.Saved()));
 			Assert.Contains("title_bg(Clone)", screens[0]);
 			Assert.Contains("game_start(Clone)", screens[0]);
 			Assert.Contains("UnityPlayerActivity.TORRARIOPlayGameConnect", screens[0]);
@@ -31,7 +31,7 @@ namespace Game.Tests
 		public void BackKeyAsksTheExitDialogCancelStaysOkQuits()
 		{
 			string o = Play.Run(Home + "back;frames 5;cancel;frames 5;screen;back;frames 5;ok;frames 5;screen");
-			var parts = o.Split("--\n");
+			var parts = Play.Screens(o);
 			Assert.Contains("UnityPlayerActivity.TORRARIOExitDialog", parts[0]);
 			Assert.Contains("botton_album_en(Clone)", parts[0]);
 			Assert.DoesNotContain("Application.Quit", parts[0]);

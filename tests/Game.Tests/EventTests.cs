@@ -48,10 +48,10 @@ namespace Game.Tests
 		public void Tutorial1RunsFromTheFirstHomeThroughTheFirstSearchAndBattleOnce()
 		{
 			string save = Play.NewSave();
-			var s = Play.Run("seed 1;frames 120;tap title_bg;frames 200;screen;frames 300;screen;tap textwait;frames 300;screen;tap textwait;frames 300;tap textwait;"
+			var s = Play.Screens(Play.Run("seed 1;frames 120;tap title_bg;frames 200;screen;frames 300;screen;tap textwait;frames 300;screen;tap textwait;frames 300;tap textwait;"
 				+ "frames 100;screen;tap 288 512;frames 100;screen;tap botton_album_en;frames 60;tap area_panel01_en;frames 100;screen;" + Search6 + "frames 400;screen;"
 				+ Next + "screen;" + Panel + Shot + "screen;" + Next + "screen;" + Panel + "screen;" + Panel + "screen;" + Next
-				+ "drag 288 182 320 520 8;frames 500;screen;" + Next + "screen;" + Panel + "screen;" + Next + "screen;" + Shot + "screen;tap botton_close;frames 300;screen", save).Split("--\n");
+				+ "drag 288 182 320 520 8;frames 500;screen;" + Next + "screen;" + Panel + "screen;" + Next + "screen;" + Shot + "screen;tap botton_close;frames 300;screen", save));
 			Assert.Contains("\"Welcome!", s[0]);
 			Assert.DoesNotContain("town.\"", s[0]);
 			Assert.Contains("\"Welcome! 100 friends live in this town.\"", s[1]);
@@ -71,7 +71,7 @@ namespace Game.Tests
 			Assert.Contains("result_win_en(Clone)", s[16]);
 			Assert.Contains("\"You made your first friend!\"", s[17]);
 			Assert.Equal((int)Tutorial1.eSTEP.END, Stored(save, SVTag._SV_TUTO1));
-			s = Play.Run(Home + "screen;tap botton_shop;frames 100;screen", save).Split("--\n");
+			s = Play.Screens(Play.Run(Home + "screen;tap botton_shop;frames 100;screen", save));
 			Assert.DoesNotContain("event_panel", s[0]);
 			Assert.Contains("BannerAdHide", s[1]);
 		}
@@ -80,14 +80,14 @@ namespace Game.Tests
 		public void FriendStepsPlayTheirDialogueOnceWithAnInterstitialAndTheLastEndsWithTheEndPanel()
 		{
 			string save = Save(0, 0, 9, 1);
-			var s = Play.Run(Home + "screen;tap textwait;frames 100;screen", save).Split("--\n");
+			var s = Play.Screens(Play.Run(Home + "screen;tap textwait;frames 100;screen", save));
 			Assert.Contains("\"You have 10 friends now!\"", s[0]);
 			Assert.Contains("UnityPlayerActivity.TORRARIOAdMobInterstitialAdShow", s[1]);
 			Assert.Contains("botton_album_en(Clone)", s[1]);
 			Assert.Equal(2, Stored(save, "evhfriend"));
 			Assert.DoesNotContain("event_panel", Play.Run(Home + "screen", save));
 
-			s = Play.Run(Home + "screen;tap textwait;frames 200;tap textwait;frames 200;screen;tap 288 512;frames 100;screen", Save(0, 0, 99, 11)).Split("--\n");
+			s = Play.Screens(Play.Run(Home + "screen;tap textwait;frames 200;tap textwait;frames 200;screen;tap 288 512;frames 100;screen", Save(0, 0, 99, 11)));
 			Assert.Contains("\"100 friends!\"", s[0]);
 			Assert.Contains("END_panel(Clone)", s[1]);
 			Assert.DoesNotContain("END_panel", s[2]);
@@ -98,7 +98,7 @@ namespace Game.Tests
 		public void Tutorial2PlaysInTheFirstBattleWithItsFriendAndIsSaved()
 		{
 			string save = Save(5, 27, 30, 1); // the next friend met in area 5 is the 32nd
-			var s = Play.Run("seed 1;" + Home + "tap area_panel05_en;frames 100;tap botton_tansaku2_en;frames 900;screen;" + Next + "frames 100;screen;" + Next + "screen", save).Split("--\n");
+			var s = Play.Screens(Play.Run("seed 1;" + Home + "tap area_panel05_en;frames 100;tap botton_tansaku2_en;frames 900;screen;" + Next + "frames 100;screen;" + Next + "screen", save));
 			Assert.Contains("\"This friend is strong.\"", s[0]);
 			Assert.Contains("\"Power up your stone at the shop.\"", s[1]);
 			Assert.DoesNotContain("event_panel", s[2]);
@@ -110,8 +110,8 @@ namespace Game.Tests
 		public void AClassUpAfterABattlePlaysItsDialogueWithMusicAndTheMaskAndChangesTheRankingIcon()
 		{
 			string save = Save(1, 1, 9, 1); // 9 points, one short of the next class
-			var s = Play.Run("seed 1;" + Home + "tap botton_point_en;frames 200;screen;back;frames 200;tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 700;"
-				+ Shot + Shot + "tap botton_close;frames 20;screen;frames 200;screen;tap textwait;frames 15;screen;frames 300;" + Next + "frames 300;tap botton_point_en;frames 200;screen", save).Split("--\n");
+			var s = Play.Screens(Play.Run("seed 1;" + Home + "tap botton_point_en;frames 200;screen;back;frames 200;tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 700;"
+				+ Shot + Shot + "tap botton_close;frames 20;screen;frames 200;screen;tap textwait;frames 15;screen;frames 300;" + Next + "frames 300;tap botton_point_en;frames 200;screen", save));
 			Assert.Contains("class01_en(Clone)", s[0]);
 			Assert.Contains("plays soundlogo37", s[1]);
 			Assert.Contains("\"Class up! You reached rank 2.\"", s[2]);

@@ -9,7 +9,7 @@ namespace Game.Tests
 		const string Game = "Application.OpenURL https://play.google.com/store/apps/details?id=com.example.othergame";
 		const string Review = "Application.OpenURL https://play.google.com/store/apps/details?id=com.example.thisgame";
 
-		static string[] Run(string commands) => Play.Run(Menu + commands, RankingTests.Saved()).Split("--\n");
+		static string[] Run(string commands) => Play.Screens(Play.Run(Menu + commands, RankingTests.Saved()));
 
 		[Fact]
 		public void HelpShowsPagesTwoToFiveThenEveryButtonAnswers()

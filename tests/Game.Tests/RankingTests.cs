@@ -60,13 +60,13 @@ namespace Game.Tests
 			var calls = o.Split('\n').Where(l => l.StartsWith(Dev)).Select(l => l.Substring(Dev.Length)).ToArray();
 			// the title's connect, then the ranking button: not signed in, connect and open; signed in, open
 			Assert.Equal(new[] { "Connect", "Connect", "OpenLeaderboardsUI YOUR_LEADERBOARD_ID", "OpenLeaderboardsUI YOUR_LEADERBOARD_ID" }, calls);
-			Assert.Contains("tomokatu_bg_en(Clone)", o.Split("--\n")[0]); // the close tap while it was open did nothing
+			Assert.Contains("tomokatu_bg_en(Clone)", Play.Screens(o)[0]); // the close tap while it was open did nothing
 		}
 
 		[Fact]
 		public void BackReturnsHome()
 		{
-			var s = Play.Run(Home + Open + "back;frames 120;screen;tap botton_menu_en;frames 120;screen", Saved()).Split("--\n");
+			var s = Play.Screens(Play.Run(Home + Open + "back;frames 120;screen;tap botton_menu_en;frames 120;screen", Saved()));
 			Assert.DoesNotContain("tomokatu_bg", s[0]);
 			Assert.Contains("botton_point_en(Clone)", s[0]);
 			Assert.Contains("botton_explan(Clone)", s[1]); // home's buttons answer again

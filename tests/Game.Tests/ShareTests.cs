@@ -22,9 +22,9 @@ namespace Game.Tests
 		public void SharePanelSharesTheCaptureLocksHomeAndCloseOrBackReturns()
 		{
 			string save = RankingTests.Saved();
-			var s = Play.Run(Share + "tap botton_point_en;frames 60;screen;tap botton_sns2;frames 30;tap botton_close;frames 90;screen;"
+			var s = Play.Screens(Play.Run(Share + "tap botton_point_en;frames 60;screen;tap botton_sns2;frames 30;tap botton_close;frames 90;screen;"
 				+ "tap botton_sns;frames 120;back;frames 90;cancel;frames 30;" // home also takes the back key: its exit dialog
-				+ "tap botton_point_en;frames 120;screen", save).Split("--\n");
+				+ "tap botton_point_en;frames 120;screen", save));
 			Assert.Contains("botton_sns2(Clone)", s[1]);
 			Assert.DoesNotContain("tomokatu_bg", s[1]); // the home button below the panel is locked
 			Assert.Contains("UnityPlayerActivity.TORRARIOShare mission of make 100 friends " + Path.Combine(save, "external", "friend100cap.png") + "\n", s[2]);

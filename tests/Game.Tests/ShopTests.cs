@@ -36,7 +36,7 @@ namespace Game.Tests
 		[Fact]
 		public void StandardShopShowsOnePlatePerGroupInOrderAndNoBuyButtonWhereTheAreaIsNotCleared()
 		{
-			string s = Play.Run(Open + "screen", Rich()).Split("--\n")[0];
+			string s = Play.Screens(Play.Run(Open + "screen", Rich()))[0];
 			Assert.Equal(5, Count(s, "shyop_list1(Clone)"));
 			Assert.Equal(4, Count(s, "shop_buy_en(Clone)"));
 			string[] names = { "shop_list_name1_en", "shop_list_name2_en", "shop_list_name5_en", "shop_list_name3_en", "shop_list_name4_en" };
@@ -51,7 +51,7 @@ namespace Game.Tests
 		[Fact]
 		public void BuyAsksFirstYesChargesAndRaisesNoLeavesAllAndTooFewCoinsBuysNothing()
 		{
-			var o = Play.Run(Open + "tap shop_buy_en 0;frames 60;screen;tap botton_tansaku;frames 60;screen;tap shop_buy_en 2;" + Yes + "tap shop_buy_en 2;" + Yes + "screen", Rich()).Split("--\n");
+			var o = Play.Screens(Play.Run(Open + "tap shop_buy_en 0;frames 60;screen;tap botton_tansaku;frames 60;screen;tap shop_buy_en 2;" + Yes + "tap shop_buy_en 2;" + Yes + "screen", Rich()));
 			Assert.Contains("mov_panel(Clone)", o[0]);
 			Assert.Contains("DrawNum (328,947) = 50000", o[0]);
 			Assert.DoesNotContain("mov_panel(Clone)", o[1]);
@@ -62,7 +62,7 @@ namespace Game.Tests
 			Assert.Contains("DrawNum (98,508) = 3", o[2]);
 			Assert.Contains("DrawNum (228,503) = 6000", o[2]);
 			Assert.Contains("shop_soldout(Clone) (468,523)", o[2]);
-			o = Play.Run(Open + "tap shop_buy_en 0;frames 2;screen;frames 100;screen", Play.Saved(() => Play.Coins(500))).Split("--\n");
+			o = Play.Screens(Play.Run(Open + "tap shop_buy_en 0;frames 2;screen;frames 100;screen", Play.Saved(() => Play.Coins(500))));
 			Assert.Contains("errorTXT_coin_en(Clone)", o[0]);
 			Assert.DoesNotContain("mov_panel(Clone)", o[0]);
 			Assert.DoesNotContain("errorTXT_coin_en(Clone)", o[1]);
@@ -73,7 +73,7 @@ namespace Game.Tests
 		[Fact]
 		public void SecretShopOpensOnceTheKeyIsSoldOutAndAClearedPlateBuysANewFriend()
 		{
-			var o = Play.Run(Open + "screen;tap shop_buy_en 4;" + Yes + "frames 60;screen;tap botton_urashop_en;frames 80;screen;tap shop_buy_en;frames 60;tap botton_shop 1;frames 5;screen", Keys()).Split("--\n");
+			var o = Play.Screens(Play.Run(Open + "screen;tap shop_buy_en 4;" + Yes + "frames 60;screen;tap botton_urashop_en;frames 80;screen;tap shop_buy_en;frames 60;tap botton_shop 1;frames 5;screen", Keys()));
 			Assert.DoesNotContain("botton_urashop_en", o[0]);
 			Assert.True(NewAt(o[0], 38, 332) && !NewAt(o[1], 38, 332) && NewAt(o[2], 32, 800) && !NewAt(o[3], 32, 800));
 			Assert.Contains("botton_urashop_en(Clone)", o[1]);
@@ -91,7 +91,7 @@ namespace Game.Tests
 		public void CloseAndBackReturnHomeUpdatedAndPurchasesAreSaved()
 		{
 			string save = Rich();
-			var o = Play.Run(Open + "tap shop_buy_en 0;" + Yes + "tap botton_close;frames 120;screen;tap botton_shop;frames 120;back;frames 120;screen", save).Split("--\n");
+			var o = Play.Screens(Play.Run(Open + "tap shop_buy_en 0;" + Yes + "tap botton_close;frames 120;screen;tap botton_shop;frames 120;back;frames 120;screen", save));
 			foreach (var s in o.Take(2))
 			{
 				Assert.DoesNotContain("shop_panel", s);
@@ -99,7 +99,7 @@ namespace Game.Tests
 				Assert.Contains("DrawNum (47,948) = 2", s); // level
 				Assert.Contains("DrawNum (208,976) = 25", s); // max AP
 			}
-			string again = Play.Run(Open + "screen", save).Split("--\n")[0];
+			string again = Play.Screens(Play.Run(Open + "screen", save))[0];
 			Assert.Contains("DrawNum (328,947) = 49000", again);
 			Assert.Contains("DrawNum (98,742) = 3", again);
 			Assert.Contains("DrawNum (228,737) = 3000", again);
