@@ -153,26 +153,23 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent { get => m_Parent; set => SetParent(value, true); }
+		public Transform parent { get => m_Parent; set => SetParent(value); }
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 
-		public void SetParent(Transform p) => SetParent(p, true);
-		public void SetParent(Transform p, bool worldPositionStays)
+		/// <summary>The world position, rotation and scale stay (the game never asks otherwise).</summary>
+		public void SetParent(Transform p)
 		{
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			m_Parent?.m_Children.Remove(this);
 			m_Parent = p;
 			p?.m_Children.Add(this);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-				// Under a parent scaled to nothing (a panel about to pop open) the child keeps its own scale.
-				localScale = new Vector3(ps.x == 0 ? localScale.x : scale.x / ps.x, ps.y == 0 ? localScale.y : scale.y / ps.y, ps.z == 0 ? localScale.z : scale.z / ps.z);
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+			// Under a parent scaled to nothing (a panel about to pop open) the child keeps its own scale.
+			localScale = new Vector3(ps.x == 0 ? localScale.x : scale.x / ps.x, ps.y == 0 ? localScale.y : scale.y / ps.y, ps.z == 0 ? localScale.z : scale.z / ps.z);
 			if (gameObject.activeInHierarchy) Engine.AwakeTree(gameObject);
 		}
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
