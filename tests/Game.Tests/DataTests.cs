@@ -30,12 +30,14 @@ namespace Game.Tests
 			Assert.Equal(new[] { "20", "13", "1", "4321" }, Numbers(o).Take(4).ToArray());
 		}
 
-		[Fact]
-		public void ADamagedNewestSaveFallsBackToTheOlderOne()
+		[Theory]
+		[InlineData(100)]
+		[InlineData(10)] // cut inside the file's header
+		public void ADamagedNewestSaveFallsBackToTheOlderOne(int kept)
 		{
 			string save = Play.Saved(() => { Play.Coins(111); Manage.Save(); Play.Coins(222); });
 			var newest = new DirectoryInfo(save).GetFiles("F100BDT*.BIN").OrderBy(f => f.LastWriteTimeUtc).Last();
-			File.WriteAllBytes(newest.FullName, File.ReadAllBytes(newest.FullName)[..100]);
+			File.WriteAllBytes(newest.FullName, File.ReadAllBytes(newest.FullName)[..kept]);
 			File.SetLastWriteTimeUtc(newest.FullName, DateTime.UtcNow);
 			string o = Play.Run("frames 120;tap title_bg;frames 200;screen", save);
 			Assert.Equal("111", Numbers(o)[3]);
