@@ -1,6 +1,8 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -194,6 +196,10 @@ namespace Torrario
                         ret.mFileSize = bsize;
                         Torrario.Common.TorrarioDebug.Log("FileStream OpenOk");
                     }
+                    else
+                    {
+                        fs.Dispose();
+                    }
                 }
                 catch
                 {
@@ -212,7 +218,7 @@ namespace Torrario
                 {
                     BinaryFormatter f = new BinaryFormatter();
                     f.Serialize(memoryStream, obj);
-                    var ret = memoryStream.GetBuffer();
+                    var ret = memoryStream.ToArray();
                     return ret;
                 }
             }
@@ -223,6 +229,7 @@ namespace Torrario
                 using (MemoryStream memoryStream = new MemoryStream( data ))
                 {
                     BinaryFormatter f = new BinaryFormatter();
+                    f.Binder = new SaveBinder();
 
                     try
                     {
@@ -237,6 +244,24 @@ namespace Torrario
                 }
             }
 
+            // A save holds only these types; any other type named in the data fails the read instead of
+            // being built.
+            sealed class SaveBinder : SerializationBinder
+            {
+                static readonly Type[] s_SaveTypes = { typeof(GMSysFile), typeof(GMFileIChunk), typeof(List<GMFileIChunk>), typeof(GMFileIChunk[]), typeof(TorrarioEIData), typeof(TorrarioESData), typeof(TorrarioEData.eTYPE) };
+
+                public override Type BindToType(string assemblyName, string typeName)
+                {
+                    foreach (Type t in s_SaveTypes)
+                    {
+                        if (t.FullName == typeName)
+                        {
+                            return t;
+                        }
+                    }
+                    throw new SerializationException("Not a save type: " + typeName);
+                }
+            }
             
             public static void AddLog(string log)
             {

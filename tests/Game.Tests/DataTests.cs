@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Torrario.System;
 using Valrabex.GameData;
 using Xunit;
 
@@ -41,6 +42,18 @@ namespace Game.Tests
 			File.SetLastWriteTimeUtc(newest.FullName, DateTime.UtcNow);
 			string o = Play.Run("frames 120;tap title_bg;frames 200;screen", save);
 			Assert.Equal("111", Numbers(o)[3]);
+		}
+
+		[Fact]
+		public void SerializedSaveEndsAtItsLastRecordAndReadsBackButNoOtherType()
+		{
+			AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true); // as on the device
+			var file = new GMSysFile();
+			file.Set("cp", new TorrarioEIData(4321));
+			byte[] data = TorrarioFile.SerializeObject(file);
+			Assert.Equal(11, data[^1]); // the formatter's end record, no spare buffer after it
+			Assert.Equal(4321, TorrarioFile.DeserializeObject<GMSysFile>(data).Get("cp").Get());
+			Assert.Null(TorrarioFile.DeserializeObject<object>(TorrarioFile.SerializeObject(new Version(1, 2))));
 		}
 
 		[Fact]
