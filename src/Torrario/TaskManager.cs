@@ -104,6 +104,15 @@ namespace Torrario
             public void Destroy()
             {
                 bIsDestroy = true;
+                // Children go with their parent, each through its own Exit.
+                foreach (TaskEntity item in m_ChildEntityList)
+                {
+                    item.Destroy();
+                }
+                foreach (TaskEntity item in m_ChildAddList)
+                {
+                    item.Destroy();
+                }
             }
 
             public void AddChildTask(ITorrarioTask tsk)
@@ -129,6 +138,14 @@ namespace Torrario
                  foreach( TaskEntity item in m_ChildEntityList)
                 {
                     if ( item.m_ITask == tsk )
+                    {
+                        item.Destroy();
+                        break;
+                    }
+                }
+                foreach (TaskEntity item in m_ChildAddList)
+                {
+                    if (item.m_ITask == tsk)
                     {
                         item.Destroy();
                         break;

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using Torrario.Common;
 using Xunit;
 
 namespace Game.Tests
@@ -47,6 +49,28 @@ namespace Game.Tests
 			Assert.Contains("DrawNum (178,976) = 18", Play.Run(Home + "screen", save, quit: false));
 			Play.Run("seed 1;" + Home + Search, save);
 			Assert.Contains("DrawNum (178,976) = 16", Play.Run(Home + "screen", save));
+		}
+
+		sealed class Job : ITorrarioTask
+		{
+			public Action<ITorrarioTaskControl> OnInit, OnMain;
+			public int Mains, Exits;
+			public void Init(ITorrarioTaskControl con) => OnInit?.Invoke(con);
+			public void Main(ITorrarioTaskControl con) { Mains++; OnMain?.Invoke(con); }
+			public void Exit(ITorrarioTaskControl con) => Exits++;
+		}
+
+		[Fact]
+		public void DestroyedTasksExitWithTheirChildrenAndAChildDestroyedAsItIsAddedExitsToo()
+		{
+			var tasks = (TaskManager)Activator.CreateInstance(typeof(TaskManager), true);
+			var grandchild = new Job();
+			var child = new Job { OnInit = con => con.AddChildTask(grandchild), OnMain = con => con.Destroy() };
+			var dropped = new Job();
+			tasks.EntryTop(new Job { OnInit = con => { con.AddChildTask(child); con.AddChildTask(dropped); con.DestroyChildTask(dropped); } });
+			for (int i = 0; i < 5; i++) tasks.Main();
+			foreach (var job in new[] { child, grandchild, dropped })
+				Assert.Equal((1, 1), (job.Mains, job.Exits));
 		}
 	}
 }
