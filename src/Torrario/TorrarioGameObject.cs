@@ -97,6 +97,7 @@ namespace Torrario
             // 位置設定
             public void SetPosition(Vector3 pos)
             {
+                m_PosW = pos;
                 gameObject.transform.localPosition = pos;
             }
             public void SetPositionXYZ(float x, float y, float z)

@@ -51,6 +51,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SingleAxisSettersKeepThePlaceSetPositionGave()
+		{
+			var bt = Button(0, 0, 1, 0);
+			bt.SetPosition(new Vector3(1, 2, 0));
+			bt.SetPositionZ(-0.2f);
+			Assert.Equal((1f, 2f), (bt.transform.localPosition.x, bt.transform.localPosition.y));
+			Assert.True(Press(bt, 1, 2));
+			Object.Destroy(bt.gameObject);
+		}
+
+		[Fact]
 		public void PriorityLocksBlockTheirButtonsUntilCleared()
 		{
 			var low = Button(-2, 0, 1, 10);
