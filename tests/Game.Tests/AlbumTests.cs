@@ -30,6 +30,16 @@ namespace Game.Tests
 		static int Count(string s, string what) => Regex.Matches(s, Regex.Escape(what)).Count;
 
 		[Fact]
+		public void AZeroFilledNumberWiderThanItsWidthShowsEveryDigit()
+		{
+			Play.Boot();
+			var n = DrawNum.Create(null, "number_ap", DrawNum.eALIGN.CENTER);
+			n.SetNumMaxDigitFillZero(123, 2);
+			Assert.Equal(3, n.transform.childCount);
+			UnityEngine.Object.Destroy(n.gameObject);
+		}
+
+		[Fact]
 		public void PagesShowJoinedFriendsAndTurnWithArrowsAndFlicks()
 		{
 			var s = Play.Screens(Play.Run(Open + "screen;tap botton_change_1;frames 100;screen;drag 150 500 400 500 10;frames 100;screen", Save(50)));

@@ -23,6 +23,7 @@ namespace Torrario.Common
 		private uint m_Digit;                /* 桁数                   */
 		private uint m_MaxDigit;             /* 最大桁数               */
 		private Int64 m_SaveNum;             /* 表示番号保存           */
+		private uint m_SaveMaxDigit;
 		private float m_Nw;
 		private int m_OrderInLayer;
 		eALIGN m_Align;
@@ -116,13 +117,14 @@ namespace Torrario.Common
 		/* 数値表示 */
 		private void NumDisp(Int64 num)
 		{
-			// Skips the rebuild when the same number is shown again. m_Digit of 0 means nothing
-			// has been shown yet.
-			if((m_Digit != 0) && (m_SaveNum == num))
+			// Skips the rebuild when the same number is shown again with the same forced width.
+			// m_Digit of 0 means nothing has been shown yet.
+			if((m_Digit != 0) && (m_SaveNum == num) && (m_SaveMaxDigit == m_MaxDigit))
 			{
 				return;
 			}
 			m_SaveNum = num;
+			m_SaveMaxDigit = m_MaxDigit;
 
 			/* オブジェクト除去 */
 			if(m_NumObjArray != null)
@@ -165,9 +167,10 @@ namespace Torrario.Common
 			}
 
 			/* 最大桁数設定の優先 */
-			if(m_MaxDigit > 0)
+			if(m_MaxDigit > m_Digit)
 			{
-				// A forced width replaces the counted width, even when the number has more digits.
+				// A forced width replaces the counted width only when it is wider, so a number with
+				// more digits still shows them all.
 				m_Digit = m_MaxDigit;
 			}
 
