@@ -19,7 +19,7 @@ namespace Torrario
             void Start()
             {
                 m_SRend = GetComponent<SpriteRenderer>();
-                if ( m_SRend != null )
+                if ( m_SRend != null && m_SRend.sprite != null )
                 {
                     Rect rect = m_SRend.sprite.textureRect;
                     m_TexRect.width = rect.width*0.01f;
