@@ -308,53 +308,51 @@ public sealed class GMSysFile
                 }
 
                 if (defFlag )
+                try
                 {
-                    try
-                    {
-                        // The file header is 16 bytes: tag, magic number, total size, then the chunk
-                        // count. Chunks start at offset 16.
-                        int idx = 16;
-                        int m_MagicNo = TorrarioEData.GetByteArrayInt(dat, 4);
-                        int m_DataSize = TorrarioEData.GetByteArrayInt(dat, 8);
-                        int m_DataSum = TorrarioEData.GetByteArrayInt(dat, 12);
+                    // The file header is 16 bytes: tag, magic number, total size, then the chunk
+                    // count. Chunks start at offset 16.
+                    int idx = 16;
+                    int m_MagicNo = TorrarioEData.GetByteArrayInt(dat, 4);
+                    int m_DataSize = TorrarioEData.GetByteArrayInt(dat, 8);
+                    int m_DataSum = TorrarioEData.GetByteArrayInt(dat, 12);
 
-                        // The stored size must equal the bytes actually read. A truncated or padded
-                        // file is rejected, and the next-older slot is tried.
-                        if (m_MagicNo == _MAGICNO && dat.Length == m_DataSize)
+                    // The stored size must equal the bytes actually read. A truncated or padded
+                    // file is rejected, and the next-older slot is tried.
+                    if (m_MagicNo == _MAGICNO && dat.Length == m_DataSize)
+                    {
+                        int dataIdx = 0;
+                        for (int i = 0; i < m_DataSum; ++i)
                         {
-                            int dataIdx = 0;
-                            for (int i = 0; i < m_DataSum; ++i)
+                            GMFileIChunk gmChunk = new GMFileIChunk();
+                            int dataSize = gmChunk.SetArray(dat, idx + dataIdx);
+                            if (dataSize > 0)
                             {
-                                GMFileIChunk gmChunk = new GMFileIChunk();
-                                int dataSize = gmChunk.SetArray(dat, idx + dataIdx);
-                                if (dataSize > 0)
-                                {
-                                    m_ChunkList.Add(gmChunk);
-                                    dataIdx += dataSize;
-                                }
-                                else
-                                {
-                                    // A bad chunk stops decoding this file; the chunks already added
-                                    // are dropped before the next-older file is read.
-                                    TorrarioFile.AddLog("Data Decord Error (" + fbase + ")");
-                                    defFlag = false;
-                                    break;
-                                }
+                                m_ChunkList.Add(gmChunk);
+                                dataIdx += dataSize;
+                            }
+                            else
+                            {
+                                // A bad chunk stops decoding this file; the chunks already added
+                                // are dropped before the next-older file is read.
+                                TorrarioFile.AddLog("Data Decord Error (" + fbase + ")");
+                                defFlag = false;
+                                break;
                             }
                         }
-                        else
-                        {
-                            TorrarioFile.AddLog("Magic Error (" + fbase + ")");
-                            defFlag = false;
-                        }
                     }
-                    catch
+                    else
                     {
-                        // A header or chunk that runs past the end of a damaged file fails the file
-                        // like a bad chunk does, and the lock is still released below.
-                        TorrarioFile.AddLog("Data Decord Error (" + fbase + ")");
+                        TorrarioFile.AddLog("Magic Error (" + fbase + ")");
                         defFlag = false;
                     }
+                }
+                catch
+                {
+                    // A header or chunk that runs past the end of a damaged file fails the file
+                    // like a bad chunk does, and the lock is still released below.
+                    TorrarioFile.AddLog("Data Decord Error (" + fbase + ")");
+                    defFlag = false;
                 }
                 if (defFlag)
                 {
