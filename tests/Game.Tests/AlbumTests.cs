@@ -13,6 +13,7 @@ namespace Game.Tests
 		/// process is left as it was.</summary>
 		static string Save(int ap, int closes = 0)
 		{
+			Play.Boot();
 			string dir = Play.Saved(), was = UnityEngine.Device.SaveFolder;
 			UnityEngine.Device.SaveFolder = dir;
 			var f = new GMSysFile();
