@@ -849,14 +849,14 @@ namespace Valrabex {
                     GameData.AreaData area14 = GameData.Area.GetAreaData(GameData.NData.m_n14);
                     if (area14.IsOpen() && GameData.Friend.GetNowFriendCount() < 100)
                     {
+                        // This is set before the nested Check call, so if "final" invokes its
+                        // callback before returning, the TO_FADE_IN that the callback sets is
+                        // not overwritten afterwards.
+                        m_Seq = eSEQ.EVENT_WAIT;
                         Event.Trigger.Check("final", (isTriggerd2) =>
                         {
                             m_Seq = eSEQ.TO_FADE_IN;
                         });
-                        // This is set after the nested Check call, so if "final" invokes its
-                        // callback before returning, EVENT_WAIT overwrites the TO_FADE_IN that the
-                        // callback just set and the home screen stays stuck.
-                        m_Seq = eSEQ.EVENT_WAIT;
                     }
                 }
             });
