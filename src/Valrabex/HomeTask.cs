@@ -886,13 +886,18 @@ namespace Valrabex {
         }
 
         /// <summary>
-        /// Only the background, the info panel and the album button are destroyed here.
+        /// The background, the info panel and the five buttons (with their effects and badges) are
+        /// destroyed here.
         /// </summary>
         public void Exit(ITorrarioTaskControl con)
         {
             GameObject.Destroy(m_BgObj);
             GameObject.Destroy(m_HomeInfo.gameObject);
             GameObject.Destroy(m_BtAlbum.gameObject);
+            GameObject.Destroy(m_BtShop.gameObject);
+            GameObject.Destroy(m_BtPoint.gameObject);
+            GameObject.Destroy(m_BtMenu.gameObject);
+            GameObject.Destroy(m_BtMovie.gameObject);
         }
 
         GameObject m_BgObj;
