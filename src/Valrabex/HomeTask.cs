@@ -827,6 +827,7 @@ namespace Valrabex {
 
                 case eSEQ.TO_FADE_IN:
                     HomeTouchMapMoveEnable(true);
+                    HomeTouchEnable(false);
                     m_Seq = eSEQ.FADE_IN;
                     break;
             }//switch
