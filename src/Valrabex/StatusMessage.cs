@@ -178,8 +178,9 @@ namespace Valrabex
                     // 72 is counted down in FrameT units; the inline note gives it as one second.
                     // A new request restarts the timer.
                     m_Wait = 72.0f;      //１秒間表示
-                    // If a different type was already showing, it stays active. Only the latest
-                    // type is hidden when the timer ends.
+                    // A notice of a different type that is still showing is hidden first, so only
+                    // the latest type is shown and hidden when the timer ends.
+                    foreach ( var obj in m_Obj ) obj.SetActive( false );
                     m_Obj[ (int)StatusMessage.m_Type ].SetActive( true );
                     StatusMessage.m_Req = 0;
                 } else {

@@ -206,6 +206,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANewStatusMessageHidesTheOneStillShowingAndBothAreGoneAfter()
+		{
+			Play.Boot();
+			Valrabex.ResourceManager.LoadGroup("HOME");
+			var t = new Valrabex.StatusMessage.Task();
+			t.Init(null);
+			var shown = (UnityEngine.GameObject[])typeof(Valrabex.StatusMessage.Task).GetField("m_Obj", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t);
+			Valrabex.StatusMessage.Req(Valrabex.StatusMessage.eTYPE.NO_AP);
+			t.Main(null);
+			Valrabex.StatusMessage.Req(Valrabex.StatusMessage.eTYPE.NO_COIN);
+			t.Main(null);
+			Assert.False(shown[2].activeSelf);
+			for (int i = 0; i < 80; i++) t.Main(null);
+			Assert.False(Valrabex.StatusMessage.IsBusy());
+			Assert.All(shown, o => Assert.False(o.activeSelf));
+			t.Exit(null);
+		}
+
+		[Fact]
 		public void LeavingHomeTakesAllItsButtonsAway()
 		{
 			Play.Boot();
