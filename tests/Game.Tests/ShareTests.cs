@@ -1,5 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Torrario;
+using Torrario.Common;
 using Xunit;
 
 namespace Game.Tests
@@ -30,6 +34,25 @@ namespace Game.Tests
 			Assert.Contains("UnityPlayerActivity.TORRARIOShare mission of make 100 friends " + Path.Combine(save, "external", "friend100cap.png") + "\n", s[2]);
 			Assert.DoesNotContain("botton_sns2", s[2]);
 			Assert.Contains("tomokatu_bg_en(Clone)", s[3]); // unlocked after back
+		}
+
+		[Fact]
+		public void AShareTaskMadeAgainScalesInAndEnablesItsNewButton()
+		{
+			Play.Boot();
+			var bt = typeof(Valrabex.Social.Task).GetField("m_Bt", BindingFlags.NonPublic | BindingFlags.Static);
+			for (int run = 0; run < 2; run++)
+			{
+				var t = new Valrabex.Social.Task();
+				t.Init(null);
+				Valrabex.Social.Task.Open();
+				for (int i = 0; i < 60; i++) { UnityEngine.Engine.Frame(); t.Main(null); }
+				var b = (TorrarioTouchButton)bt.GetValue(null);
+				Assert.True(b.touchEnable);
+				Assert.Equal(1f, b.transform.localScale.x, 2);
+				t.Exit(null);
+				UnityEngine.Object.Destroy(b.gameObject);
+			}
 		}
 	}
 }

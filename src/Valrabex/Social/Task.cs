@@ -58,6 +58,8 @@ namespace Valrabex.Social
 
             // Cleared so no capture is pending when the button appears.
             ScreenCapture.g_Cap = false;
+            // Back to INIT, so Open() scales in this task's new button.
+            m_Seq = eSEQ.INIT;
         }
 
         public void Main( ITorrarioTaskControl con )
