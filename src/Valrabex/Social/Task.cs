@@ -125,6 +125,7 @@ namespace Valrabex.Social
 
         public void Exit(ITorrarioTaskControl con)
         {
+            GameObject.Destroy( m_Bt.gameObject );
         }
         public static void Open()
         {
