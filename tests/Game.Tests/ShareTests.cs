@@ -54,5 +54,20 @@ namespace Game.Tests
 				UnityEngine.Object.Destroy(b.gameObject);
 			}
 		}
+
+		[Fact]
+		public void ThePermissionPromptClosesWhenTheRequestAnswersAnyStatusBut_2()
+		{
+			Play.Boot();
+			Valrabex.ResourceManager.LoadGroup("BOOT2");
+			var type = typeof(Valrabex.Social.Task).Assembly.GetType("Valrabex.Social.PermissionTask");
+			var prompt = (ITorrarioTask)Activator.CreateInstance(type, true);
+			var seq = type.GetField("m_Seq", BindingFlags.NonPublic | BindingFlags.Instance);
+			prompt.Init(null);
+			seq.SetValue(prompt, Enum.Parse(seq.FieldType, "PERMISSION_CHECK")); // Yes was tapped; the device answers 1
+			prompt.Main(null);
+			Assert.Equal("CLOSE", seq.GetValue(prompt).ToString());
+			prompt.Exit(null);
+		}
 	}
 }

@@ -323,8 +323,6 @@ namespace Valrabex.Social
                     // Status 0 and any other value besides -2 both close the prompt; only -2 keeps
                     // it open with the second message.
                     int sts = TorrarioSystem.GetPermissionStatus();
-                    // This overwrite forces the -2 path whatever GetPermissionStatus returned.
-                    sts = -2;
                     if ( sts == 0 )
                     {
                         m_BG.Close( 0 );
