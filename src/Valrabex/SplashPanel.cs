@@ -58,7 +58,7 @@ namespace Valrabex
 					spr1.sortingLayerName  = spr0.sortingLayerName;
 
 					gObj2.transform.SetParent( m_BtObj.transform );
-					gObj2.transform.position = new Vector3( 0, 0, -.1f );
+					gObj2.transform.localPosition = new Vector3( 0, 0, -.1f );
 					gObj2.transform.localScale = new Vector3( 1f, 1f, 1f );
 				}
 				else
