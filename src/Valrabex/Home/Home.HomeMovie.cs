@@ -193,8 +193,8 @@ namespace Valrabex.Home
 			case eSEQ.MOVIE_CHECK :
 				{
 					// Playing() returns 0 while waiting, a positive value once playing, and a
-					// negative value on failure. On failure the music resumes and the panel closes
-					// before the error panel is shown.
+					// negative value on failure. On failure the banner and music come back and the
+					// panel closes before the error panel is shown.
 					int ret = Valrabex.Common.Ad.Movie.Playing() ;
 					if( ret == 0 )
 					{
@@ -207,6 +207,7 @@ namespace Valrabex.Home
 					}
 					else
 					{
+						Valrabex.Common.Ad.ShowBanner() ;
 						Valrabex.Common.Sound.MusicContinue() ;
 						m_PanelOpen.Close() ;
 						m_Seq = eSEQ.MOVIE_ERROR_OPEN ;
