@@ -72,7 +72,7 @@ namespace Valrabex {
 			GameObject obj = ResourceManager.GetObject( str );
 			GameObject newObj = GameObject.Instantiate( obj );
 			// The panel clears m_MesPanel through MessageClear when its timer ends, which is what
-			// ends MessageBusy.
+			// ends MessageBusy; an earlier panel's timer leaves a newer panel in place.
 			m_MesPanel = newObj.GetComponent<SerchMessagePanel>();
 			m_MesPanel.m_SerchMessage = this;
 			m_MesPanel.SetPositionXYZ( 0, yOfs, -4.6f );
@@ -94,9 +94,9 @@ namespace Valrabex {
 			
 			return false;
 		}
-		public void MessageClear()
+		public void MessageClear( SerchMessagePanel panel )
 		{
-			m_MesPanel = null;
+			if( m_MesPanel == panel ) m_MesPanel = null;
 		}
 		#endregion
 
@@ -129,7 +129,7 @@ namespace Valrabex {
 				GameObject.Destroy( this.gameObject );
 				// Cleared after Destroy is queued; Destroy takes effect at end of frame, so the
 				// owner sees null first.
-				m_SerchMessage.MessageClear();
+				m_SerchMessage.MessageClear( this );
 				m_SerchMessage = null;
 			}
 			
