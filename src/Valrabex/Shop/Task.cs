@@ -95,7 +95,7 @@ public sealed class Task : ITorrarioTask {
 							Sound.SE_CANCEL();
 							m_Seq		= eSEQ.EXIT;
 							// Leaves the loop only; ExitFlag can still be set if the other-shop
-							// button went up in the same frame.
+							// button went up in the same frame, but leaving wins below.
 							break;
 						}
 					}
@@ -107,7 +107,7 @@ public sealed class Task : ITorrarioTask {
 					}
 				}
 			}
-			if( ExitFlag == true ) {
+			if( ExitFlag == true && m_Seq == eSEQ.MAIN ) {
 				Sound.SE_OK();
 				m_ShopPanel.ChangeClose();
 				m_Seq			= eSEQ.CHANGE;
