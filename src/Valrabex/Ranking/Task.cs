@@ -113,8 +113,9 @@ namespace Valrabex.Ranking
 		// ------------------------------
 		public void Exit( ITorrarioTaskControl con )
 		{
-			// The panel is destroyed before its resource group is unloaded.
+			// The panel and its background are destroyed before the resource group is unloaded.
 			GameObject.Destroy( m_RankingPanel.gameObject );
+			GameObject.Destroy( m_BG.gameObject );
 
 			// リソースグループを破棄
 			ResourceManager.UnLoadGroup( "RANKING" );
