@@ -798,7 +798,7 @@ namespace Valrabex.Album {
 				case eSEQ.CLOSE:
 					bool closeBusy = false;
 					for ( int i = 0; i < NUM_MOVE; i++ ) {
-						closeBusy = m_IconMove[i].Update();
+						closeBusy |= m_IconMove[i].Update();
 					}
 					if( closeBusy == true ) {
 						break;
