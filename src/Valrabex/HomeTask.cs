@@ -827,6 +827,7 @@ namespace Valrabex {
 
                 case eSEQ.TO_FADE_IN:
                     HomeTouchMapMoveEnable(true);
+                    HomeTouchEnable(false);
                     m_Seq = eSEQ.FADE_IN;
                     break;
             }//switch
@@ -849,14 +850,14 @@ namespace Valrabex {
                     GameData.AreaData area14 = GameData.Area.GetAreaData(GameData.NData.m_n14);
                     if (area14.IsOpen() && GameData.Friend.GetNowFriendCount() < 100)
                     {
+                        // This is set before the nested Check call, so if "final" invokes its
+                        // callback before returning, the TO_FADE_IN that the callback sets is
+                        // not overwritten afterwards.
+                        m_Seq = eSEQ.EVENT_WAIT;
                         Event.Trigger.Check("final", (isTriggerd2) =>
                         {
                             m_Seq = eSEQ.TO_FADE_IN;
                         });
-                        // This is set after the nested Check call, so if "final" invokes its
-                        // callback before returning, EVENT_WAIT overwrites the TO_FADE_IN that the
-                        // callback just set and the home screen stays stuck.
-                        m_Seq = eSEQ.EVENT_WAIT;
                     }
                 }
             });
@@ -886,13 +887,18 @@ namespace Valrabex {
         }
 
         /// <summary>
-        /// Only the background, the info panel and the album button are destroyed here.
+        /// The background, the info panel and the five buttons (with their effects and badges) are
+        /// destroyed here.
         /// </summary>
         public void Exit(ITorrarioTaskControl con)
         {
             GameObject.Destroy(m_BgObj);
             GameObject.Destroy(m_HomeInfo.gameObject);
             GameObject.Destroy(m_BtAlbum.gameObject);
+            GameObject.Destroy(m_BtShop.gameObject);
+            GameObject.Destroy(m_BtPoint.gameObject);
+            GameObject.Destroy(m_BtMenu.gameObject);
+            GameObject.Destroy(m_BtMovie.gameObject);
         }
 
         GameObject m_BgObj;
