@@ -31,6 +31,9 @@ namespace Game.Tests
 			Assert.Contains("Nend.AdClicked", s[1]);
 			Assert.Contains("result_bg_en(Clone)", s[1]);
 			Assert.DoesNotContain("result_bg_en", s[2]);
+			// the image hangs below its top edge (288,412): a tap on its lower half is a click too
+			string low = Play.Run(Home + "tap area_panel01_en;frames 100;tap botton_tansaku2_en;frames 700;" + Shot + Shot + "tap 288 262;frames 30;screen", EventTests.Save(1, 1, 0, 0));
+			Assert.Contains("Nend.AdClicked", low);
 		}
 	}
 }

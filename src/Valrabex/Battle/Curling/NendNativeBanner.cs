@@ -89,8 +89,9 @@ namespace Valrabex.Battle.Curling
 
                             //任意で拡大したいならMathfで係数を調整
                             m_TouchCol.size = new Vector2( (width*coefficient2)/100f, (height*coefficient2)/100f);
+                            m_TouchCol.offset = new Vector2( 0f, -m_TouchCol.size.y/2f );
                             // A top-centre pivot makes the image hang down from this object's
-                            // origin.
+                            // origin; the collider above is moved down to cover it.
                             m_NendNativeAdImage.sprite = Sprite.Create(texture, new Rect(0, 0, (float)texture.width, (float)texture.height), new Vector2(0.5f, 1f), coefficient*100f);
                             
                             //320ピクセル幅から逆計算した画像の縦サイズ
