@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Torrario.Common;
 using UnityEngine;
@@ -216,6 +217,30 @@ namespace Game.Tests
 				Assert.Equal(Manage.GetStoneRetentionNum().Get(), balls.Count);
 				Assert.All(balls, p => Assert.Equal(1.2f, p.x));
 				Assert.Equal(balls.Count, balls.Select(p => p.y).Distinct().Count());
+			});
+		}
+
+		[Fact]
+		public void ABlockWithNoSpotsPlacesNothingAndTheNextRoundPlacesItsBlocks()
+		{
+			WithTask(1, (task, con, fd) =>
+			{
+				var type = typeof(Task).Assembly.GetType("Valrabex.Battle.Curling.ObstacleData");
+				var data = System.Activator.CreateInstance(type, true);
+				var init = type.GetMethod("Init");
+				var tables = (List<GameExtTable>)typeof(GameExtData).GetField("m_ExtList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameExtData.Instance);
+				var spots = tables.Find(t => t.GetName() == "block_position");
+				int walls() => Engine.ActiveObjects.Count(g => g.name == "Bobj_wall1(Clone)");
+				int before = walls();
+				tables.Remove(spots);
+				try { init.Invoke(data, new object[] { 1 }); }
+				finally { tables.Add(spots); }
+				Assert.Equal(before, walls());
+				init.Invoke(data, new object[] { 1 });
+				Assert.Equal(before + 3, walls());
+				type.GetMethod("Destroy").Invoke(data, null);
+				Engine.Frame();
+				Assert.Equal(before, walls());
 			});
 		}
 

@@ -101,6 +101,7 @@ namespace Valrabex.Battle.Curling
 			{
 				UnityEngine.Object.Destroy( m_ObstacleArray[i].gameObject );
 			}
+			m_ObstacleCount = 0;
 		}
 
 		//--------------------------------------------------
@@ -254,6 +255,7 @@ namespace Valrabex.Battle.Curling
 			// With no spots defined, no objects are created at all.
 			if ( m_ObstaclePosData.Count == 0 )
 			{
+				m_ObstacleCount = 0;
 				return;
 			}
 
