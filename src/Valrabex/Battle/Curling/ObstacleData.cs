@@ -50,7 +50,8 @@ namespace Valrabex.Battle.Curling
 			// spot in order.
 			for ( uint i = 0; i < 100; i++ )
 			{
-				int idx = (int)( UnityEngine.Random.value * count ) + 1;
+				// Random.value can be 1.0, which wraps to the first spot.
+				int idx = (int)( UnityEngine.Random.value * count ) % count + 1;
 
 				bool bExists = false;
 				for ( uint j = 0; j < m_ObstacleCount; j++ )
