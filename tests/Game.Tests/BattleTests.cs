@@ -284,6 +284,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AScoredStoneAddsPointsUntilItsLastPopupIsOut()
+		{
+			WithTask(1, (task, con, fd) =>
+			{
+				var stone = Object.Instantiate(Resources.Load<GameObject>("Prefabs/battle/utama/UtamaG03")).GetComponent<Stone>();
+				stone.transform.position = new Vector3(0, 2.3f, 0);
+				Engine.Frame();
+				Status.RoundInit();
+				Status.PoitAddClear();
+				Status.ComboDispClear();
+				stone.PointCheck();
+				var coll = stone.GetStoneCollision();
+				Status.ComboCheck2(coll);
+				Assert.True(coll.IsPointAdd());
+				for (int i = 0; i < 120; i++) Engine.Frame();
+				Assert.False(coll.IsPointAdd());
+				foreach (var t in Status.m_PointTicketList.ToList()) Status.RecoveryPointTicket(t);
+				Object.Destroy(stone.gameObject);
+			});
+		}
+
+		[Fact]
 		public void ResultRatesByStrokesPaysAtMostEightCoinsAndKeepsTheBestStrokes()
 		{
 			WithTask(1, (task, con, fd) =>

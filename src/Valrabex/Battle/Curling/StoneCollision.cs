@@ -150,12 +150,12 @@ namespace Valrabex.Battle.Curling
         }
 
         /// <summary>
-        /// Reports true while a countdown is still running, but the spawn branch resets it to the
-        /// nonzero m_PointWaitSet.
+        /// Reports true while point popups or the miss marker are still to come; the wait
+        /// countdown alone can't tell, as the spawn branch resets it to the nonzero m_PointWaitSet.
         /// </summary>
         public bool IsPointAdd()
         {
-            if (this.m_AddPointWait != 0f)
+            if (this.m_AddPoint > 0 || this.m_MisDisp)
             {
                 return true;
             }
