@@ -306,6 +306,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheAimGuideEndsWhereItsPathMeetsNoWall()
+		{
+			WithTask(1, (task, con, fd) =>
+			{
+				GameObject Wall(float x) { var w = new GameObject("wall") { tag = "stagecoll" }; w.transform.position = new Vector3(x, 100, 0); w.AddComponent<BoxCollider2D>().size = new Vector2(1, 4); return w; }
+				var walls = new[] { Wall(97), Wall(103) };
+				var guide = new GameObject("guide").AddComponent<StoneTrajectory>();
+				guide.Init();
+				int markers() => Engine.ActiveObjects.Count(g => g.name.StartsWith("lineguid_b"));
+				guide.SetPositionAndDir(new Vector2(100, 100), new Vector2(1, 0));
+				Engine.Frame();
+				Assert.True(markers() > 0);
+				// straight up meets no wall: no marker, none along the last aim's bounces
+				guide.SetPositionAndDir(new Vector2(100, 100), new Vector2(0, 1));
+				Engine.Frame();
+				Assert.Equal(0, markers());
+				Object.Destroy(guide.gameObject);
+				foreach (var w in walls) Object.Destroy(w);
+			});
+		}
+
+		[Fact]
 		public void ResultRatesByStrokesPaysAtMostEightCoinsAndKeepsTheBestStrokes()
 		{
 			WithTask(1, (task, con, fd) =>

@@ -176,7 +176,7 @@ namespace Valrabex.Battle.Curling
             this.m_Dir[0] = dir;
             Array.Clear(this.m_Hit, 0, this.m_Hit.Length);
             // Segment i+1 starts at hit i reflected off its normal; if a segment hits nothing, the
-            // later entries are from an older aim and stay unused, since Update skips empty hits.
+            // path ends there, as the later entries are from an older aim.
             for (int i = 0; i < this.m_HitMax; i++)
             {
                 Vector2 vector = this.m_Pos[i];
@@ -198,6 +198,10 @@ namespace Valrabex.Battle.Curling
                             break;
                         }
                     }
+                }
+                if (this.m_Hit[i].collider == null)
+                {
+                    break;
                 }
             }
         }
