@@ -28,7 +28,8 @@ namespace Valrabex.Battle.Curling
         {
             for (var i = 0; i < m_HitMax; i++)
             {
-                Destroy(m_Line[i]);
+                Destroy(m_Line[i].material);
+                Destroy(m_Line[i].gameObject);
             }
             for (var i = 0; i < m_GuidMax; i++)
             {
