@@ -245,6 +245,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFriendWithOneAreaKeepsItAfterAThrow()
+		{
+			Play.Boot();
+			var areas = Friend.GetPareaData(Friend.m_FriendDataArray[0].GetPareaID()).m_stPareaList;
+			var all = areas.ToList();
+			areas.RemoveRange(1, areas.Count - 1);
+			try
+			{
+				WithTask(1, (task, con, fd) =>
+				{
+					for (int i = 0; i < 60; i++) task.Main(con);
+					// a throw ends: the next area is picked, and the only one is area 0 again
+					typeof(Task).GetMethod("PAreaChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, null);
+					for (int i = 0; i < 60; i++) task.Main(con);
+					Assert.Contains(Engine.ActiveObjects, g => g.name == all[0] + "(Clone)");
+				});
+			}
+			finally { areas.Clear(); areas.AddRange(all); }
+		}
+
+		[Fact]
 		public void InnermostRingCountsItsMultipleOfTheStonePointsAndAMissTakesATicket()
 		{
 			WithTask(1, (task, con, fd) =>

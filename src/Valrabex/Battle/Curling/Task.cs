@@ -328,14 +328,14 @@ namespace Valrabex.Battle.Curling
                     break;
                 }
             }
-            // If the pick still equals the one being shown, step forward by one, wrapping to 1
-            // rather than 0.
+            // If the pick still equals the one being shown, step forward by one, wrapping to 0
+            // past the last.
             if (this.m_PareaObjPoSave == this.m_PareaObjPo)
             {
                 this.m_PareaObjPo++;
                 if (this.m_PareaObjPo >= this.m_PareaObjArray.Length)
                 {
-                    this.m_PareaObjPo = 1;
+                    this.m_PareaObjPo = 0;
                 }
             }
         }
