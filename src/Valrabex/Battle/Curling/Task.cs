@@ -253,7 +253,7 @@ namespace Valrabex.Battle.Curling
             this.ObstacleDestroy();
             UnityEngine.Object.Destroy(this.m_inputCSP);
             UnityEngine.Object.Destroy(this.m_lineGSP);
-            UnityEngine.Object.Destroy(this.m_TapHand);
+            UnityEngine.Object.Destroy(this.m_TapHand.gameObject);
             UnityEngine.Object.Destroy(this.m_Text.gameObject);
             RoundDisp.Release();
             UnityEngine.Object.Destroy(this.m_PObj);
