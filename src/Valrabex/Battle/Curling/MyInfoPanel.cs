@@ -189,6 +189,8 @@ namespace Valrabex.Battle.Curling
         {
             m_HP         = hp;
             m_bAddPoint  = false;
+            // Back to the linear fill speed, which an eased fill left at 1.
+            m_Md         = 10.0f;
             m_bDamage    = bDamage;
             // Every SetHP restarts the shake; bDamage is only stored.
             m_DamegeT    = 1.0f;
