@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Torrario.Common;
 using UnityEngine;
@@ -220,6 +221,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ABlockWithNoSpotsPlacesNothingAndTheNextRoundPlacesItsBlocks()
+		{
+			WithTask(1, (task, con, fd) =>
+			{
+				var type = typeof(Task).Assembly.GetType("Valrabex.Battle.Curling.ObstacleData");
+				var data = System.Activator.CreateInstance(type, true);
+				var init = type.GetMethod("Init");
+				var tables = (List<GameExtTable>)typeof(GameExtData).GetField("m_ExtList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameExtData.Instance);
+				var spots = tables.Find(t => t.GetName() == "block_position");
+				int walls() => Engine.ActiveObjects.Count(g => g.name == "Bobj_wall1(Clone)");
+				int before = walls();
+				tables.Remove(spots);
+				try { init.Invoke(data, new object[] { 1 }); }
+				finally { tables.Add(spots); }
+				Assert.Equal(before, walls());
+				init.Invoke(data, new object[] { 1 });
+				Assert.Equal(before + 3, walls());
+				type.GetMethod("Destroy").Invoke(data, null);
+				Engine.Frame();
+				Assert.Equal(before, walls());
+			});
+		}
+
+		[Fact]
+		public void AFriendWithOneAreaKeepsItAfterAThrow()
+		{
+			Play.Boot();
+			var areas = Friend.GetPareaData(Friend.m_FriendDataArray[0].GetPareaID()).m_stPareaList;
+			var all = areas.ToList();
+			areas.RemoveRange(1, areas.Count - 1);
+			try
+			{
+				WithTask(1, (task, con, fd) =>
+				{
+					for (int i = 0; i < 60; i++) task.Main(con);
+					// a throw ends: the next area is picked, and the only one is area 0 again
+					typeof(Task).GetMethod("PAreaChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, null);
+					for (int i = 0; i < 60; i++) task.Main(con);
+					Assert.Contains(Engine.ActiveObjects, g => g.name == all[0] + "(Clone)");
+				});
+			}
+			finally { areas.Clear(); areas.AddRange(all); }
+		}
+
+		[Fact]
 		public void InnermostRingCountsItsMultipleOfTheStonePointsAndAMissTakesATicket()
 		{
 			WithTask(1, (task, con, fd) =>
@@ -255,6 +301,50 @@ namespace Game.Tests
 				foreach (var t in Status.m_PointTicketList.ToList()) Status.RecoveryPointTicket(t);
 				Assert.False(Status.PointAddBusy());
 				Object.Destroy(stone.gameObject);
+			});
+		}
+
+		[Fact]
+		public void AScoredStoneAddsPointsUntilItsLastPopupIsOut()
+		{
+			WithTask(1, (task, con, fd) =>
+			{
+				var stone = Object.Instantiate(Resources.Load<GameObject>("Prefabs/battle/utama/UtamaG03")).GetComponent<Stone>();
+				stone.transform.position = new Vector3(0, 2.3f, 0);
+				Engine.Frame();
+				Status.RoundInit();
+				Status.PoitAddClear();
+				Status.ComboDispClear();
+				stone.PointCheck();
+				var coll = stone.GetStoneCollision();
+				Status.ComboCheck2(coll);
+				Assert.True(coll.IsPointAdd());
+				for (int i = 0; i < 120; i++) Engine.Frame();
+				Assert.False(coll.IsPointAdd());
+				foreach (var t in Status.m_PointTicketList.ToList()) Status.RecoveryPointTicket(t);
+				Object.Destroy(stone.gameObject);
+			});
+		}
+
+		[Fact]
+		public void TheAimGuideEndsWhereItsPathMeetsNoWall()
+		{
+			WithTask(1, (task, con, fd) =>
+			{
+				GameObject Wall(float x) { var w = new GameObject("wall") { tag = "stagecoll" }; w.transform.position = new Vector3(x, 100, 0); w.AddComponent<BoxCollider2D>().size = new Vector2(1, 4); return w; }
+				var walls = new[] { Wall(97), Wall(103) };
+				var guide = new GameObject("guide").AddComponent<StoneTrajectory>();
+				guide.Init();
+				int markers() => Engine.ActiveObjects.Count(g => g.name.StartsWith("lineguid_b"));
+				guide.SetPositionAndDir(new Vector2(100, 100), new Vector2(1, 0));
+				Engine.Frame();
+				Assert.True(markers() > 0);
+				// straight up meets no wall: no marker, none along the last aim's bounces
+				guide.SetPositionAndDir(new Vector2(100, 100), new Vector2(0, 1));
+				Engine.Frame();
+				Assert.Equal(0, markers());
+				Object.Destroy(guide.gameObject);
+				foreach (var w in walls) Object.Destroy(w);
 			});
 		}
 
