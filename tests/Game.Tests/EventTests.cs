@@ -162,5 +162,19 @@ namespace Game.Tests
 			for (int i = 0; i < 10; i++) task.Main(con);
 			Assert.Equal(new[] { "aFalse", "bTrue", "cFalse" }, got);
 		}
+
+		[Fact]
+		public void ARequestWithoutACallbackEndsAndTheNextOneRuns()
+		{
+			Play.Boot();
+			var con = new Con { Active = false };
+			var task = new Task();
+			task.Init(con);
+			var got = new List<string>();
+			Trigger.Check("final");
+			Trigger.Check("none", r => got.Add("a" + r));
+			for (int i = 0; i < 10; i++) task.Main(con);
+			Assert.Equal(new[] { "aFalse" }, got);
+		}
 	}
 }

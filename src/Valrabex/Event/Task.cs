@@ -110,9 +110,9 @@ namespace Valrabex.Event
                         // returning false.
                         if (con.IsTaskActive(m_Task) == false)
                         {
-                            // m_Result is called with no null check, but the one-argument
-                            // Trigger.Check queues a request with a null callback.
-                            m_Req.m_Result(m_IsTriggerd);
+                            // The one-argument Trigger.Check queues a request with a null
+                            // callback, so there is nothing to call back then.
+                            m_Req.m_Result?.Invoke(m_IsTriggerd);
                             Torrario.TorrarioTouchControll.TouchDisablePriorityClear("event");
                             m_Seq = eSEQ.INIT;
                         }
