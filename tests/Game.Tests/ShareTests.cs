@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Valrabex.Common;
 using Xunit;
 
 namespace Game.Tests
@@ -30,6 +32,19 @@ namespace Game.Tests
 			Assert.Contains("UnityPlayerActivity.TORRARIOShare mission of make 100 friends " + Path.Combine(save, "external", "friend100cap.png") + "\n", s[2]);
 			Assert.DoesNotContain("botton_sns2", s[2]);
 			Assert.Contains("tomokatu_bg_en(Clone)", s[3]); // unlocked after back
+		}
+
+		[Fact]
+		public void AFacebookShareOfACaptureEndsOnceTheDialogAnswers()
+		{
+			Play.Boot();
+			var bytes = typeof(ScreenCapture).GetField("m_TexByte", BindingFlags.NonPublic | BindingFlags.Static);
+			bytes.SetValue(null, new byte[] { 137, 80, 78, 71 });
+			Social.Init();
+			Social.PostMessage(Social.eTYPE.FACEBOOK);
+			for (int i = 0; i < 10; i++) Social.Update();
+			bytes.SetValue(null, null);
+			Assert.False(Social.IsBusy());
 		}
 	}
 }

@@ -192,8 +192,9 @@ namespace Valrabex.Common
 				}
 				else if (m_SubSeq == 1)
 				{
-					// Nothing shown here sets m_FBResult after the reset at 611, so this step
-					// waits until something else changes it.
+					// Polls the dialog's result, as CheckLogin polls the login's; 0 means it is
+					// still open.
+					m_FBResult = TorrarioSystem.GXPFBGetStatus();
 					if (m_FBResult == 0)
 					{
 						return true;
