@@ -57,6 +57,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NewFlagsOfATagTreeComeBackWithTheirChildren()
+		{
+			Play.Boot();
+			NewData.CreateTag("", "testRoot", "");
+			NewData.CreateTag("testRoot", "testChild", "tsch");
+			NewData.SetNew("testChild");
+			var f = new GMSysFile();
+			NewData.Save(f);
+			NewData.NewEnd("testChild");
+			NewData.Load(f);
+			Assert.True(NewData.IsNew("testChild"));
+		}
+
+		[Fact]
 		public void TableReaderAnswersDefaultsForUnknownTablesAndColumns()
 		{
 			Play.Boot();

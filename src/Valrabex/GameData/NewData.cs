@@ -71,6 +71,11 @@ namespace Valrabex.GameData
 				// Reads back whatever the file holds under this ID; the shown code does not check
 				// for null here.
 				m_isNew.Copy( new_data );
+
+				foreach( NewData.Tag tag in m_Child )
+				{
+					tag.Load( sysFile );
+				}
 			}
 			public void			Save( GMSysFile sysFile )
 			{
@@ -201,7 +206,7 @@ namespace Valrabex.GameData
 			// 先頭のタグを読み込む。
 			foreach( NewData.Tag tag in m_BaseTag )
 			{
-				// Only root tags are loaded; children are not loaded by this call.
+				// Each root tag loads its children too, as Save saves them.
 				tag.Load( sysFile );
 			}
 		}
