@@ -49,14 +49,19 @@ namespace Valrabex
 		//------------------------------------
 		public void Unload()
 		{
-			// Only the GameObject field is checked, so subclasses holding text, fonts or audio
-			// return here without releasing.
-			if(mResObj == null)
+			// Every field is checked, so subclasses holding text, fonts or audio, or a pending
+			// request, are released too.
+			if(mResObj == null && mResTxt == null && mResFont == null && mResTMPFont == null && mResFontMaterial == null && mResAudioClip == null && mResReq == null)
 			{
 				return;
 			}
 			mResReq = null;
 			mResObj = null;
+			mResTxt = null;
+			mResFont = null;
+			mResTMPFont = null;
+			mResFontMaterial = null;
+			mResAudioClip = null;
 			// Unloads every unreferenced asset in the game, not only this one.
 			Resources.UnloadUnusedAssets();
 			TorrarioDebug.Log("UnLoad(" + mName+")");

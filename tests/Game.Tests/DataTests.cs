@@ -71,6 +71,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void UnloadingAGroupReleasesItsSoundsAndFonts()
+		{
+			Play.Boot();
+			Valrabex.ResourceManager.AddResObjectAudioWithGroup("testGroup", "se", "sound/button26");
+			Valrabex.ResourceManager.AddResObjectFontWithGroup("testGroup", "font", "font/nishiki-teki");
+			Valrabex.ResourceManager.LoadGroup("testGroup");
+			Assert.NotNull(Valrabex.ResourceManager.GetAudioObject("testGroup", "se").mResAudioClip);
+			Assert.NotNull(Valrabex.ResourceManager.GetFontObject("testGroup", "font").mResFont);
+			Valrabex.ResourceManager.UnLoadGroup("testGroup");
+			Assert.Null(Valrabex.ResourceManager.GetAudioObject("testGroup", "se").mResAudioClip);
+			Assert.Null(Valrabex.ResourceManager.GetFontObject("testGroup", "font").mResFont);
+		}
+
+		[Fact]
 		public void TableReaderAnswersDefaultsForUnknownTablesAndColumns()
 		{
 			Play.Boot();
