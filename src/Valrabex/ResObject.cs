@@ -123,9 +123,14 @@ namespace Valrabex
 				return true;
 			}
 			// Result is taken once when done; after this, calls return false since the request is
-			// cleared.
-			mResObj = (GameObject)mResReq.asset;
+			// cleared. Entries that hold no GameObject (text, fonts) take their asset through their
+			// own Load.
+			mResObj = mResReq.asset as GameObject;
 			mResReq = null;
+			if(mResObj == null)
+			{
+				Load();
+			}
 			return false;
 		}
 	}

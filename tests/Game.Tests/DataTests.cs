@@ -85,6 +85,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AGroupOfTablesLoadsAsynchronously()
+		{
+			Play.Boot();
+			Valrabex.ResourceManager.AddResObjectTextWithGroup("testTables", "area", "data/area");
+			Valrabex.ResourceManager.LoadAsyncGroup("testTables");
+			while (Valrabex.ResourceManager.LoadBusyGroup("testTables")) { }
+			Assert.Equal(Valrabex.ResourceManager.GetRowData("BOOT", "areabin"), Valrabex.ResourceManager.GetRowData("testTables", "area"));
+		}
+
+		[Fact]
 		public void TableReaderAnswersDefaultsForUnknownTablesAndColumns()
 		{
 			Play.Boot();
