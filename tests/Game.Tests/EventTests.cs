@@ -164,6 +164,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheEndOfTutorial1GivesTheSearchBackButtonBack()
+		{
+			Play.Boot();
+			var back = TouchTests.Button(0, 0, 1, 0);
+			var arrow = TouchTests.Button(2, 0, 1, 0); // Check hides the map's arrow too
+			back.SetName("serch_back");
+			arrow.SetName("arrow_r");
+			Tutorial1.Check();
+			Assert.False(back.touchEnable);
+			Tutorial1.SetStep(Tutorial1.eSTEP.END);
+			Assert.True(back.touchEnable);
+			UnityEngine.Object.Destroy(back.gameObject);
+			UnityEngine.Object.Destroy(arrow.gameObject);
+		}
+
+		[Fact]
 		public void ARequestWithoutACallbackEndsAndTheNextOneRuns()
 		{
 			Play.Boot();

@@ -9,7 +9,7 @@ namespace Game.Tests
 	[Collection("game")]
 	public class TouchTests
 	{
-		static TorrarioTouchButton Button(float x, float y, float scaleY, int priority)
+		internal static TorrarioTouchButton Button(float x, float y, float scaleY, int priority)
 		{
 			if (Camera.main == null)
 			{

@@ -218,7 +218,7 @@ namespace Valrabex.Event
 			if( Busy() == false ) {
 				return;
 			}
-			// Only END restores colour and touch on the menus and map controls, releases the
+			// Only END restores colour and touch on the menus, map and search back controls, releases the
 			// "tuto1" lock and saves completion. Other steps only change m_Step in memory.
 			if( step == eSTEP.END ) {
 				TorrarioTouch touch;
@@ -242,6 +242,9 @@ namespace Valrabex.Event
 				touch = TorrarioTouchControll.GetTouch( "flick" );
 				touch.touchEnable = true;
 				touch.touchPriority = 0;
+				touch = TorrarioTouchControll.GetTouch( "serch_back" );
+				touch.touchEnable = true;
+				touch.SetColorARGB( 1.0f, 1.0f, 1.0f, 1.0f );
 
 				TorrarioTouchControll.TouchDisablePriorityClear( "tuto1" );
 				Manage.SetTuto1Step( (int)eSTEP.END );
