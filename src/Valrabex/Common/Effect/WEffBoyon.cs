@@ -118,9 +118,8 @@ namespace Valrabex.Common.Effect
 					}
 					if(m_Alpha2 >= 1f)
 					{
-						// This step is fixed per frame and ignores frame timing, unlike the swell
-						// above.
-						m_Alpha -= 0.12f;
+						// This step follows frame timing, as the swell above does.
+						m_Alpha -= TorrarioSystem.FrameT(0.12f);
 						if(m_Alpha <= 0f)
 						{
 							m_Alpha = 0f;
