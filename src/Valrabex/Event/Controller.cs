@@ -40,8 +40,12 @@ namespace Valrabex.Event
 		//各システム内でのイベント
 		static public bool Request(string type, QueParam param , System.Action<bool> result)
 		{
-			// There is no full check. A fifth pending request makes write equal to read, so all
-			// pending requests look gone, and later writes overwrite unread ones.
+			// A fifth pending request would make write equal to read, so that all pending requests
+			// would look gone; it is refused instead, and the pending ones are kept.
+			if ((m_QW + 1) % MAX_QUE == m_QR)
+			{
+				return false;
+			}
 			m_Que[m_QW].m_Type = type;
 			m_Que[m_QW].m_Result = result;
 			m_Que[m_QW].m_QueParam = param;
