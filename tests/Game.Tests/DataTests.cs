@@ -72,6 +72,44 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NewFlagsOfATagTreeComeBackWithTheirChildren()
+		{
+			Play.Boot();
+			NewData.CreateTag("", "testRoot", "");
+			NewData.CreateTag("testRoot", "testChild", "tsch");
+			NewData.SetNew("testChild");
+			var f = new GMSysFile();
+			NewData.Save(f);
+			NewData.NewEnd("testChild");
+			NewData.Load(f);
+			Assert.True(NewData.IsNew("testChild"));
+		}
+
+		[Fact]
+		public void UnloadingAGroupReleasesItsSoundsAndFonts()
+		{
+			Play.Boot();
+			Valrabex.ResourceManager.AddResObjectAudioWithGroup("testGroup", "se", "sound/button26");
+			Valrabex.ResourceManager.AddResObjectFontWithGroup("testGroup", "font", "font/nishiki-teki");
+			Valrabex.ResourceManager.LoadGroup("testGroup");
+			Assert.NotNull(Valrabex.ResourceManager.GetAudioObject("testGroup", "se").mResAudioClip);
+			Assert.NotNull(Valrabex.ResourceManager.GetFontObject("testGroup", "font").mResFont);
+			Valrabex.ResourceManager.UnLoadGroup("testGroup");
+			Assert.Null(Valrabex.ResourceManager.GetAudioObject("testGroup", "se").mResAudioClip);
+			Assert.Null(Valrabex.ResourceManager.GetFontObject("testGroup", "font").mResFont);
+		}
+
+		[Fact]
+		public void AGroupOfTablesLoadsAsynchronously()
+		{
+			Play.Boot();
+			Valrabex.ResourceManager.AddResObjectTextWithGroup("testTables", "area", "data/area");
+			Valrabex.ResourceManager.LoadAsyncGroup("testTables");
+			while (Valrabex.ResourceManager.LoadBusyGroup("testTables")) { }
+			Assert.Equal(Valrabex.ResourceManager.GetRowData("BOOT", "areabin"), Valrabex.ResourceManager.GetRowData("testTables", "area"));
+		}
+
+		[Fact]
 		public void TableReaderAnswersDefaultsForUnknownTablesAndColumns()
 		{
 			Play.Boot();

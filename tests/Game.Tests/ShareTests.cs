@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Torrario;
 using Torrario.Common;
+using Valrabex.Common;
 using Xunit;
 
 namespace Game.Tests
@@ -68,6 +69,19 @@ namespace Game.Tests
 			prompt.Main(null);
 			Assert.Equal("CLOSE", seq.GetValue(prompt).ToString());
 			prompt.Exit(null);
+		}
+
+		[Fact]
+		public void AFacebookShareOfACaptureEndsOnceTheDialogAnswers()
+		{
+			Play.Boot();
+			var bytes = typeof(ScreenCapture).GetField("m_TexByte", BindingFlags.NonPublic | BindingFlags.Static);
+			bytes.SetValue(null, new byte[] { 137, 80, 78, 71 });
+			Social.Init();
+			Social.PostMessage(Social.eTYPE.FACEBOOK);
+			for (int i = 0; i < 10; i++) Social.Update();
+			bytes.SetValue(null, null);
+			Assert.False(Social.IsBusy());
 		}
 	}
 }
