@@ -136,7 +136,7 @@ namespace Game.Tests
 			Assert.Equal(passed, f.Get("evhfriend").Get());
 		}
 
-		sealed class Con : ITorrarioTaskControl
+		internal sealed class Con : ITorrarioTaskControl
 		{
 			public bool Active = true;
 			public void AddChildTask(ITorrarioTask tsk) { }

@@ -196,15 +196,6 @@ namespace Game.Tests
 			}, met);
 		}
 
-		/// <summary>A task control that runs none of the child tasks a task adds.</summary>
-		sealed class NoChildren : Torrario.Common.ITorrarioTaskControl
-		{
-			public void AddChildTask(Torrario.Common.ITorrarioTask t) { }
-			public void DestroyChildTask(Torrario.Common.ITorrarioTask t) { }
-			public bool IsTaskActive(Torrario.Common.ITorrarioTask t) => false;
-			public void Destroy() { }
-		}
-
 		[Fact]
 		public void ANewStatusMessageHidesTheOneStillShowingAndBothAreGoneAfter()
 		{
@@ -231,7 +222,7 @@ namespace Game.Tests
 			Valrabex.ResourceManager.LoadGroup("BOOT2");
 			Valrabex.ResourceManager.LoadGroup("HOME");
 			var home = new Valrabex.HomeTask();
-			home.Init(new NoChildren());
+			home.Init(new EventTests.Con { Active = false }); // runs none of the child tasks home adds
 			var buttons = new[] { "m_BtAlbum", "m_BtShop", "m_BtPoint", "m_BtMenu", "m_BtMovie" }
 				.Select(n => (UnityEngine.Object)typeof(Valrabex.HomeTask).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(home)).ToArray();
 			home.Exit(null);
