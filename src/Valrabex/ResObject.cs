@@ -123,9 +123,10 @@ namespace Valrabex
 				return true;
 			}
 			// Result is taken once when done; after this, calls return false since the request is
-			// cleared. Entries that hold no GameObject (text, fonts) take their asset through their
-			// own Load.
+			// cleared. A text entry keeps the table the request read; other entries that hold no
+			// GameObject (fonts, with their material) take their asset through their own Load.
 			mResObj = mResReq.asset as GameObject;
+			mResTxt = mResReq.asset as TextAsset;
 			mResReq = null;
 			if(mResObj == null)
 			{
