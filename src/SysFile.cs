@@ -87,8 +87,8 @@ class GMFileIChunk
         m_DataSize += nameSize;
         
         byte[] dataArray = data.GetArray();
-        int datasiSize = dataArray.Length;
-        m_DataSize += datasiSize;
+        int dataSize = dataArray.Length;
+        m_DataSize += dataSize;
 
         m_Data = new byte[m_DataSize];
 
@@ -101,7 +101,7 @@ class GMFileIChunk
             m_Data[headerSize + i] = nameArray[i];
         }
 
-        for (int i = 0; i < datasiSize; i++)
+        for (int i = 0; i < dataSize; i++)
         {
             m_Data[headerSize + nameSize +i] = dataArray[i];
         }
@@ -130,8 +130,8 @@ class GMFileIChunk
         int headerSize = 12;
         // Sizes come from the header. For size 22 and offset 15, the value is 7 bytes and the name
         // is 22-12-7=3 bytes.
-        int datasiSize = size - dataIdx;
-        int nameSize = size - headerSize - datasiSize;
+        int dataSize = size - dataIdx;
+        int nameSize = size - headerSize - dataSize;
         
         byte[] nameArray = new byte[nameSize];
         for (int i = 0; i < nameSize; ++i)
@@ -140,8 +140,8 @@ class GMFileIChunk
         }
         m_Name = System.Text.Encoding.UTF8.GetString( nameArray );
 
-        byte[] dataArray = new byte[datasiSize];
-        for (int i = 0; i < datasiSize; ++i)
+        byte[] dataArray = new byte[dataSize];
+        for (int i = 0; i < dataSize; ++i)
         {
             dataArray[i] = m_Data[dataIdx + i];
         }
@@ -206,7 +206,7 @@ public sealed class GMSysFile
             
             indexDataArray[i] = new IndexData();
             indexDataArray[i].idx = i;
-            indexDataArray[i].td = datetick;
+            indexDataArray[i].ticks = datetick;
         }
         // Bubble sort by update time, oldest first; each swap restarts the pass. After sorting,
         // index 0 is the oldest slot and the last index is the newest.
@@ -214,17 +214,17 @@ public sealed class GMSysFile
         while(sortFlag)
         {
             sortFlag = false;
-            long tmpDT = indexDataArray[0].td;
+            long tmpDT = indexDataArray[0].ticks;
             int tmpIDX = indexDataArray[0].idx;
             for (int i = 1; i < max; ++i)
             {
-                if (tmpDT > indexDataArray[i].td)
+                if (tmpDT > indexDataArray[i].ticks)
                 {
                     //	交代
-                    indexDataArray[i - 1].td = indexDataArray[i].td;
+                    indexDataArray[i - 1].ticks = indexDataArray[i].ticks;
                     indexDataArray[i - 1].idx = indexDataArray[i].idx;
 
-                    indexDataArray[i].td = tmpDT;
+                    indexDataArray[i].ticks = tmpDT;
                     indexDataArray[i].idx = tmpIDX;
 
                     sortFlag = true;
@@ -232,7 +232,7 @@ public sealed class GMSysFile
                 }
                 else
                 {
-                    tmpDT = indexDataArray[i].td;
+                    tmpDT = indexDataArray[i].ticks;
                     tmpIDX = indexDataArray[i].idx;
                 }
             }
@@ -261,7 +261,7 @@ public sealed class GMSysFile
         bool defFlag = false;
         foreach(IndexData id in indexDataArray)
         {
-            if ( id.td != 0 )
+            if ( id.ticks != 0 )
             {
                 defFlag = true;
                 break;
@@ -284,8 +284,8 @@ public sealed class GMSysFile
         {
 
             int fidx = indexDataArray[i2].idx;
-            string fbase = _FNAME_BASE + fidx + ".BIN";
-            TorrarioFileObject f = TorrarioFile.Instance.Open(fbase, TorrarioFile.eACCESSMODE.R);
+            string fname = _FNAME_BASE + fidx + ".BIN";
+            TorrarioFileObject f = TorrarioFile.Instance.Open(fname, TorrarioFile.eACCESSMODE.R);
 
             defFlag = true;
             if (f != null)
@@ -297,14 +297,14 @@ public sealed class GMSysFile
 
                 if (rsz < 0)
                 {
-                    TorrarioFile.AddLog("Read Error (" + fbase + ")");
+                    TorrarioFile.AddLog("Read Error (" + fname + ")");
                     defFlag = false;
                 }
                 f.Close();
 
                 if( defFlag )
                 {
-                    TorrarioFile.AddLog("Read file (" + fbase + ")" + rsz);
+                    TorrarioFile.AddLog("Read file (" + fname + ")" + rsz);
                 }
 
                 if (defFlag )
@@ -313,16 +313,16 @@ public sealed class GMSysFile
                     // The file header is 16 bytes: tag, magic number, total size, then the chunk
                     // count. Chunks start at offset 16.
                     int idx = 16;
-                    int m_MagicNo = TorrarioEData.GetByteArrayInt(dat, 4);
-                    int m_DataSize = TorrarioEData.GetByteArrayInt(dat, 8);
-                    int m_DataSum = TorrarioEData.GetByteArrayInt(dat, 12);
+                    int magicNo = TorrarioEData.GetByteArrayInt(dat, 4);
+                    int fileSize = TorrarioEData.GetByteArrayInt(dat, 8);
+                    int chunkCount = TorrarioEData.GetByteArrayInt(dat, 12);
 
                     // The stored size must equal the bytes actually read. A truncated or padded
                     // file is rejected, and the next-older slot is tried.
-                    if (m_MagicNo == _MAGICNO && dat.Length == m_DataSize)
+                    if (magicNo == _MAGICNO && dat.Length == fileSize)
                     {
                         int dataIdx = 0;
-                        for (int i = 0; i < m_DataSum; ++i)
+                        for (int i = 0; i < chunkCount; ++i)
                         {
                             GMFileIChunk gmChunk = new GMFileIChunk();
                             int dataSize = gmChunk.SetArray(dat, idx + dataIdx);
@@ -335,7 +335,7 @@ public sealed class GMSysFile
                             {
                                 // A bad chunk stops decoding this file; the chunks already added
                                 // are dropped before the next-older file is read.
-                                TorrarioFile.AddLog("Data Decord Error (" + fbase + ")");
+                                TorrarioFile.AddLog("Data Decord Error (" + fname + ")");
                                 defFlag = false;
                                 break;
                             }
@@ -343,7 +343,7 @@ public sealed class GMSysFile
                     }
                     else
                     {
-                        TorrarioFile.AddLog("Magic Error (" + fbase + ")");
+                        TorrarioFile.AddLog("Magic Error (" + fname + ")");
                         defFlag = false;
                     }
                 }
@@ -351,7 +351,7 @@ public sealed class GMSysFile
                 {
                     // A header or chunk that runs past the end of a damaged file fails the file
                     // like a bad chunk does, and the lock is still released below.
-                    TorrarioFile.AddLog("Data Decord Error (" + fbase + ")");
+                    TorrarioFile.AddLog("Data Decord Error (" + fname + ")");
                     defFlag = false;
                 }
                 if (defFlag)
@@ -408,20 +408,20 @@ public sealed class GMSysFile
         // overwritten.
         String tmpFName = _FNAME_BASE + indexDataArray[0].idx + ".BIN";
 
-        int m_DataSize = 0;
-        int m_DataSum = 0;
+        int fileSize = 0;
+        int chunkCount = 0;
         int idx = 16;
-        m_DataSize += 16;
+        fileSize += 16;
 
 
         foreach (GMFileIChunk gmChunk in m_ChunkList)
         {
-            m_DataSize += gmChunk.GetDataSize();
-            ++m_DataSum;
+            fileSize += gmChunk.GetDataSize();
+            ++chunkCount;
 
         }
         // An empty chunk list is never written, so an empty state cannot replace a good save file.
-        if(m_DataSum == 0 )
+        if(chunkCount == 0 )
         {
             GMSysFileControll.UnLock();
             return;
@@ -432,22 +432,22 @@ public sealed class GMSysFile
         // Save(true) having built it.
         if (dataMake)
         {
-            byte[] data = new byte[m_DataSize];
+            byte[] data = new byte[fileSize];
             m_data = data;
             TorrarioEData.SetByteArrayInt(0x47585048, data, 0);
             TorrarioEData.SetByteArrayInt(_MAGICNO, data, 4);
-            TorrarioEData.SetByteArrayInt(m_DataSize, data, 8);
-            TorrarioEData.SetByteArrayInt(m_DataSum, data, 12);
+            TorrarioEData.SetByteArrayInt(fileSize, data, 8);
+            TorrarioEData.SetByteArrayInt(chunkCount, data, 12);
             int sIdx = idx;
             foreach (GMFileIChunk gmChunk in m_ChunkList)
             {
-                int gmSIdx = gmChunk.GetDataSize();
-                byte[] GmData = gmChunk.GetArray();
-                for (int i2 = 0; i2 < gmSIdx; ++i2)
+                int chunkSize = gmChunk.GetDataSize();
+                byte[] chunkData = gmChunk.GetArray();
+                for (int i2 = 0; i2 < chunkSize; ++i2)
                 {
-                    data[sIdx + i2] = GmData[i2];
+                    data[sIdx + i2] = chunkData[i2];
                 }
-                sIdx += gmSIdx;
+                sIdx += chunkSize;
             }
         }
         
@@ -514,7 +514,7 @@ public sealed class GMSysFile
     class IndexData
     {
         public int idx;
-        public long td;
+        public long ticks;
     }
 
 
