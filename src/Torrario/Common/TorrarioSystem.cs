@@ -12,8 +12,8 @@ namespace Torrario
                 EN,
             }
 
-            private static AndroidJavaObject m_tts;
-            private static AndroidJavaObject m_tfb;
+            private static AndroidJavaObject m_native;
+            private static AndroidJavaObject m_facebook;
             private static AndroidJavaObject m_act = null;
             private static AndroidJavaClass m_unityPlayer;
 
@@ -47,13 +47,13 @@ namespace Torrario
                 {
                     m_unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                     m_act = m_unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-                    if (m_tts == null)
+                    if (m_native == null)
                     {
-                        m_tts = new AndroidJavaObject("org.torrario.TORRARIONative");
+                        m_native = new AndroidJavaObject("org.torrario.TORRARIONative");
                     }
-                    if (m_tfb == null)
+                    if (m_facebook == null)
                     {
-                        m_tfb = new AndroidJavaObject("org.torrario.TORRARIOFacebook");
+                        m_facebook = new AndroidJavaObject("org.torrario.TORRARIOFacebook");
                     }
                 }
                 Torrario.Audio.AudioMan.Init();
@@ -67,17 +67,11 @@ namespace Torrario
 
             public static bool ExitDialogPushOk()
             {
-                bool ret= false;
-                ret = m_act.Call<bool>("TORRARIOExitDialogPushOk");
-
-                return ret;
+                return m_act.Call<bool>("TORRARIOExitDialogPushOk");
             }
             public static bool ExitDialogPushCancel()
             {
-                bool ret= false;
-                ret = m_act.Call<bool>("TORRARIOExitDialogPushCancel");
-
-                return ret;
+                return m_act.Call<bool>("TORRARIOExitDialogPushCancel");
             }
 
             public static bool isBackButtonPush()
@@ -95,9 +89,9 @@ namespace Torrario
             public static bool CheckInstallApp(string appname)
             {
                 bool ret = false;
-                if ( m_tts != null )
+                if ( m_native != null )
                 {
-                    ret=m_tts.Call<bool>("CheckInstallApp", appname);
+                    ret=m_native.Call<bool>("CheckInstallApp", appname);
                 }
 
                 return ret;
@@ -105,9 +99,9 @@ namespace Torrario
 
             public static bool RunInstallApp(string uri, string mes)
             {
-                if (m_tts != null)
+                if (m_native != null)
                 {
-                    m_tts.Call("RunApp", uri, mes);
+                    m_native.Call("RunApp", uri, mes);
                 }
 
                 return true;
@@ -115,19 +109,18 @@ namespace Torrario
 
             public static bool RunInstallAppSend(string pack, string mes,string img)
             {
-                if (m_tts != null)
+                if (m_native != null)
                 {
-                    m_tts.Call("RunAppSend", pack, mes,img);
+                    m_native.Call("RunAppSend", pack, mes,img);
                 }
 
                 return true;
             }
             public static void FBShare()
             {
-                string jap = string.Empty;
-                if (m_tfb != null)
+                if (m_facebook != null)
                 {
-                    m_tfb.Call("ShareDialog", "test");
+                    m_facebook.Call("ShareDialog", "test");
                 }
 
             }
@@ -136,9 +129,9 @@ namespace Torrario
             {
                 string ret = string.Empty;
 
-                if ( m_tts != null )
+                if ( m_native != null )
                 {
-                    ret = m_tts.Call<string>("GetLocalDataPath");
+                    ret = m_native.Call<string>("GetLocalDataPath");
                 }
 
                 return ret;
@@ -147,9 +140,9 @@ namespace Torrario
             {
                 string ret = string.Empty;
 
-                if (m_tts != null)
+                if (m_native != null)
                 {
-                    ret = m_tts.Call<string>("GetExternalFilesPath");
+                    ret = m_native.Call<string>("GetExternalFilesPath");
                 }
 
                 return ret;
@@ -158,9 +151,9 @@ namespace Torrario
             {
                 string ret = string.Empty;
 
-                if (m_tts != null)
+                if (m_native != null)
                 {
-                    ret = m_tts.Call<string>("ExternalLocalStorageDirectory");
+                    ret = m_native.Call<string>("ExternalLocalStorageDirectory");
                 }
 
                 return ret;
@@ -170,9 +163,9 @@ namespace Torrario
             {
                 string ret = string.Empty;
 
-                if( m_tts != null )
+                if( m_native != null )
                 {
-                    ret = m_tts.Call<string>("GetExternalLocalStoragePublicPath");
+                    ret = m_native.Call<string>("GetExternalLocalStoragePublicPath");
                 }
 
                 return ret;
@@ -180,9 +173,7 @@ namespace Torrario
 
             public static bool CheckPermission()
             {
-                bool ret = true;
-
-                return ret;
+                return true;
             }
 
             public static void RequestPermission()
@@ -192,9 +183,7 @@ namespace Torrario
 
             public static int GetPermissionStatus()
             {
-                int ret = 0;
-                ret = m_act.Call<int>("TORRARIOGetPermissionStatus");
-                return ret;
+                return m_act.Call<int>("TORRARIOGetPermissionStatus");
             }
 
 
@@ -215,26 +204,17 @@ namespace Torrario
             }
             public static int AdMobMoviePlaying()
             {
-                int ret = -1;
-                ret = m_act.Call<int>("TORRARIOAdMobVideoAdPlaying");
-
-                return ret;
+                return m_act.Call<int>("TORRARIOAdMobVideoAdPlaying");
             }
 
             public static bool AdMobMovieBusy()
             {
-                bool ret = false;
-                ret = m_act.Call<bool>("TORRARIOAdMobVideoAdBusy");
-
-                return ret;
+                return m_act.Call<bool>("TORRARIOAdMobVideoAdBusy");
             }
 
             public static int AdMobMovieReward()
             {
-                int ret = 0;
-                ret = m_act.Call<int>("TORRARIOAdMobVideoAdReward");
-
-                return ret;
+                return m_act.Call<int>("TORRARIOAdMobVideoAdReward");
             }
             
             public static void AdMobInterstitialShow()
@@ -244,10 +224,7 @@ namespace Torrario
 
             public static bool AdMobInterstitialBusy()
             {
-                bool ret = false;
-                ret = m_act.Call<bool>("TORRARIOAdMobInterstitialAdBusy");
-
-                return ret;
+                return m_act.Call<bool>("TORRARIOAdMobInterstitialAdBusy");
             }
 
 
@@ -260,18 +237,12 @@ namespace Torrario
 
             public static int GameServiceConnectResult()
             {
-                int ret = 0;
-                ret = m_act.Call<int>("TORRARIOPlayGameConnectResult");
-
-                return ret;
+                return m_act.Call<int>("TORRARIOPlayGameConnectResult");
             }
 
             public static bool GameServiceIsSignIn()
             {
-                bool ret = false;
-                ret = m_act.Call<bool>("TORRARIOPlayGameIsSignIn");
-
-                return ret;
+                return m_act.Call<bool>("TORRARIOPlayGameIsSignIn");
             }
 
             public static void GameServiceOpenLeaderboardsUI(string id)
@@ -280,9 +251,7 @@ namespace Torrario
             }
             public static bool GameServiceLeaderboardsUIBusy()
             {
-                bool ret =  m_act.Call<bool>("TORRARIOPlayGameLeaderboardsUIBusy");
-
-                return ret;
+                return m_act.Call<bool>("TORRARIOPlayGameLeaderboardsUIBusy");
             }
 
             public static void GameServiceLeaderboardsSubmit( string id, long num )
@@ -297,10 +266,7 @@ namespace Torrario
 
             public static bool GXPFBIsLogin()
             {
-                bool ret = false;
-                ret= m_act.Call<bool>("GXPFBIsLogIn");
-
-                return ret;
+                return m_act.Call<bool>("GXPFBIsLogIn");
             }
 
             public static void GXPFBLogin()
@@ -310,10 +276,7 @@ namespace Torrario
 
             public static int GXPFBGetStatus()
             {
-                int ret = -1;
-                ret = m_act.Call<int>("GXPFBGetStatus");
-
-                return ret;
+                return m_act.Call<int>("GXPFBGetStatus");
             }
 
             public static void GXPFBShareDialog(string massage,string imagePath)
@@ -334,9 +297,7 @@ namespace Torrario
 
             public static float FrameT( float inParam )
             {
-                float ret = (inParam * 60.0f * Time.deltaTime);
-
-                return ret;
+                return (inParam * 60.0f * Time.deltaTime);
             }
         }
     }
