@@ -133,10 +133,10 @@ public abstract class TorrarioEData
     public static int GetByteArrayInt(byte[] bArray, int idx)
     {
         int i32 = 0;
-        i32 |= (int)(bArray[idx    ] << 24);
-        i32 |= (int)(bArray[idx + 1] << 16);
-        i32 |= (int)(bArray[idx + 2] << 8);
-        i32 |= (int)(bArray[idx + 3]);
+        i32 |= bArray[idx    ] << 24;
+        i32 |= bArray[idx + 1] << 16;
+        i32 |= bArray[idx + 2] << 8;
+        i32 |= bArray[idx + 3];
         return i32;
     }
 

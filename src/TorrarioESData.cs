@@ -35,9 +35,7 @@ public sealed class TorrarioESData : TorrarioEData//sealed:派生禁止
             key++;
             key &= 0xff;
         }
-        string ret = UTF8Encoding.UTF8.GetString(sts);
-
-        return ret;
+        return UTF8Encoding.UTF8.GetString(sts);
     }
 
     /* 暗号化して保存 */

@@ -33,44 +33,37 @@ namespace Torrario.Audio
 		/// </summary>
 		private static AudioPlayer GetPlayer(uint chn)
 		{
-			AudioPlayer audioPlayer = m_AudioPlayers[chn];
-			return audioPlayer;
+			return m_AudioPlayers[chn];
 		}
 
 		public static void Play(uint chn, ResObjectAudio audioObj, float vol, bool loop)
 		{
-			AudioPlayer audioPlayer = GetPlayer(chn);
-			audioPlayer.Play(audioObj, vol, loop);
+			GetPlayer(chn).Play(audioObj, vol, loop);
 		}
 
 		public static void CanPlay(uint chn, ResObjectAudio audioObj, float vol, bool loop)
 		{
-			AudioPlayer audioPlayer = GetPlayer(chn);
-			audioPlayer.CanPlay(audioObj, vol, loop);
+			GetPlayer(chn).CanPlay(audioObj, vol, loop);
 		}
 
 		public static bool IsPlay(uint chn)
 		{
-			AudioPlayer audioPlayer = GetPlayer(chn);
-			return audioPlayer.IsPlay();
+			return GetPlayer(chn).IsPlay();
 		}
 
 		public static void Stop(uint chn)
 		{
-			AudioPlayer audioPlayer = GetPlayer(chn);
-			audioPlayer.Stop();
+			GetPlayer(chn).Stop();
 		}
 
 		public static void Pause(uint chn)
 		{
-			AudioPlayer audioPlayer = GetPlayer(chn);
-			audioPlayer.Pause();
+			GetPlayer(chn).Pause();
 		}
 
 		public static void Continue(uint chn)
 		{
-			AudioPlayer audioPlayer = GetPlayer(chn);
-			audioPlayer.Continue();
+			GetPlayer(chn).Continue();
 		}
 	}
 }

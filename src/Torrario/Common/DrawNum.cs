@@ -146,7 +146,7 @@ namespace Torrario.Common
 				m_Digit = 0;
 				// Counts digits by dividing down from 10^12, so at most 13 digits are counted. For
 				// example, 305 gives 3.
-				Int64 rota = (Int64)1000000000000L;	
+				Int64 rota = 1000000000000L;	
 				Int64 tmp = num;
 				
 				while(rota != 0)

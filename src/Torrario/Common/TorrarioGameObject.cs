@@ -55,8 +55,7 @@ namespace Torrario
 
             public GameObject GetChildGameObject( int idx )
             {
-                Transform par = gameObject.transform.GetChild(idx);
-                return par.gameObject;
+                return gameObject.transform.GetChild(idx).gameObject;
             }
 
             public virtual void SetActive(bool bActive)

@@ -33,16 +33,12 @@ namespace Torrario
 
             public static string GetSavePath()
             {
-                string path;
-                path = Torrario.Common.TorrarioSystem.GetLocalDataPath();
-                return path;
+                return Torrario.Common.TorrarioSystem.GetLocalDataPath();
             }
 
             public static string GetSavePath2()
             {
-                string path;
-                path = Torrario.Common.TorrarioSystem.GetExternalLocalFilesPath();
-                return path;
+                return Torrario.Common.TorrarioSystem.GetExternalLocalFilesPath();
             }
 
             public bool Delete(string filename)
@@ -218,8 +214,7 @@ namespace Torrario
                 {
                     BinaryFormatter f = new BinaryFormatter();
                     f.Serialize(memoryStream, obj);
-                    var ret = memoryStream.ToArray();
-                    return ret;
+                    return memoryStream.ToArray();
                 }
             }
 
@@ -233,9 +228,7 @@ namespace Torrario
 
                     try
                     {
-                        var ret = (T)f.Deserialize(memoryStream);
-
-                        return ret;
+                        return (T)f.Deserialize(memoryStream);
                     }
                     catch
                     {

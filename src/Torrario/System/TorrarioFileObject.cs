@@ -27,8 +27,7 @@ namespace Torrario.System
         public int GetSize()
         {
             // The length is cast to int, so sizes above int.MaxValue do not fit.
-            int fs = (int)mfs.Length;
-            return fs;
+            return (int)mfs.Length;
         }
 
         /* ファイルクローズ */
