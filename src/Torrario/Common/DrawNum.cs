@@ -30,7 +30,7 @@ namespace Torrario.Common
 		string m_BaseNumImage;
 
 		/* オブジェクト生成 */
-		public static DrawNum Create(GameObject addObject, string baseNumImage, eALIGN algin)
+		public static DrawNum Create(GameObject addObject, string baseNumImage, eALIGN align)
 		{
 			GameObject obj = new GameObject("DrawNum");
 			DrawNum dnum = obj.AddComponent<DrawNum>();
@@ -47,7 +47,7 @@ namespace Torrario.Common
 			dnum.m_Nw = r.width * 0.01f;
 			GameObject.Destroy(obj);
 
-			dnum.m_Align = algin;
+			dnum.m_Align = align;
 			dnum.m_BaseNumImage = baseNumImage;
 			dnum.m_Digit = 0;
 			dnum.m_MaxDigit = 0;

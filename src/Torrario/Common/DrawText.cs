@@ -49,13 +49,13 @@ namespace Torrario.Common
 		private static DrawText CreateDrawText()
 		{
 			GameObject obj = new GameObject("DrawText");
-			DrawText dnum = obj.AddComponent<DrawText>();
-			return dnum;
+			DrawText dtext = obj.AddComponent<DrawText>();
+			return dtext;
 		}
 
-		private void Initialize(GameObject addObject, eALIGN algin)
+		private void Initialize(GameObject addObject, eALIGN align)
 		{
-			m_Align = algin;
+			m_Align = align;
 			/* 親オブジェクト設定 */
 			if(addObject)
 			{
@@ -84,21 +84,21 @@ namespace Torrario.Common
 		}
 
 		/* オブジェクト生成 */
-		public static DrawText Create(GameObject addObject, eALIGN algin)
+		public static DrawText Create(GameObject addObject, eALIGN align)
 		{
-			DrawText dnum = CreateDrawText();
-			GameObject obj = dnum.gameObject;
+			DrawText dtext = CreateDrawText();
+			GameObject obj = dtext.gameObject;
 
 			// TextMesh brings its MeshRenderer with it, and both Initialize and the lookup below
 			// rely on that.
 			obj.AddComponent<TextMesh>();
 
-			dnum.Initialize(addObject, algin);
+			dtext.Initialize(addObject, align);
 
 			TextMesh textMesh = obj.GetComponent<TextMesh>();
 			MeshRenderer textRender = obj.GetComponent<MeshRenderer>();
 
-			dnum.m_TextMesh = textMesh;
+			dtext.m_TextMesh = textMesh;
 
 			/* フォント取得 */
 			ResObjectFont resObj = ResourceManager.GetFontObject("BOOT", "font1");
@@ -108,17 +108,17 @@ namespace Torrario.Common
 			textMesh.font = font;
 			textMesh.alignment = TextAlignment.Center;
 			textMesh.anchor = TextAnchor.MiddleCenter;
-			if(dnum.m_Align == eALIGN.LEFT)
+			if(dtext.m_Align == eALIGN.LEFT)
 			{
 				textMesh.alignment = TextAlignment.Left;
 				textMesh.anchor = TextAnchor.MiddleLeft;
 			}
-			if(dnum.m_Align == eALIGN.TOP_LEFT)
+			if(dtext.m_Align == eALIGN.TOP_LEFT)
 			{
 				textMesh.alignment = TextAlignment.Left;
 				textMesh.anchor = TextAnchor.UpperLeft;
 			}
-			if(dnum.m_Align == eALIGN.RIGHT)
+			if(dtext.m_Align == eALIGN.RIGHT)
 			{
 				textMesh.alignment = TextAlignment.Right;
 				textMesh.anchor = TextAnchor.MiddleRight;
@@ -131,23 +131,23 @@ namespace Torrario.Common
 			textMesh.lineSpacing = 1;
 			textMesh.fontStyle = FontStyle.Normal;
 
-			return dnum;
+			return dtext;
 		}
 
 		/* オブジェクト生成TextMeshPro */
-		public static DrawText CreateTMP(GameObject addObject, eALIGN algin)
+		public static DrawText CreateTMP(GameObject addObject, eALIGN align)
 		{
-			DrawText dnum = CreateDrawText();
-			GameObject obj = dnum.gameObject;
+			DrawText dtext = CreateDrawText();
+			GameObject obj = dtext.gameObject;
 
 			TextMeshPro tmPro = obj.AddComponent<TextMeshPro>();
 
-			dnum.Initialize(addObject, algin);
+			dtext.Initialize(addObject, align);
 			/* 基本スケール間隔を正規化　0.1fで、 fontsize 100の標準的なドット絵実寸基準 に合わす*/
-        	dnum.m_BaseScale /= 10;	
-			dnum.SetScale(1.0f);
+        	dtext.m_BaseScale /= 10;	
+			dtext.SetScale(1.0f);
 
-			dnum.m_TextMeshPro = tmPro;
+			dtext.m_TextMeshPro = tmPro;
 
 			/* フォント取得 */
 			ResObjectFont resObj = ResourceManager.GetFontObject("BOOT", "font2");
@@ -156,21 +156,21 @@ namespace Torrario.Common
 			tmPro.fontSharedMaterial = resObj.mResFontMaterial;
 			/* canvas伸縮にするため */
 			tmPro.rectTransform.sizeDelta = new Vector2(0, 0);
-			if(dnum.m_Align == eALIGN.CENTER)
+			if(dtext.m_Align == eALIGN.CENTER)
 			{
 				tmPro.alignment = TextAlignmentOptions.Center;
 			}
-			if(dnum.m_Align == eALIGN.LEFT)
+			if(dtext.m_Align == eALIGN.LEFT)
 			{
 				tmPro.alignment = TextAlignmentOptions.Left;
 			}
 
-			if(dnum.m_Align == eALIGN.TOP_LEFT)
+			if(dtext.m_Align == eALIGN.TOP_LEFT)
 			{
 				tmPro.alignment = TextAlignmentOptions.TopLeft;
 			}
 
-			if(dnum.m_Align == eALIGN.RIGHT)
+			if(dtext.m_Align == eALIGN.RIGHT)
 			{
 				tmPro.alignment = TextAlignmentOptions.Right;
 			}
@@ -182,7 +182,7 @@ namespace Torrario.Common
 			tmPro.fontStyle = FontStyles.Normal;
 			tmPro.enableWordWrapping = false;
 
-			return dnum;
+			return dtext;
 		}
 
 		public void SetText(string text)
