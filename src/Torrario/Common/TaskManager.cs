@@ -60,9 +60,9 @@ namespace Torrario
                 // Add処理は親から先にJOBに入れるので子から入っていく
                 if(m_ChildAddList.Count>0)
                 {
-                    foreach (TaskEntity itemA in m_ChildAddList)
+                    foreach (TaskEntity item in m_ChildAddList)
                     {
-                        m_ChildEntityList.Add(itemA);
+                        m_ChildEntityList.Add(item);
                     }
                     m_ChildAddList.Clear();
                 }
@@ -93,10 +93,10 @@ namespace Torrario
                         m_ChildRemoveList.Add(item);
                     }
                 }
-                foreach(TaskEntity item3 in m_ChildRemoveList)
+                foreach(TaskEntity item in m_ChildRemoveList)
                 {
-                    item3.Release();
-                    m_ChildEntityList.Remove(item3);
+                    item.Release();
+                    m_ChildEntityList.Remove(item);
                 }
                 m_ChildRemoveList.Clear();
             }
@@ -121,13 +121,13 @@ namespace Torrario
                 {
                     return;
                 }
-                TaskEntity tmp = new TaskEntity();
-                tmp.Init();
-                tmp.SetITask(tsk);
-                tmp.SetITaskInit();
+                TaskEntity child = new TaskEntity();
+                child.Init();
+                child.SetITask(tsk);
+                child.SetITaskInit();
 
                 // TOPにいれてはいけない
-                m_ChildAddList.Add(tmp);
+                m_ChildAddList.Add(child);
             }
             public void DestroyChildTask( ITorrarioTask tsk)
             {

@@ -119,46 +119,46 @@ namespace Torrario.Device {
 			m_InputVectorFromPushLocation.y = 0.0f;
 
 			if (m_TouchId > 0) {
-				Vector2 t_tmpplace = new Vector2 (0.0f, 0.0f);
+				Vector2 t_TouchPos = new Vector2 (0.0f, 0.0f);
 
 				if (IsEditor) {
 					Vector3 t_TmpPos = Input.mousePosition;
-					t_tmpplace.x = t_TmpPos.x;
-					t_tmpplace.y = t_TmpPos.y;
-					m_MovePosition = t_tmpplace;
+					t_TouchPos.x = t_TmpPos.x;
+					t_TouchPos.y = t_TmpPos.y;
+					m_MovePosition = t_TouchPos;
 					// Offset from the press point. For example, a press at (100,200) now at
 					// (130,180) gives (30,-20).
-					m_InputVectorFromPushLocation = t_tmpplace - m_FirstTouchPosition;
+					m_InputVectorFromPushLocation = t_TouchPos - m_FirstTouchPosition;
 					m_SaveInputVectorFromPushLocation = m_InputVectorFromPushLocation;
 
 					//前回の差分（前回のvec-現在のvec)
-					m_InputVector.x = t_tmpplace.x - m_SaveMousePostition.x;
-					m_InputVector.y = t_tmpplace.y - m_SaveMousePostition.y;
-					m_SaveMousePostition.x = t_tmpplace.x;
-					m_SaveMousePostition.y = t_tmpplace.y;
+					m_InputVector.x = t_TouchPos.x - m_SaveMousePostition.x;
+					m_InputVector.y = t_TouchPos.y - m_SaveMousePostition.y;
+					m_SaveMousePostition.x = t_TouchPos.x;
+					m_SaveMousePostition.y = t_TouchPos.y;
 
 				}else {
 					foreach (Touch iOneTouch in Input.touches) {
 						int fingerId = iOneTouch.fingerId;
 						if (m_TouchId == fingerId) {
-							t_tmpplace = iOneTouch.position;
+							t_TouchPos = iOneTouch.position;
 
-							m_MovePosition = t_tmpplace;
-							m_InputVectorFromPushLocation = t_tmpplace - m_FirstTouchPosition;
+							m_MovePosition = t_TouchPos;
+							m_InputVectorFromPushLocation = t_TouchPos - m_FirstTouchPosition;
 							m_SaveInputVectorFromPushLocation = m_InputVectorFromPushLocation;
 
 							//前回の差分（前回のvec-現在のvec)
-							m_InputVector.x = t_tmpplace.x - m_SaveMousePostition.x;
-							m_InputVector.y = t_tmpplace.y - m_SaveMousePostition.y;
-							m_SaveMousePostition.x = t_tmpplace.x;
-							m_SaveMousePostition.y = t_tmpplace.y;
+							m_InputVector.x = t_TouchPos.x - m_SaveMousePostition.x;
+							m_InputVector.y = t_TouchPos.y - m_SaveMousePostition.y;
+							m_SaveMousePostition.x = t_TouchPos.x;
+							m_SaveMousePostition.y = t_TouchPos.y;
 						}
 					}
 				}
 
 			}
 
-			Vector3 t_tmp = GetInputTargetPosition ();
+			Vector3 t_TargetPos = GetInputTargetPosition ();
 			bool bIsBackKey = false;
 			// The back key also counts as a press start, so controls with backKeyEnable see a
 			// begin frame.
@@ -168,9 +168,9 @@ namespace Torrario.Device {
 			}
 
 			foreach (float key in m_ButtonPriList) {
-				List<TorrarioTouch> bt = m_ButtonDic [key];
+				List<TorrarioTouch> touches = m_ButtonDic [key];
 
-				foreach(TorrarioTouch one in bt){
+				foreach(TorrarioTouch one in touches){
 					// This is recomputed for each control, because the back key override below
 					// applies only to that control.
 					bool bIsTouch = IsTouch ();
@@ -210,7 +210,7 @@ namespace Torrario.Device {
 					}
 					// Blocked controls are still called, with bIsTouch false, so they can clear
 					// their own state.
-					one.UpdateCallByTouchManager (bIsTouch, m_bTouchBegin, bIsTorrarioTouchBackKey, t_tmp.x, t_tmp.y);
+					one.UpdateCallByTouchManager (bIsTouch, m_bTouchBegin, bIsTorrarioTouchBackKey, t_TargetPos.x, t_TargetPos.y);
 				}
 			}
 
@@ -239,17 +239,17 @@ namespace Torrario.Device {
 		/// 5.
 		/// </summary>
 		public Vector3 GetInputTargetPosition () {
-			Vector3 p = new Vector3 (m_MovePosition.x, m_MovePosition.y, 1.0f);
-			Vector3 p2 = Camera.main.ScreenToWorldPoint (p);
+			Vector3 screenPos = new Vector3 (m_MovePosition.x, m_MovePosition.y, 1.0f);
+			Vector3 worldPos = Camera.main.ScreenToWorldPoint (screenPos);
 
-			p2 -= Camera.main.transform.position;
+			worldPos -= Camera.main.transform.position;
 
 			if (m_TargetCameraObj) {
-				p2 += m_TargetCameraObj.transform.position;
+				worldPos += m_TargetCameraObj.transform.position;
 			}
 
-			p2.z = 0.0f;
-			return p2;
+			worldPos.z = 0.0f;
+			return worldPos;
 		}
 
 		//リクエストに追加する
