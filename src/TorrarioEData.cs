@@ -167,15 +167,15 @@ public abstract class TorrarioEData
         m_Cipher = GetByteArrayInt(data, 4);
         m_Sum = GetByteArrayInt(data, 8);
         m_ArrayL = GetByteArrayInt(data, 12);
-        int su = 0;
+        int sum = 0;
         m_Array = new Byte[m_ArrayL];
         for (int i = 0; i < m_ArrayL; i++)
         {
             byte b = data[16 + i];
             m_Array[i] = b;
-            su += b;
+            sum += b;
         }
-        if (m_Sum == su)
+        if (m_Sum == sum)
         {
             return true;
         }

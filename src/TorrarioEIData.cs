@@ -84,11 +84,11 @@ public sealed class TorrarioEIData : TorrarioEData//sealed:派生禁止
             m_Array[i] = data[i+3];
         }
         m_Cipher = data[0];
-        int as0 = data[1];
-        int as1 = data[2];
-        as0 &= 0xff;
-        as1 &= 0xff;
-        m_Sum = (as0 << 8) | as1;
+        int sumHigh = data[1];
+        int sumLow = data[2];
+        sumHigh &= 0xff;
+        sumLow &= 0xff;
+        m_Sum = (sumHigh << 8) | sumLow;
     }
 
     /* データ加算 */
