@@ -179,8 +179,7 @@ public sealed class GameExtTable
 		int		d2 = data[ idx + 2 ];
 		int		d3 = data[ idx + 3 ];
 		// Reads 4 bytes little-endian, e.g. bytes 01 00 00 00 give 1.
-		int		ret = d3 << 24 | d2 << 16 | d1 << 8 | d0;
-		return	ret;
+		return	d3 << 24 | d2 << 16 | d1 << 8 | d0;
 	}
 
 	// unsigned short型データの取得。
@@ -190,9 +189,8 @@ public sealed class GameExtTable
 		int		d1 = data[ idx + 1 ];
 		d0 = d0 & 0xffff;
 		d1 = d1 & 0xffff;
-		int		ret = ( d1 << 8 | d0 ) & 0xffff;
 
-		return	(ushort)ret;
+		return	(ushort)( ( d1 << 8 | d0 ) & 0xffff );
 	}
 
 	// パックデータの取得。
@@ -226,15 +224,15 @@ public sealed class GameExtTable
 		int			n			= GetInt( data, idx );
 		idx += 4;
 		
-		TorrarioEIData	cccEI	= new TorrarioEIData();
-		TorrarioESData	cccES	= new TorrarioESData();
+		TorrarioEIData	fieldEI	= new TorrarioEIData();
+		TorrarioESData	fieldES	= new TorrarioESData();
 
 		// カラム数
 		idx = GetPackTag( data, idx );
 		if( m_PackTag.m_Type == 0 )
 		{	// ei
-			cccEI.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
-			m_ColumnCount = cccEI.Get();
+			fieldEI.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
+			m_ColumnCount = fieldEI.Get();
 
 			// The offset moves only when the header type matches. A column or row count with
 			// another type leaves the offset unmoved and the count at 0.
@@ -245,8 +243,8 @@ public sealed class GameExtTable
 		idx = GetPackTag( data, idx );
 		if( m_PackTag.m_Type == 0 )
 		{	// ei
-			cccEI.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
-			m_RowCount = cccEI.Get();
+			fieldEI.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
+			m_RowCount = fieldEI.Get();
 			
 			idx = idx + m_PackTag.m_Size;
 		}
@@ -262,8 +260,8 @@ public sealed class GameExtTable
 			idx = GetPackTag( data, idx );
 			if( m_PackTag.m_Type == 1 )
 			{	// es
-				cccES.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
-				cname = cccES.Get();
+				fieldES.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
+				cname = fieldES.Get();
 			}
 
 			// Name and type fields are skipped by their size whatever their tag type, so the
@@ -274,34 +272,34 @@ public sealed class GameExtTable
 			idx = GetPackTag( data, idx );
 			if( m_PackTag.m_Type == 0 )
 			{	// ei
-				cccEI.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
-				ctype = cccEI.Get();
+				fieldEI.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
+				ctype = fieldEI.Get();
 			}
 			
 			idx = idx + m_PackTag.m_Size;
 			
 			// データ列作成
-			GameExtTableColumn		cc = new GameExtTableColumn( ctype, m_RowCount );
-			m_Column[i] = cc;
-			cc.m_Name = cname;
+			GameExtTableColumn		column = new GameExtTableColumn( ctype, m_RowCount );
+			m_Column[i] = column;
+			column.m_Name = cname;
 			
 			// 変数列作成
 			for( int j = 0; j < m_RowCount; j++ )
 			{
 				// 変数型
 				idx = GetPackTag( data, idx );
-				if( cc.m_Type == 0 )
+				if( column.m_Type == 0 )
 				{	// ei
 					TorrarioEIData	t = new TorrarioEIData();
 					t.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
-					cc.Add( t );
+					column.Add( t );
 				}
 			
-				if( cc.m_Type == 1 )
+				if( column.m_Type == 1 )
 				{	// es
 					TorrarioESData	t = new TorrarioESData();
 					t.Set( data, idx, m_PackTag.m_Size, m_PackTag.m_Key, m_PackTag.m_Sum );
-					cc.Add( t );
+					column.Add( t );
 				}
 
 				idx = idx + m_PackTag.m_Size;
@@ -416,4 +414,4 @@ public sealed class GameExtData
 
 }	// class GameExtData
 
-}	// namespace Gm
+}	// namespace Valrabex.GameData
