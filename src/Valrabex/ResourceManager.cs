@@ -229,10 +229,10 @@ namespace Valrabex
 		}
 
 		/// <summary>
-		/// Throws InvalidCastException if the entry is not a ResObjectFont, and returns null if the
+		/// Returns the bytes of the entry's text asset (a data table), and returns null if the
 		/// group or key is not found.
 		/// </summary>
-		public static byte[] GetRowData(string groupName, string resID)
+		public static byte[] GetRawData(string groupName, string resID)
 		{
 			if (m_ResGroupDic.ContainsKey(groupName))
 			{

@@ -106,7 +106,7 @@ namespace Game.Tests
 			Valrabex.ResourceManager.AddResObjectTextWithGroup("testTables", "area", "data/area");
 			Valrabex.ResourceManager.LoadAsyncGroup("testTables");
 			while (Valrabex.ResourceManager.LoadBusyGroup("testTables")) { }
-			Assert.Equal(Valrabex.ResourceManager.GetRowData("BOOT", "areabin"), Valrabex.ResourceManager.GetRowData("testTables", "area"));
+			Assert.Equal(Valrabex.ResourceManager.GetRawData("BOOT", "areabin"), Valrabex.ResourceManager.GetRawData("testTables", "area"));
 		}
 
 		[Fact]

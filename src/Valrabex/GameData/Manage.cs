@@ -85,52 +85,52 @@ namespace Valrabex.GameData
 			m_ApT = 0;
 			{
 				// データベースの作成。
-				byte[]	data = ResourceManager.GetRowData( "BOOT", "areabin" );
+				byte[]	data = ResourceManager.GetRawData( "BOOT", "areabin" );
 				// Every table below must be built before Shop.Create and the rest run, since they
 				// look rows up by table name; a name that is never built yields an empty table.
 				GameExtData.Instance.CreateGameExtTable( "area", data );
-				data = ResourceManager.GetRowData( "BOOT", "area_conditionbin" );
+				data = ResourceManager.GetRawData( "BOOT", "area_conditionbin" );
 				GameExtData.Instance.CreateGameExtTable( "area_condition", data );
-				data = ResourceManager.GetRowData( "BOOT", "shopbin" );
+				data = ResourceManager.GetRawData( "BOOT", "shopbin" );
 				GameExtData.Instance.CreateGameExtTable( "shop", data );
-				data = ResourceManager.GetRowData( "BOOT", "goodsbin" );
+				data = ResourceManager.GetRawData( "BOOT", "goodsbin" );
 				GameExtData.Instance.CreateGameExtTable( "goods", data );
-				data = ResourceManager.GetRowData( "BOOT", "goods_groupbin" );
+				data = ResourceManager.GetRawData( "BOOT", "goods_groupbin" );
 				GameExtData.Instance.CreateGameExtTable( "goods_group", data );
-				data = ResourceManager.GetRowData( "BOOT", "goods_listbin" );
+				data = ResourceManager.GetRawData( "BOOT", "goods_listbin" );
 				GameExtData.Instance.CreateGameExtTable( "goods_list", data );
-				data = ResourceManager.GetRowData( "BOOT", "friendbin" );
+				data = ResourceManager.GetRawData( "BOOT", "friendbin" );
 				GameExtData.Instance.CreateGameExtTable( "friend", data );
-				data = ResourceManager.GetRowData( "BOOT", "pareabin" );
+				data = ResourceManager.GetRawData( "BOOT", "pareabin" );
 				GameExtData.Instance.CreateGameExtTable( "parea", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartmanbin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartmanbin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartman_condbin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartman_condbin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman_condition", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartman_tutobin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartman_tutobin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman_tutorial", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartman_classbin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartman_classbin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman_class", data );
-				data = ResourceManager.GetRowData( "BOOT", "block_statusbin" );
+				data = ResourceManager.GetRawData( "BOOT", "block_statusbin" );
 				GameExtData.Instance.CreateGameExtTable( "block_status", data );
-				data = ResourceManager.GetRowData( "BOOT", "block_arrival_countbin" );
+				data = ResourceManager.GetRawData( "BOOT", "block_arrival_countbin" );
 				GameExtData.Instance.CreateGameExtTable( "block_arrival_count", data );
-				data = ResourceManager.GetRowData( "BOOT", "block_positionbin" );
+				data = ResourceManager.GetRawData( "BOOT", "block_positionbin" );
 				GameExtData.Instance.CreateGameExtTable( "block_position", data );
 
 				// English text tables are registered under their own names, separate from the data
 				// tables above.
-				data = ResourceManager.GetRowData( "BOOT", "area_text_enbin" );
+				data = ResourceManager.GetRawData( "BOOT", "area_text_enbin" );
 				GameExtData.Instance.CreateGameExtTable( "area_text_en", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartman_class_text_enbin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartman_class_text_enbin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman_class_text_en", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartman_condition_text_enbin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartman_condition_text_enbin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman_condition_text_en", data );
-				data = ResourceManager.GetRowData( "BOOT", "event_heartman_tutorial_text_enbin" );
+				data = ResourceManager.GetRawData( "BOOT", "event_heartman_tutorial_text_enbin" );
 				GameExtData.Instance.CreateGameExtTable( "event_heartman_tutorial_text_en", data );
-				data = ResourceManager.GetRowData( "BOOT", "friend_text_enbin" );
+				data = ResourceManager.GetRawData( "BOOT", "friend_text_enbin" );
 				GameExtData.Instance.CreateGameExtTable( "friend_text_en", data );
-				data = ResourceManager.GetRowData( "BOOT", "goods_group_text_enbin" );
+				data = ResourceManager.GetRawData( "BOOT", "goods_group_text_enbin" );
 				GameExtData.Instance.CreateGameExtTable( "goods_group_text_en", data );
 				
 			}
