@@ -199,7 +199,7 @@ namespace Valrabex
 					mResTMPFont	= Resources.Load<TMP_FontAsset>(mName);
 					// The material is loaded under the same name as the font, so both must share a
 					// path.
-					mResFontMaterial= (Material)Resources.Load <Material>(mName);
+					mResFontMaterial= Resources.Load <Material>(mName);
 					if(mResTMPFont != null)
 					{
 						TorrarioDebug.Log("ResLoadTMPFont(" + mName + ")");
@@ -210,8 +210,8 @@ namespace Valrabex
 			{
 				if(mResFont == null)
 				{
-					mResFont =(Font)Resources.Load <Font>(mName);
-					mResFontMaterial= (Material)Resources.Load <Material>(mName);
+					mResFont = Resources.Load <Font>(mName);
+					mResFontMaterial= Resources.Load <Material>(mName);
 					if(mResFont != null)
 					{
 						TorrarioDebug.Log("ResLoadFont(" + mName + ")");

@@ -34,7 +34,7 @@ namespace Valrabex.Common
 			// Needs the "shopbg" prefab to be loaded in some group first, or Instantiate receives
 			// null.
 			GameObject prefab = ResourceManager.GetObject("shopbg");
-			m_BgObj = Instantiate(prefab) as GameObject;
+			m_BgObj = Instantiate(prefab);
 			m_BgObj.transform.parent = transform;
 
 			Vector3 v = new Vector3(0.0f, 0.0f, 0.0f);

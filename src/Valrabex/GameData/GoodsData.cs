@@ -42,7 +42,6 @@ namespace Valrabex.GameData
 
 					// コイン
 					gdata = t.GetEIData( "need_coin", i );
-					int hoge = gdata.Get();
 					m_NeedCoin.Copy( gdata );
 
 					// アイテム1
