@@ -147,10 +147,10 @@ public sealed class EventHeartmanData
             else
             if ( m_Name.Equals("class_up"))
             {
-                uint csrPoint = Manage.GetTomoKatuPoint();
+                uint tomoKatuPoint = Manage.GetTomoKatuPoint();
                 //  クラス情報の取得
 
-                if ( csrPoint >= cond.m_Cond )
+                if ( tomoKatuPoint >= cond.m_Cond )
                 {
                     return true;
                 }
@@ -243,15 +243,15 @@ public sealed class EventData
     public static string GetNowTomokatuPointToClassIcon()
     {
         uint tcp = Manage.GetTomoKatuPoint();
-        EventHeartmanData cond = GetEventHeartman("class_up" );
+        EventHeartmanData classUp = GetEventHeartman("class_up" );
         string classNow = "class01";
         // Keeps the icon of the last row whose threshold is reached, so rows must be in ascending
         // m_Cond order. Below every threshold the result is class01.
-        foreach ( EventHeartmanCondData hd in cond.m_HeartmanCondDataArray)
+        foreach ( EventHeartmanCondData cond in classUp.m_HeartmanCondDataArray)
         {
-            if( tcp >= hd.m_Cond )
+            if( tcp >= cond.m_Cond )
             {
-                classNow = hd.m_ClassIcon;
+                classNow = cond.m_ClassIcon;
             }
         }
 

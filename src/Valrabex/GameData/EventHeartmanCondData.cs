@@ -26,8 +26,8 @@ namespace Valrabex.GameData {
 				m_text[t] = extEvHeartCond.GetESData("text"+(t+1),idx).Get() ;
 				if( !TorrarioSystem.CheckCurrentLanguage(TorrarioSystem.eLANGUAGE.JA))
 				{
-					GameData.GameExtTable extBgmFest = GameData.GameExtData.Instance.Get("event_heartman_condition_text_en");
-					m_text[t] = extBgmFest.GetESData("text" + (t+1), idx).Get();
+					GameData.GameExtTable extTextEn = GameData.GameExtData.Instance.Get("event_heartman_condition_text_en");
+					m_text[t] = extTextEn.GetESData("text" + (t+1), idx).Get();
 				}
 				// A page that is empty, including in the English table, stops counting, so
 				// m_MaxPage is the number of leading non-empty pages.
@@ -43,8 +43,8 @@ namespace Valrabex.GameData {
 				m_text[t] = extEvHeartTuto.GetESData("text"+(t+1),idx).Get() ;
 				if( !TorrarioSystem.CheckCurrentLanguage(TorrarioSystem.eLANGUAGE.JA))
 				{
-					GameData.GameExtTable extBgmFest = GameData.GameExtData.Instance.Get("event_heartman_tutorial_text_en");
-					m_text[t] = extBgmFest.GetESData("text" + (t+1), idx).Get();
+					GameData.GameExtTable extTextEn = GameData.GameExtData.Instance.Get("event_heartman_tutorial_text_en");
+					m_text[t] = extTextEn.GetESData("text" + (t+1), idx).Get();
 				}
 				if( m_text[t].Length == 0 ) break;
 				m_MaxPage ++;
@@ -69,8 +69,8 @@ namespace Valrabex.GameData {
 				m_text[t] = extEvHeartClass.GetESData("text"+(t+1),idx).Get() ;
 				if( !TorrarioSystem.CheckCurrentLanguage(TorrarioSystem.eLANGUAGE.JA))
 				{
-					GameData.GameExtTable extBgmFest = GameData.GameExtData.Instance.Get("event_heartman_class_text_en");
-					m_text[t] = extBgmFest.GetESData("text" + (t+1), idx).Get();
+					GameData.GameExtTable extTextEn = GameData.GameExtData.Instance.Get("event_heartman_class_text_en");
+					m_text[t] = extTextEn.GetESData("text" + (t+1), idx).Get();
 				}
 				if( m_text[t].Length == 0 ) break;
 				m_MaxPage ++;
