@@ -106,7 +106,7 @@ namespace Game.Tests
 				{
 					var a = Area.m_AreaDataArray[i] = new AreaData();
 					a.Create(new GMSysFile(), table, i);
-					a.m_FirendIDList.Add(new FriendData());
+					a.m_FriendList.Add(new FriendData());
 				}
 				Friend.m_FriendDataArray = friends ?? new FriendData[0];
 				Manage.GetLV().Set(1);
@@ -128,7 +128,7 @@ namespace Game.Tests
 				Assert.Equal(2, a[0].NeedAp().Get());
 				Assert.Equal(3, a[4].NeedAp().Get());
 				Assert.Equal(5, a[13].NeedAp().Get());
-				a[0].m_FirendIDList[0].ToBecomeFriends();
+				a[0].m_FriendList[0].ToBecomeFriends();
 				Assert.Equal(12, a[0].NeedAp().Get());
 			});
 		}
@@ -145,7 +145,7 @@ namespace Game.Tests
 					Assert.Equal(Math.Min(4 * n, 20), a[0].GetCurrentCp().Get());
 				}
 				a[0].ClearCurrentCp();
-				a[0].m_FirendIDList[0].ToBecomeFriends();
+				a[0].m_FriendList[0].ToBecomeFriends();
 				a[0].AddCurrentCp();
 				Assert.Equal(0, a[0].GetCurrentCp().Get());
 			});
@@ -163,7 +163,7 @@ namespace Game.Tests
 				Assert.True(a[0].IsOpen() && !a[0].IsNew());
 				// type 2 (area 2 after area 1): closed until area 1 is cleared, then opened once, first time
 				Assert.False(a[1].IsOpen());
-				a[0].m_FirendIDList[0].ToBecomeFriends();
+				a[0].m_FriendList[0].ToBecomeFriends();
 				Assert.Same(a[1], Area.CheckAreaOpen(false));
 				Assert.True(a[1].IsOpenFirst());
 				Assert.Equal(2, a[1].GetOpenAreaType());

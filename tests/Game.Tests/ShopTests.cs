@@ -179,7 +179,7 @@ namespace Game.Tests
 			{
 				var g = Shop.GetShopData(NData.m_n2).GetGoodsGroup("gnS1");
 				var area = Area.GetAreaData(g.GetRefAreaID());
-				var friend19 = area.m_FirendIDList.Single(f => f.GetCondition().Eq(g.GetID()));
+				var friend19 = area.m_FriendList.Single(f => f.GetCondition().Eq(g.GetID()));
 				Assert.Equal(19u, (uint)friend19.GetID().Get());
 				uint before = area.GetNoFriendCount();
 				Assert.False(area.IsUnlockFriends());

@@ -28,7 +28,7 @@ namespace Valrabex.GameData {
 				// エリアにいる友達を取得
 				foreach( FriendData fData in Friend.m_FriendDataArray ) {
 					if( area.m_ID.Eq( fData.m_AreaID ) ) {
-						area.m_FirendIDList.Add(fData);
+						area.m_FriendList.Add(fData);
 					}
 				}
 			}
@@ -45,10 +45,10 @@ namespace Valrabex.GameData {
 			UInt32 ocMax = extClMapCond.GetRowCount();
 			AreaData returnAreaData = null;
 			foreach( AreaData data in m_AreaDataArray ) {
-				for( UInt32 i2 = 0; i2 < ocMax; i2++ ) {
-					TorrarioEIData areaCond = extClMapCond.GetEIData("area_condition_id", i2);
+				for( UInt32 i = 0; i < ocMax; i++ ) {
+					TorrarioEIData areaCond = extClMapCond.GetEIData("area_condition_id", i);
 					if( data.m_CondID.Eq( areaCond ) ) {
-						TorrarioEIData type = extClMapCond.GetEIData("type", i2);
+						TorrarioEIData type = extClMapCond.GetEIData("type", i);
 						if( type.Eq( NData.m_n1 ) ) {
 							// 無条件
 							if( data.IsAreaCrear() == false ) {
@@ -60,7 +60,7 @@ namespace Valrabex.GameData {
 							break;
 						} else if( type.Eq( NData.m_n2 ) ) {
 							// エリアクリア条件
-							TorrarioEIData param = extClMapCond.GetEIData("param", i2);
+							TorrarioEIData param = extClMapCond.GetEIData("param", i);
 							AreaData paramAreaData = Area.GetAreaData( param );
 							if( paramAreaData != null &&
 								paramAreaData.IsAreaCrear() == true ) {
@@ -81,7 +81,7 @@ namespace Valrabex.GameData {
 							break;
 						} else if( type.Eq( NData.m_n3 ) ) {
 							// レベル条件
-							TorrarioEIData param = extClMapCond.GetEIData("param", i2);
+							TorrarioEIData param = extClMapCond.GetEIData("param", i);
 							if( data.IsOpen() == false ) {
 								TorrarioEIData lv = Manage.GetLV();
 								if( lv.Ge( param ) ) {

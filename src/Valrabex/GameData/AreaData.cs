@@ -26,7 +26,7 @@ namespace Valrabex.GameData {
 		public TorrarioEIData			m_Ap1 = new TorrarioEIData();
 		public TorrarioEIData			m_Ap2 = new TorrarioEIData();
 
-		public List<FriendData>		m_FirendIDList = new List<FriendData>();
+		public List<FriendData>		m_FriendList = new List<FriendData>();
 		private TorrarioEIData			m_CurrentCp = new TorrarioEIData();
 
 		private int					m_OpenAreaType = 0;
@@ -59,10 +59,10 @@ namespace Valrabex.GameData {
 			m_PosY = extArea.GetInt("pos_y", idx );
 
 			// セーブデータ
-			TorrarioEIData esd = sysFile.Get("arcp" + m_ID.Get());
-			m_CurrentCp.Copy( esd );
-			esd = sysFile.Get("arop" + m_ID.Get());
-			m_isOpen.Copy( esd );
+			TorrarioEIData saved = sysFile.Get("arcp" + m_ID.Get());
+			m_CurrentCp.Copy( saved );
+			saved = sysFile.Get("arop" + m_ID.Get());
+			m_isOpen.Copy( saved );
 		}
 
 		public void Save( GMSysFile sysFile ) {
@@ -82,7 +82,7 @@ namespace Valrabex.GameData {
 			ShopData shopData = Shop.GetShopData( NData.m_n2 ) ;
 			int noFriendCount = (int)GetNoFriendCount();
 			int randomNum = 0;
-			foreach( FriendData fData in m_FirendIDList ) {
+			foreach( FriendData fData in m_FriendList ) {
 				if( fData.IsMyFriend() == false ) {
 					int cond = fData.GetCondition().Get();
 					if( cond == 0 ) {
@@ -142,7 +142,7 @@ namespace Valrabex.GameData {
 		}
 
 		public UInt32 GetPlacementFriendCount() {
-			return (UInt32)m_FirendIDList.Count;
+			return (UInt32)m_FriendList.Count;
 		}
 		
 		/// <summary>
@@ -153,7 +153,7 @@ namespace Valrabex.GameData {
 			// 開放判定を追加
 			ShopData shopData = Shop.GetShopData( NData.m_n2 ) ;
 			UInt32 noFriendCount = 0;
-			foreach( FriendData fData in m_FirendIDList ) {
+			foreach( FriendData fData in m_FriendList ) {
 				if( fData.IsMyFriend() == false ) {
 					int cond = fData.GetCondition().Get();
 					if( cond == 0 ) {
@@ -176,7 +176,7 @@ namespace Valrabex.GameData {
 		public bool IsAreaCrear() {
 			ShopData shopData = Shop.GetShopData( NData.m_n2 ) ;
 			bool isClear = true;
-			foreach( FriendData fData in m_FirendIDList ) {
+			foreach( FriendData fData in m_FriendList ) {
 				int cond = fData.GetCondition().Get();
 				if( cond == 0 ) {
 					if( fData.IsMyFriend() == false ) {
@@ -193,7 +193,7 @@ namespace Valrabex.GameData {
 		public bool IsAreaAllCrear() {
 			ShopData shopData = Shop.GetShopData( NData.m_n2 ) ;
 			bool isClear = true;
-			foreach( FriendData fData in m_FirendIDList ) {
+			foreach( FriendData fData in m_FriendList ) {
 				int cond = fData.GetCondition().Get();
 				if( cond == 0 ) {
 					if( fData.IsMyFriend() == false ) {
@@ -214,7 +214,7 @@ namespace Valrabex.GameData {
 		public bool IsUnlockFriends() {
 			ShopData shopData = Shop.GetShopData( NData.m_n2 ) ;
 			bool isUnlock = false;
-			foreach( FriendData fData in m_FirendIDList ) {
+			foreach( FriendData fData in m_FriendList ) {
 				int cond = fData.GetCondition().Get();
 				if( cond != 0 ) {
 					TorrarioEIData condId = fData.GetCondition();

@@ -153,13 +153,13 @@ public sealed class FriendData
         }
 
         //  バトル戦歴情報の復帰
-        TorrarioEIData d1 = sysFile.Get(SVTag._SV_FR_BCO + m_ID.Get() );
+        TorrarioEIData savedCoin = sysFile.Get(SVTag._SV_FR_BCO + m_ID.Get() );
         // When no record exists, null is passed to Copy.
-        m_BattleCoin.Copy(d1);
-        TorrarioEIData d2 = sysFile.Get(SVTag._SV_FR_BRO + m_ID.Get());
-        m_BattleRound.Copy(d2);
-        TorrarioEIData d3 = sysFile.Get(SVTag._SV_FR_BST + m_ID.Get());
-        m_BattleStroke.Copy(d3);
+        m_BattleCoin.Copy(savedCoin);
+        TorrarioEIData savedRound = sysFile.Get(SVTag._SV_FR_BRO + m_ID.Get());
+        m_BattleRound.Copy(savedRound);
+        TorrarioEIData savedStroke = sysFile.Get(SVTag._SV_FR_BST + m_ID.Get());
+        m_BattleStroke.Copy(savedStroke);
     }
 
     //-----------------------------------------------------------------------
