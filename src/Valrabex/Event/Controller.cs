@@ -59,10 +59,10 @@ namespace Valrabex.Event
 		}
 
 		/// <summary>
-		/// Despite the name, this dequeues the request. It returns the slot object itself, which
-		/// the next Request to that slot overwrites.
+		/// Dequeues the oldest request, or returns null if none is pending. It returns the slot
+		/// object itself, which the next Request to that slot overwrites.
 		/// </summary>
-		static public ReqQue IsRequest()
+		static public ReqQue PopRequest()
 		{
 			if (m_QR == m_QW)
 			{

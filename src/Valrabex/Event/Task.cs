@@ -46,7 +46,7 @@ namespace Valrabex.Event
                         // The request type decides the handler. "end" starts no task and reports
                         // false, which ends the chain.
                         m_Task = null;
-                        m_Req = Valrabex.Event.Controller.IsRequest();
+                        m_Req = Valrabex.Event.Controller.PopRequest();
                         if (m_Req != null)
                         {
                             m_IsTriggerd = false;
