@@ -41,7 +41,6 @@ namespace Valrabex.Event
         public void Init(Torrario.Common.ITorrarioTaskControl con)
         {
             {
-                string sarg = m_Name;
                 // The prefab name doubles as the resource group name, so Exit releases exactly the
                 // group loaded here.
                 m_GroupName = m_Name;
@@ -51,20 +50,20 @@ namespace Valrabex.Event
                     // checkLanguage false the base prefab is always used.
                     if (Torrario.Common.TorrarioSystem.CheckCurrentLanguage(Torrario.Common.TorrarioSystem.eLANGUAGE.JA) == false)
                     {
-                        ResourceManager.AddResObjectWithGroup(m_GroupName, sarg, "Prefabs/event/" + sarg + "_en");
+                        ResourceManager.AddResObjectWithGroup(m_GroupName, m_Name, "Prefabs/event/" + m_Name + "_en");
                     }
                     else
                     {
-                        ResourceManager.AddResObjectWithGroup(m_GroupName, sarg, "Prefabs/event/" + sarg);
+                        ResourceManager.AddResObjectWithGroup(m_GroupName, m_Name, "Prefabs/event/" + m_Name);
                     }
                 }
                 else
                 {
-                    ResourceManager.AddResObjectWithGroup(m_GroupName, sarg, "Prefabs/event/" + sarg);
+                    ResourceManager.AddResObjectWithGroup(m_GroupName, m_Name, "Prefabs/event/" + m_Name);
                 }
 
                 ResourceManager.LoadGroup(m_GroupName);
-                GameObject panelobj = ResourceManager.GetObject(sarg);
+                GameObject panelobj = ResourceManager.GetObject(m_Name);
                 m_PanelObj = Object.Instantiate<GameObject>(panelobj);
 
                 // z of -8 puts the panel in front of the scene; the skip button and the dimmed

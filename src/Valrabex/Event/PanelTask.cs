@@ -98,8 +98,7 @@ namespace Valrabex.Event
                     m_goBase = bkgo;
                     // Everything is parented under one base object at z -8, so Exit can remove the
                     // whole panel tree at once.
-                    float brev2 = -8.0f;
-                    Vector3 vec = new Vector3(0.0f, 0.0f, brev2);
+                    Vector3 vec = new Vector3(0.0f, 0.0f, -8.0f);
                     bkgo.transform.localPosition = vec;
 					go = ResourceManager.GetObject( "event_panel" ); // イベント背景
                     m_PanelObj = Object.Instantiate<GameObject>(go);
