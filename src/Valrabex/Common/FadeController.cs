@@ -155,9 +155,9 @@ namespace Valrabex.Common
 			m_FadeObj = GameObject.Instantiate(res);
 			m_FadeObj.transform.localPosition	= new Vector3(0f,0f,DispPriority.FADE);
 			// Fixed scale stretches the small square over the screen.
-			float l = 48f;
-			float h = 78.125f;
-			m_FadeObj.transform.localScale	= new Vector3(l,h,1f);
+			float width = 48f;
+			float height = 78.125f;
+			m_FadeObj.transform.localScale	= new Vector3(width,height,1f);
 			m_FadeObj.SetActive(false);
 			m_Spr	= m_FadeObj.GetComponent<SpriteRenderer>();
 			m_Spr.sortingOrder = 10;

@@ -26,8 +26,8 @@ namespace Valrabex.Common.Effect
         {
             // 9.424778 is 3π, so as m_Rot falls from 1 to 0 the sine completes one and a half
             // cycles. Multiplying by m_Rot damps the wobble to nothing.
-            float num = Mathf.Sin(9.424778f * this.m_Rot);
-            float scale = this.m_PushScale + ((num * this.m_Rot) * 0.2f);
+            float wave = Mathf.Sin(9.424778f * this.m_Rot);
+            float scale = this.m_PushScale + ((wave * this.m_Rot) * 0.2f);
             this.m_Bt.SetScale(scale);
         }
 

@@ -3,18 +3,18 @@ namespace Valrabex.Common.Effect
     using Torrario.Common;
 
     /// <summary>
-    /// Base class for effects. Busy reports m_bIs. Pause and Continue toggle m_Pause, which subclasses
+    /// Base class for effects. Busy reports m_bBusy. Pause and Continue toggle m_Pause, which subclasses
     /// check in their own updates.
     /// </summary>
     public class EffBase : TorrarioGameObject
     {
         protected TorrarioGameObject m_gObj;
-        protected bool m_bIs;
+        protected bool m_bBusy;
         protected bool m_Pause;
 
         public virtual bool Busy()
         {
-            return this.m_bIs;
+            return this.m_bBusy;
         }
 
         public virtual void Continue()

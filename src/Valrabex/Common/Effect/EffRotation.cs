@@ -108,7 +108,7 @@ namespace Valrabex.Common.Effect
 						if(m_Alpha >= m_AlphaMax)
 						{
 							m_Alpha = m_AlphaMax;
-							m_bIs = false;
+							m_bBusy = false;
 							m_Seq = eSEQ.EXIT;
 						}
 					}
@@ -131,7 +131,7 @@ namespace Valrabex.Common.Effect
 						{
 							m_Alpha = 0f;
 							m_Seq = eSEQ.EXIT;
-							m_bIs = false;
+							m_bBusy = false;
 						}
 					}
 				}
@@ -151,7 +151,7 @@ namespace Valrabex.Common.Effect
 			// start.
 			m_Alpha = 0;
 			m_Wait = wait;
-			m_bIs = true;
+			m_bBusy = true;
 			Continue();
 			// Applied immediately so the start pose is visible before the first Update.
 			ComputeTransition();
@@ -164,7 +164,7 @@ namespace Valrabex.Common.Effect
 			m_Seq	= eSEQ.OUT;
 			m_Alpha = 1f;
 			m_Wait = wait;
-			m_bIs = true;
+			m_bBusy = true;
 			Continue();
 			ComputeTransition();
 		}

@@ -85,7 +85,7 @@ namespace Valrabex.Common.Effect
 						if(m_Alpha >= m_AlphaMax)
 						{
 							m_Alpha = m_AlphaMax;
-							m_bIs = false;
+							m_bBusy = false;
 							m_Seq = eSEQ.EXIT;
 						}
 					}
@@ -109,7 +109,7 @@ namespace Valrabex.Common.Effect
 						{
 							m_Alpha = 0f;
 							m_Seq = eSEQ.EXIT;
-							m_bIs = false;
+							m_bBusy = false;
 						}
 					}
 				}
@@ -126,7 +126,7 @@ namespace Valrabex.Common.Effect
 			// Unlike Out, In does not reset progress; it grows from the current scale, set
 			// beforehand with SetScale if needed.
 			m_Wait = wait;
-			m_bIs = true;
+			m_bBusy = true;
 			Continue();
 			ComputeTransition();
 		}
@@ -138,7 +138,7 @@ namespace Valrabex.Common.Effect
 			m_Seq	= eSEQ.OUT;
 			m_Alpha = 1f;
 			m_Wait = wait;
-			m_bIs = true;
+			m_bBusy = true;
 			Continue();
 			// Applied at once so the object snaps to full size when Out starts.
 			ComputeTransition();
