@@ -569,4 +569,4 @@ namespace Valrabex.GameData
 
 	}	// class Manage
 
-}	// namespace Gm.GameData
+}	// namespace Valrabex.GameData

@@ -303,4 +303,4 @@ namespace Valrabex.GameData
 		}
 	}
 
-}	// namespace Gm.GameData
+}	// namespace Valrabex.GameData
