@@ -382,15 +382,15 @@ namespace Valrabex.GameData
 			// AP自然回復
 			DateTime		now = DateTime.Now;
 			long			n_t = now.ToFileTime();
-			long			pastt = ( n_t - m_ApT );
+			long			elapsed = ( n_t - m_ApT );
 			// FileTime counts 100 ns ticks, so 6000000000 ticks is 10 minutes.
-			long			gamet = ( 6000000000 );
+			long			interval = ( 6000000000 );
 			// 前回からの差分が10分経過してたら回復する。
-			if( pastt >= gamet )
+			if( elapsed >= interval )
 			{
 				// One AP per full 10 minutes passed, e.g. 25 minutes gives 2. The clock resets to
 				// now, so the leftover 5 minutes is dropped.
-				TorrarioEIData	aph = new TorrarioEIData( (int)(pastt/gamet) );
+				TorrarioEIData	aph = new TorrarioEIData( (int)(elapsed/interval) );
 				AddAP( aph );
 				ResetAPTime();
 			}
