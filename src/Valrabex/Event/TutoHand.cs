@@ -34,10 +34,10 @@ namespace Valrabex.Event
         void ComputeScale()
         {
             float scale = Mathf.Sin(Mathf.PI * 0.5f * m_Scale);
-            float a = Mathf.Sin(Mathf.PI * 0.5f * m_Alpha);
+            float fadeIn = Mathf.Sin(Mathf.PI * 0.5f * m_Alpha);
             // While fading in, the hand is scaled up to 2x and raised by 3 units, easing to 1x and
             // no offset once m_Alpha reaches 1.
-            float ascale = 1.0f + (1.0f - a) * 1.0f;
+            float ascale = 1.0f + (1.0f - fadeIn) * 1.0f;
 
             // As m_Scale shrinks, the width grows by (1-scale) and the height goes to zero, which
             // gives a squash-out effect.
@@ -51,11 +51,11 @@ namespace Valrabex.Event
             {
                 m_Rot -= 360.0f;
             }
-            float b = Mathf.Sin(Mathf.Deg2Rad * m_Rot);
+            float bob = Mathf.Sin(Mathf.Deg2Rad * m_Rot);
 
             Vector3 pos = new Vector3(m_Pos.x, m_Pos.y, -5.0f);
-            pos.y += b * 0.1f;
-            pos.y += (1.0f - a) * 3.0f;
+            pos.y += bob * 0.1f;
+            pos.y += (1.0f - fadeIn) * 3.0f;
             m_Obj.transform.position = pos;
         }
 
