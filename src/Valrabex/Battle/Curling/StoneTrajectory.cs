@@ -90,13 +90,13 @@ namespace Valrabex.Battle.Curling
             }
             // 8 units are split across 17 markers for the marker spacing, and scale 3 is split the
             // same way for the per-marker shrink.
-            float b = 8;
-            float c = 3;
-            float num4 = b / m_GuidMax;
-            float num5 = c / m_GuidMax;
-            float num6 = 0f;
-            float num7 = 0f;
-            int num8 = 0;
+            float pathLength = 8;
+            float scale = 3;
+            float spacing = pathLength / m_GuidMax;
+            float scaleStep = scale / m_GuidMax;
+            float distance = 0f;
+            float passed = 0f;
+            int guideIndex = 0;
             for (int j = 0; j < this.m_GuidMax; j++)
             {
                 this.m_GuidObj[j].SetActive(false);
@@ -107,58 +107,58 @@ namespace Valrabex.Battle.Curling
             }
             this.m_scr +=  TorrarioSystem.FrameT(0.03f);
             // m_scr wraps within one spacing so markers seem to scroll along the path without end.
-            if (this.m_scr >= num4)
+            if (this.m_scr >= spacing)
             {
-                this.m_scr -= num4;
+                this.m_scr -= spacing;
             }
-            float num9 = num5 * (this.m_scr / num4);
+            float scrollShrink = scaleStep * (this.m_scr / spacing);
             for (int i = 0; i < this.m_HitMax; i++)
             {
                 RaycastHit2D hitW = this.m_Hit[i];
                 if (hitW.collider != null)
                 {
-                    Vector3 vector = new Vector3(this.m_Pos[i].x, this.m_Pos[i].y, -9f);
-                    Vector3 vector2 = new Vector3(hitW.point.x, hitW.point.y, -9f);
-                    this.m_Line[i].SetPosition(0, vector);
-                    this.m_Line[i].SetPosition(1, vector2);
+                    Vector3 start = new Vector3(this.m_Pos[i].x, this.m_Pos[i].y, -9f);
+                    Vector3 end = new Vector3(hitW.point.x, hitW.point.y, -9f);
+                    this.m_Line[i].SetPosition(0, start);
+                    this.m_Line[i].SetPosition(1, end);
 
-                    float num11 = Vector3.Distance(vector, vector2);
-                    Vector2 lhs = (Vector2)(vector2 - vector);
-                    Vector2 rhs = new Vector2(0f, 1f);
-                    float num13 = Vector2.Dot(lhs.normalized, rhs);
-                    Vector3 lhs2 = Vector3.Cross((Vector3)lhs, (Vector3)rhs);
-                    float num14 = Mathf.Acos(num13);
+                    float segmentLength = Vector3.Distance(start, end);
+                    Vector2 segment = end - start;
+                    Vector2 up = new Vector2(0f, 1f);
+                    float dot = Vector2.Dot(segment.normalized, up);
+                    Vector3 cross = Vector3.Cross(segment, up);
+                    float radians = Mathf.Acos(dot);
                     // Angle from +Y in degrees; mirrored to 360 when the cross product is
                     // positive, so the marker points along the segment.
-                    float num15 = 57.29578f * num14;
-                    if (lhs2.z > 0f)
+                    float angle = Mathf.Rad2Deg * radians;
+                    if (cross.z > 0f)
                     {
-                        num15 = 360f - num15;
+                        angle = 360f - angle;
                     }
-                    Quaternion quaternion = Quaternion.Euler(0f, 0f, num15);
-                    bool flag = true;
-                    while (flag && num8 < this.m_GuidMax)
+                    Quaternion rotation = Quaternion.Euler(0f, 0f, angle);
+                    bool onSegment = true;
+                    while (onSegment && guideIndex < this.m_GuidMax)
                     {
-                        float t = (num6 + this.m_scr) / num11;
-                        Vector3 vector3 = Vector3.Lerp(vector, vector2, t);
-                        this.m_GuidObj[num8].SetActive(true);
-                        this.m_GuidObj[num8].transform.position = vector3;
-                        this.m_GuidObj[num8].transform.localRotation = quaternion;
-                        Vector3 vector4 = new Vector3( c - num9,  c - num9,  1f);
-                        this.m_GuidObj[num8].transform.localScale = vector4;
-                        c -=  num5;
-                        num6 +=  num4;
-                        num8++;
+                        float t = (distance + this.m_scr) / segmentLength;
+                        Vector3 markerPos = Vector3.Lerp(start, end, t);
+                        this.m_GuidObj[guideIndex].SetActive(true);
+                        this.m_GuidObj[guideIndex].transform.position = markerPos;
+                        this.m_GuidObj[guideIndex].transform.localRotation = rotation;
+                        Vector3 markerScale = new Vector3( scale - scrollShrink,  scale - scrollShrink,  1f);
+                        this.m_GuidObj[guideIndex].transform.localScale = markerScale;
+                        scale -=  scaleStep;
+                        distance +=  spacing;
+                        guideIndex++;
                         // Leftover distance carries into the next segment so spacing stays even
                         // across bounces.
-                        if (num6 >= num11)
+                        if (distance >= segmentLength)
                         {
-                            num6 -= num11;
-                            num7 += num11;
-                            flag = false;
+                            distance -= segmentLength;
+                            passed += segmentLength;
+                            onSegment = false;
                         }
                     }
-                    if (num8 >= this.m_GuidMax)
+                    if (guideIndex >= this.m_GuidMax)
                     {
                         break;
                     }
@@ -180,22 +180,22 @@ namespace Valrabex.Battle.Curling
             // path ends there, as the later entries are from an older aim.
             for (int i = 0; i < this.m_HitMax; i++)
             {
-                Vector2 vector = this.m_Pos[i];
-                Vector2 vector2 = this.m_Dir[i];
-                RaycastHit2D[] hit = Physics2D.RaycastAll( vector, vector2);
-                for(var j=0; j<hit.Length; j++)
+                Vector2 origin = this.m_Pos[i];
+                Vector2 direction = this.m_Dir[i];
+                RaycastHit2D[] hits = Physics2D.RaycastAll( origin, direction);
+                for(var j=0; j<hits.Length; j++)
                 {
                     // RaycastAll starting on a surface returns that surface at the origin point;
                     // the origin is skipped so a bounce does not hit its own wall.
-                    if (vector != hit[j].point)//Don't count self hit
+                    if (origin != hits[j].point)//Don't count self hit
                     {
-                        if (hit[j].collider.tag.Equals("stagecoll") || hit[j].collider.tag.Equals("bobj"))
+                        if (hits[j].collider.tag.Equals("stagecoll") || hits[j].collider.tag.Equals("bobj"))
                         {
-                            this.m_Hit[i] = hit[j];
-                            Vector2 vector3 = Vector2.Reflect(vector2, this.m_Hit[i].normal);
-                            this.m_Dir[i + 1] = vector3;
+                            this.m_Hit[i] = hits[j];
+                            Vector2 reflected = Vector2.Reflect(direction, this.m_Hit[i].normal);
+                            this.m_Dir[i + 1] = reflected;
                             this.m_Pos[i + 1] = this.m_Hit[i].point;
-                            j = hit.Length;
+                            j = hits.Length;
                             break;
                         }
                     }
