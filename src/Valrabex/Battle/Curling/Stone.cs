@@ -37,35 +37,35 @@ namespace Valrabex.Battle.Curling
             this.m_ColWait = 0f;
             this.m_MoveVelocity.x = 0f;
             this.m_MoveVelocity.y = 0f;
-            Rigidbody2D component = base.GetComponent<Rigidbody2D>();
-            this.m_Mass = component.mass;
+            Rigidbody2D rb = base.GetComponent<Rigidbody2D>();
+            this.m_Mass = rb.mass;
             // The real mass is saved first and replaced by a heavy 4000 so the resting stone
             // barely yields to hits; Move and the first FixedUpdate with m_VGravity set restore
             // it.
-            component.mass = 4000f;
-            this.m_Drag = component.drag;
-            this.m_RB = component;
-            GameObject obj2 = base.transform.Find("collTarget").gameObject;
-            this.m_StoneColl = obj2.GetComponent<StoneCollision>();
-            Transform transform = base.transform.Find("Utama00");
-            if (transform != null)
+            rb.mass = 4000f;
+            this.m_Drag = rb.drag;
+            this.m_RB = rb;
+            GameObject collTarget = base.transform.Find("collTarget").gameObject;
+            this.m_StoneColl = collTarget.GetComponent<StoneCollision>();
+            Transform child = base.transform.Find("Utama00");
+            if (child != null)
             {
-                this.m_PowObj[0] = transform.gameObject;
+                this.m_PowObj[0] = child.gameObject;
             }
-            transform = base.transform.Find("Utama01");
-            if (transform != null)
+            child = base.transform.Find("Utama01");
+            if (child != null)
             {
-                this.m_PowObj[1] = transform.gameObject;
+                this.m_PowObj[1] = child.gameObject;
             }
-            transform = base.transform.Find("Utama02");
-            if (transform != null)
+            child = base.transform.Find("Utama02");
+            if (child != null)
             {
-                this.m_PowObj[2] = transform.gameObject;
+                this.m_PowObj[2] = child.gameObject;
             }
-            transform = base.transform.Find("Utama03");
-            if (transform != null)
+            child = base.transform.Find("Utama03");
+            if (child != null)
             {
-                this.m_PowObj[3] = transform.gameObject;
+                this.m_PowObj[3] = child.gameObject;
             }
             for (int i = 0; i < 4; i++)
             {
@@ -87,10 +87,10 @@ namespace Valrabex.Battle.Curling
             {
                 this.m_PowObj[this.m_StoneLV].SetActive(true);
             }
-            uint num2 = this.GetPoint();
+            uint point = this.GetPoint();
             // The number is placed at z -0.001 so it draws just in front of the stone sprite.
             this.m_PowNum = DrawNum.Create(base.transform.gameObject, "number_ub", DrawNum.eALIGN.CENTER);
-            this.m_PowNum.SetNum(num2);
+            this.m_PowNum.SetNum(point);
             this.m_PowNum.SetPositionXYZ(0f, 0f, -0.001f);
             this.m_Seq = eSEQ.MAIN;
         }
@@ -150,8 +150,8 @@ namespace Valrabex.Battle.Curling
                         this.m_StoneLV = Valrabex.Battle.Curling.Status.GetStoneLv();
                         index = this.GetLv();
                         this.m_PowObj[index].SetActive(true);
-                        uint num3 = this.GetPoint();
-                        this.m_PowNum.SetNum(num3);
+                        uint point = this.GetPoint();
+                        this.m_PowNum.SetNum(point);
                     }
                     break;
 
@@ -176,8 +176,8 @@ namespace Valrabex.Battle.Curling
             }
             if (this.m_DragChangeVelocity != 0f)
             {
-                Vector2 vector2 = this.m_RB.velocity;
-                float magnitude = vector2.magnitude;
+                Vector2 velocity = this.m_RB.velocity;
+                float magnitude = velocity.magnitude;
                 if (magnitude != 0f)
                 {
                     if (magnitude < 0f)
@@ -260,8 +260,8 @@ namespace Valrabex.Battle.Curling
 
         public float GetMovePow()
         {
-            Rigidbody2D component = base.GetComponent<Rigidbody2D>();
-            return component.velocity.magnitude;
+            Rigidbody2D rb = base.GetComponent<Rigidbody2D>();
+            return rb.velocity.magnitude;
         }
 
         /// <summary>
@@ -270,14 +270,14 @@ namespace Valrabex.Battle.Curling
         /// </summary>
         public uint GetPoint()
         {
-            uint num2 = Valrabex.GameData.Manage.GetStonePower();
-            uint num = (uint) this.m_StoneLV;
-            if (num >= 6)
+            uint point = Valrabex.GameData.Manage.GetStonePower();
+            uint level = (uint) this.m_StoneLV;
+            if (level >= 6)
             {
-                num = 6;
+                level = 6;
             }
-            num2 *= num;
-            return num2 + 5;
+            point *= level;
+            return point + 5;
         }
 
         /// <summary>
@@ -287,50 +287,50 @@ namespace Valrabex.Battle.Curling
         /// </summary>
         public TorrarioEIData PointCheck()
         {
-            uint num = this.GetPoint();
-            uint num2 = 0;
-            this.m_Point.Set((int) num2);
-            TorrarioEIData data = new TorrarioEIData();
-            TorrarioEIData e = null;
+            uint point = this.GetPoint();
+            uint value = 0;
+            this.m_Point.Set((int) value);
+            TorrarioEIData result = new TorrarioEIData();
+            TorrarioEIData multiple = null;
             if (this.m_StoneColl.HitR())
             {
-                num2 = num;
-                this.m_Point.Set((int) num2);
+                value = point;
+                this.m_Point.Set((int) value);
                 this.m_StoneColl.SetPoint(this.m_Point, 9, (uint) this.m_StoneLV);
                 Status.PoitAddR(this.m_StoneColl);
-                e = new TorrarioEIData(9);
+                multiple = new TorrarioEIData(9);
             }
             else if (this.m_StoneColl.HitY())
             {
-                num2 = num;
-                this.m_Point.Set((int) num2);
+                value = point;
+                this.m_Point.Set((int) value);
                 this.m_StoneColl.SetPoint(this.m_Point, 4, (uint) this.m_StoneLV);
                 Status.PoitAddY(this.m_StoneColl);
-                e = new TorrarioEIData(4);
+                multiple = new TorrarioEIData(4);
             }
             else if (this.m_StoneColl.HitG())
             {
-                num2 = num;
-                this.m_Point.Set((int) num2);
+                value = point;
+                this.m_Point.Set((int) value);
                 this.m_StoneColl.SetPoint(this.m_Point, 3, (uint) this.m_StoneLV);
                 Status.PoitAddG(this.m_StoneColl);
-                e = new TorrarioEIData(3);
+                multiple = new TorrarioEIData(3);
             }
             else if (this.m_StoneColl.HitB())
             {
-                num2 = num;
-                this.m_Point.Set((int) num2);
+                value = point;
+                this.m_Point.Set((int) value);
                 this.m_StoneColl.SetPoint(this.m_Point, 2, (uint) this.m_StoneLV);
                 Status.PoitAddB(this.m_StoneColl);
-                e = new TorrarioEIData(2);
+                multiple = new TorrarioEIData(2);
             }
             else if (this.m_StoneColl.HitW())
             {
-                num2 = num;
-                this.m_Point.Set((int) num2);
+                value = point;
+                this.m_Point.Set((int) value);
                 this.m_StoneColl.SetPoint(this.m_Point, 1, (uint) this.m_StoneLV);
                 Status.PoitAddW(this.m_StoneColl);
-                e = new TorrarioEIData(1);
+                multiple = new TorrarioEIData(1);
             }
             else
             {
@@ -338,12 +338,12 @@ namespace Valrabex.Battle.Curling
             }
             // Every checked stone is counted, hit or miss.
             Status.PoitAddAll(this.m_StoneColl);
-            if (e != null)
+            if (multiple != null)
             {
-                data.Copy(this.m_Point);
-                data.Mul(e);
+                result.Copy(this.m_Point);
+                result.Mul(multiple);
             }
-            return data;
+            return result;
         }
 
         public StoneCollision GetStoneCollision()
@@ -357,8 +357,8 @@ namespace Valrabex.Battle.Curling
         /// </summary>
         public bool IsMove()
         {
-            Rigidbody2D component = base.GetComponent<Rigidbody2D>();
-            if ((Mathf.Abs(component.velocity.x) <= 0.05f) && (Mathf.Abs(component.velocity.y) <= 0.05f))
+            Rigidbody2D rb = base.GetComponent<Rigidbody2D>();
+            if ((Mathf.Abs(rb.velocity.x) <= 0.05f) && (Mathf.Abs(rb.velocity.y) <= 0.05f))
             {
                 return false;
             }
@@ -370,11 +370,11 @@ namespace Valrabex.Battle.Curling
         {
             this.m_MoveVelocity = vec;
             this.m_MoveCheck = 1;
-            Rigidbody2D component = base.GetComponent<Rigidbody2D>();
-            component.velocity = this.m_MoveVelocity;
+            Rigidbody2D rb = base.GetComponent<Rigidbody2D>();
+            rb.velocity = this.m_MoveVelocity;
             // Restores the real mass that Start swapped out, so the throw moves at physical
             // weight.
-            component.mass = this.m_Mass;
+            rb.mass = this.m_Mass;
         }
 
         private void OnTriggerEnter2D(Collider2D coll)

@@ -51,17 +51,17 @@ namespace Valrabex.Battle.Curling
                 {
                     this.m_AddPointWait = this.m_PointWaitSet;
                     GameObject target = new GameObject("StonePoint");
-                    StonePoint component = target.AddComponent<StonePoint>();
+                    StonePoint stonePoint = target.AddComponent<StonePoint>();
                     
                     Vector3 position = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
                     // Scatters each popup by up to 0.16 units on each axis so repeated popups
                     // don't stack exactly.
                     position.x += ((UnityEngine.Random.value * 32f) - 16f) / 100f;
                     position.y += ((UnityEngine.Random.value * 32f) - 16f) / 100f;
-                    component.transform.position = position;
-                    component.m_Idx = this.m_Idx;
-                    component.m_Point = this.m_AddPoint;
-                    component.m_PointTicket = this.m_PointTicket;
+                    stonePoint.transform.position = position;
+                    stonePoint.m_Idx = this.m_Idx;
+                    stonePoint.m_Point = this.m_AddPoint;
+                    stonePoint.m_PointTicket = this.m_PointTicket;
                     Status.ScAdd(this.m_Point);
                     m_Po++;
                     // Each popup comes 0.3 frames sooner than the last, down to a 2-frame floor;
@@ -86,10 +86,10 @@ namespace Valrabex.Battle.Curling
                 else
                 {
                     GameObject target = new GameObject("MissDisp");
-                    MissDisp component = target.AddComponent<MissDisp>();
-                    component.transform.position = this.transform.position;
-                    component.m_Idx = this.m_Idx;
-                    component.m_PointTicket = this.m_PointTicket;
+                    MissDisp missDisp = target.AddComponent<MissDisp>();
+                    missDisp.transform.position = this.transform.position;
+                    missDisp.m_Idx = this.m_Idx;
+                    missDisp.m_PointTicket = this.m_PointTicket;
                     this.m_MisDisp = false;
                 }
             }

@@ -39,9 +39,9 @@ namespace Valrabex.Battle.Curling
                 Valrabex.Common.Sound.SE_BATTLE_STONE_POINT();
             }
             this.m_Seq = eSEQ.ACTIVE;
-            DrawNum component = DrawNum.Create(base.transform.gameObject, "number_", DrawNum.eALIGN.CENTER);
-            component.SetNum(m_Point);
-            component.SetPositionXYZ(0f, 0f, -1f);
+            DrawNum number = DrawNum.Create(base.transform.gameObject, "number_", DrawNum.eALIGN.CENTER);
+            number.SetNum(m_Point);
+            number.SetPositionXYZ(0f, 0f, -1f);
             SetScale(m_NumScale);
             GameObject original = ResourceManager.GetObject("effect_Particle_UP");
             GameObject target = UnityEngine.Object.Instantiate<GameObject>(original);
@@ -102,8 +102,7 @@ namespace Valrabex.Battle.Curling
                     if (this.m_Wait <= 0f)
                     {
                         this.m_BasePos = this.transform.position;
-                        Vector3 infoMeterPosition = Status.GetInfoMeterPosition();
-                        this.m_ToPos = infoMeterPosition;
+                        this.m_ToPos = Status.GetInfoMeterPosition();
                         Vector2 pareaPos = Status.GetPareaPos();
                         this.m_MoveVecX = 0.68f;
                         // Swings the loop away from the side where the Status area position lies.
@@ -127,24 +126,23 @@ namespace Valrabex.Battle.Curling
                         }
                         // A quarter sine eases the position toward the meter: fast start, slow
                         // arrival.
-                        float g = Mathf.Sin((0.01745329f * (this.m_MoveT * 90f)));
-                        Vector3 position = (Vector3)((this.m_ToPos * g) + (this.m_BasePos * (1f - g)));
-                        float x = this.m_MoveT;
+                        float g = Mathf.Sin((Mathf.Deg2Rad * (this.m_MoveT * 90f)));
+                        Vector3 position = (this.m_ToPos * g) + (this.m_BasePos * (1f - g));
                         // A full sine period adds a loop: sideways by up to 0.68 damped by
                         // m_MoveTX, which falls to 0.25, and down by up to 0.68; it returns to
                         // zero at t 1 so the end lands on the meter.
-                        float num4 = Mathf.Sin((0.01745329f * (x * 360f)));
-                        position.x += (num4 * this.m_MoveVecX) * this.m_MoveTX;
-                        position.y -= num4 * 0.68f;
+                        float loop = Mathf.Sin((Mathf.Deg2Rad * (this.m_MoveT * 360f)));
+                        position.x += (loop * this.m_MoveVecX) * this.m_MoveTX;
+                        position.y -= loop * 0.68f;
 
                         if (this.m_MoveT >= 0.75f)
                         {
-                            float num6 = this.m_MoveT - 0.75f;
-                            if (num6 > 0f)
+                            float scaleX = this.m_MoveT - 0.75f;
+                            if (scaleX > 0f)
                             {
                                 // Over the last quarter of the path X scale falls from 1 to 0.2.
-                                num6 = 1f - ((num6 / 0.25f) * 0.8f);
-                                this.SetScaleX(num6);
+                                scaleX = 1f - ((scaleX / 0.25f) * 0.8f);
+                                this.SetScaleX(scaleX);
                             }
                         }
                         this.m_MoveTX -= TorrarioSystem.FrameT( 0.015f);
