@@ -162,12 +162,12 @@ namespace Valrabex.Battle.Curling
             this.m_StoneArray = null;
             this.CreateObstaclePos();
             Vector3 position;
-            GameObject obj2 = ResourceManager.GetObject(areaData.GetBattleImage());
-            this.m_BattleStageObj = (GameObject) UnityEngine.Object.Instantiate(obj2);
+            GameObject prefab = ResourceManager.GetObject(areaData.GetBattleImage());
+            this.m_BattleStageObj = UnityEngine.Object.Instantiate(prefab);
             position = new Vector3(0f, 0f, Valrabex.Common.DispPriority.BG);
             this.m_BattleStageObj.transform.position = position;
-            obj2 = ResourceManager.GetObject("stg0c");
-            this.m_BattleStageCollObj = (GameObject) UnityEngine.Object.Instantiate(obj2);
+            prefab = ResourceManager.GetObject("stg0c");
+            this.m_BattleStageCollObj = UnityEngine.Object.Instantiate(prefab);
             this.m_PareaObjPo = 0;
             this.m_PareaObjPoSave = -1;
             this.m_isPareaObjChange = false;
@@ -178,10 +178,10 @@ namespace Valrabex.Battle.Curling
             // PAreaChangeUpdate activates them one at a time.
             this.m_PareaObjArray = new GameObject[this.m_PareaData.GetCount()];
             int index = 0;
-            foreach (string str in this.m_PareaData.m_stPareaList)
+            foreach (string pareaName in this.m_PareaData.m_stPareaList)
             {
-                obj2 = ResourceManager.GetObject(str);
-                this.m_PareaObjArray[index] = (GameObject) UnityEngine.Object.Instantiate(obj2);
+                prefab = ResourceManager.GetObject(pareaName);
+                this.m_PareaObjArray[index] = UnityEngine.Object.Instantiate(prefab);
                 Vector2 pareaPos = this.m_FriendData.GetPareaPos();
                 position = new Vector3(pareaPos.x, pareaPos.y, Valrabex.Common.DispPriority.P_AREA);
                 this.m_PareaObjArray[index].transform.position = position;
@@ -206,16 +206,16 @@ namespace Valrabex.Battle.Curling
             this.m_PObj = null;
             if (!pobjImage.Equals(string.Empty))
             {
-                obj2 = ResourceManager.GetObject(pobjImage);
-                this.m_PObj = (GameObject) UnityEngine.Object.Instantiate(obj2);
+                prefab = ResourceManager.GetObject(pobjImage);
+                this.m_PObj = UnityEngine.Object.Instantiate(prefab);
                 position = new Vector3(0f, 0f, Valrabex.Common.DispPriority.PETTERN);
                 this.m_PObj.transform.position = position;
             }
-            obj2 = ResourceManager.GetObject("inputC");
-            this.m_inputCSP = (GameObject) UnityEngine.Object.Instantiate(obj2);
+            prefab = ResourceManager.GetObject("inputC");
+            this.m_inputCSP = UnityEngine.Object.Instantiate(prefab);
             this.m_inputCSP.SetActive(false);
-            obj2 = ResourceManager.GetObject("lineG");
-            this.m_lineGSP = (GameObject) UnityEngine.Object.Instantiate(obj2);
+            prefab = ResourceManager.GetObject("lineG");
+            this.m_lineGSP = UnityEngine.Object.Instantiate(prefab);
             this.m_lineGSP.SetActive(false);
             gObj = new GameObject("TapHand");
             this.m_TapHand = gObj.AddComponent<TapHand>();
@@ -279,18 +279,18 @@ namespace Valrabex.Battle.Curling
         {
             if (!Status.IsBattleEnd())
             {
-                bool flag = false;
+                bool isEnd = false;
                 if (Status.m_HP.Get() <= 0)
                 {
-                    flag = true;
+                    isEnd = true;
                 }
                 if (Status.m_Life.Ge(Status.m_LifeMax))
                 {
-                    flag = true;
+                    isEnd = true;
                     Status.SetWin();
                     this.m_FriendDisp.Yure();
                 }
-                if (flag)
+                if (isEnd)
                 {
                     Status.SetBattleEnd();
                     this.m_Seq = Task.eSEQ.BATTLE_END;
@@ -436,8 +436,8 @@ namespace Valrabex.Battle.Curling
             GameObject original = ResourceManager.GetObject(ballName);
             for (int i = 0; i < this.m_StoneCount; i++)
             {
-                GameObject obj3 = (GameObject) UnityEngine.Object.Instantiate(original);
-                this.m_StoneArray[i] = obj3.GetComponent<Stone>();
+                GameObject stoneObj = UnityEngine.Object.Instantiate(original);
+                this.m_StoneArray[i] = stoneObj.GetComponent<Stone>();
                 this.m_StoneArray[i].transform.gameObject.SetActive(false);
             }
             foreach (Stone stone in this.m_StoneArray)
@@ -653,10 +653,10 @@ namespace Valrabex.Battle.Curling
                         if (moveStone.IsMove())
                         {
                             isMoving = true;
-                            float num4 = moveStone.GetMovePow();
-                            if (num4 > movePow)
+                            float pow = moveStone.GetMovePow();
+                            if (pow > movePow)
                             {
-                                movePow = num4;
+                                movePow = pow;
                             }
                         }
                     }
@@ -748,12 +748,12 @@ namespace Valrabex.Battle.Curling
 
                 case Task.eSEQ.POINT_CHECK:
                 {
-                    TorrarioEIData data = new TorrarioEIData();
-                    data.Copy(this.m_LifeBack);
-                    data.Add(this.m_pointAdd);
+                    TorrarioEIData lifeAfter = new TorrarioEIData();
+                    lifeAfter.Copy(this.m_LifeBack);
+                    lifeAfter.Add(this.m_pointAdd);
                     // Compares the predicted life rather than Status.m_Life. On a win, the
                     // sequence parks in END_WAIT, and EndCheck is what moves it to BATTLE_END.
-                    if (data.Ge(Status.m_LifeMax))
+                    if (lifeAfter.Ge(Status.m_LifeMax))
                     {
                         this.m_Seq = Task.eSEQ.END_WAIT;
                     }
