@@ -14,7 +14,7 @@ namespace Valrabex.Battle.Curling
 			INIT,GET,
 		}
 		private eSEQ m_Seq;
-		private float m_Mass;
+		private float m_RiseT;
 		private float m_Yofs;
 		private float m_Y;
 		private Task m_BattleCurring;
@@ -28,7 +28,7 @@ namespace Valrabex.Battle.Curling
 		{
 			base.Start();
 			m_Seq = eSEQ.INIT;
-			m_Mass = 0;
+			m_RiseT = 0;
 			m_Yofs = 0;
 			m_Y = GetPositionY();
 			SetPositionZ(-0.2f);
@@ -44,15 +44,15 @@ namespace Valrabex.Battle.Curling
 				default:
 					break;
 				case eSEQ.GET:
-					m_Mass += TorrarioSystem.FrameT(0.01f);
-					// Rise speed eases from full at m_Mass 0 to zero at m_Mass 1, e.g. half mass
+					m_RiseT += TorrarioSystem.FrameT(0.01f);
+					// Rise speed eases from full at m_RiseT 0 to zero at m_RiseT 1, e.g. half way
 					// gives sin(45°) ≈ 0.71 of the step.
-					float s = Mathf.Sin((Mathf.PI/2) * (1-m_Mass));
+					float s = Mathf.Sin((Mathf.PI/2) * (1-m_RiseT));
 					m_Yofs += s * 0.01f;
 					SetPositionY(m_Y + m_Yofs);
 					// The coin is only deactivated, not destroyed; with no state change it keeps
 					// rising a frame later only if still updating.
-					if(m_Mass >= 1) {
+					if(m_RiseT >= 1) {
 						SetActive(false);
 					}
 					break;

@@ -12,7 +12,7 @@ namespace Valrabex.Battle.Curling
         protected float m_Wait;
         private   int   m_PosIndex;
         protected float m_Scale;
-        protected float ay;
+        protected float m_FadeAlpha;
         protected float m_Rot;
 
         //終了
@@ -39,7 +39,7 @@ namespace Valrabex.Battle.Curling
             base.Start();
 
             m_Rot  = 0.0f;
-            ay     = 1.0f;
+            m_FadeAlpha = 1.0f;
             m_IsEnd = false;
 
 

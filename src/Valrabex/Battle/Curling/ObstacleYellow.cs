@@ -36,8 +36,8 @@ namespace Valrabex.Battle.Curling
 
             m_bHit = false;
 
-            // ay is the fade alpha; it stays 1 until the GET sequence starts fading it.
-            ay = 1f;
+            // The fade alpha stays 1 until the GET sequence starts fading it.
+            m_FadeAlpha = 1f;
 
             GameObject prefab = ResourceManager.GetObject("Bobj_wall7");
             GameObject obj = Instantiate(prefab);
@@ -87,14 +87,14 @@ namespace Valrabex.Battle.Curling
 
                             // Alpha falls by 0.05 per step, so the fade lasts about 20 steps after
                             // the rotation finishes.
-                            ay -= TorrarioSystem.FrameT(0.05f);
-                            if (ay <= 0f)
+                            m_FadeAlpha -= TorrarioSystem.FrameT(0.05f);
+                            if (m_FadeAlpha <= 0f)
                             {
-                                ay = 0f;
+                                m_FadeAlpha = 0f;
                                 m_Seq = eSEQ.END_CHECK;
                             }
 
-                            Color col = new Color(1f, 1f, 1f, ay);
+                            Color col = new Color(1f, 1f, 1f, m_FadeAlpha);
                             SpriteRenderer r = GetComponent<SpriteRenderer>();
                             r.material.color = col;
                         }
@@ -103,9 +103,9 @@ namespace Valrabex.Battle.Curling
                         // swells by up to 1 and settles back to m_Scale.
                         float sin = Mathf.Sin(Mathf.Deg2Rad * m_Rot);
                         Vector3 scale = new Vector3(sin + m_Scale, sin + m_Scale, 1.0f);
-                        // At 90 degrees with ay 1 the overlay alpha is 0.5; near the end it can go
-                        // negative, which renders as transparent.
-                        Color col2 = new Color(1f, 1f, 1f, ay - (sin * 0.5f));
+                        // At 90 degrees with m_FadeAlpha 1 the overlay alpha is 0.5; near the end it can
+                        // go negative, which renders as transparent.
+                        Color col2 = new Color(1f, 1f, 1f, m_FadeAlpha - (sin * 0.5f));
 
                         SpriteRenderer r2 = m_gObj.GetComponent<SpriteRenderer>();
                         r2.material.color = col2;

@@ -207,9 +207,9 @@ namespace Valrabex.Battle.Curling
         }
 
         /// <summary>
-        /// Despite the name, this raises the friend gauge by dec, capped at m_LifeMax.
+        /// Raises the friend gauge by point, capped at m_LifeMax.
         /// </summary>
-        public static void DecLife(uint dec)
+        public static void AddLife(uint point)
         {
             if (IsBattleEnd())
             {
@@ -217,7 +217,7 @@ namespace Valrabex.Battle.Curling
             }
 
             TorrarioEIData addData = new TorrarioEIData();
-            addData.Set((int)dec);
+            addData.Set((int)point);
 
             TorrarioEIData update = new TorrarioEIData();
             update.Copy(m_Life);

@@ -5,7 +5,7 @@ namespace Valrabex.Battle.Curling
     using UnityEngine;
 
     /// <summary>
-    /// Flying score number: grows in, rises, then arcs to the info meter, where it reduces Status
+    /// Flying score number: grows in, rises, then arcs to the info meter, where it raises Status
     /// life and returns its ticket.
     /// </summary>
     public class StonePoint : TorrarioGameObject
@@ -153,7 +153,7 @@ namespace Valrabex.Battle.Curling
                         this.SetPosition(position);
                         if (this.m_MoveT >= 1f)
                         {
-                            Status.DecLife((uint)m_Point);
+                            Status.AddLife((uint)m_Point);
                             if (this.m_bFromComboDisp == false)
                             {
                                 // Only the popup with the final index marks the whole
