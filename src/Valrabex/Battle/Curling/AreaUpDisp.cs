@@ -17,7 +17,7 @@ namespace Valrabex.Battle.Curling {
             m_Scale = 0f;
             m_Wait = 30;
             GameObject obj = ResourceManager.GetObject("areaUP");
-            GameObject go = (GameObject)Instantiate(obj);
+            GameObject go = Instantiate(obj);
             go.transform.SetParent(this.transform);
             go.transform.localPosition = new Vector3(0, 0, -0.02f);
             SetScale(m_Scale);

@@ -56,7 +56,7 @@ namespace Valrabex.Battle.Curling
                 texName = "attack_end";
             }
             obj = ResourceManager.GetObject( texName );
-            m_rSP = (GameObject)Instantiate( obj );
+            m_rSP = Instantiate( obj );
             m_rSP.transform.SetParent(this.transform);
             m_rSP.SetActive( false );
 

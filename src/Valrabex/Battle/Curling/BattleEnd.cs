@@ -31,14 +31,14 @@ namespace Valrabex.Battle.Curling
             if (Status.IsWin())
             {
                 obj = ResourceManager.GetObject("res_w");
-                m_WLObj = (GameObject)UnityEngine.Object.Instantiate(obj);
+                m_WLObj = UnityEngine.Object.Instantiate(obj);
 				
 				Valrabex.Common.Sound.MU_YOU_WIN();
             }
             else
             {
                 obj = ResourceManager.GetObject("res_l");
-                m_WLObj = (GameObject)UnityEngine.Object.Instantiate(obj);
+                m_WLObj = UnityEngine.Object.Instantiate(obj);
 				
 				Valrabex.Common.Sound.MU_YOU_LOSE();
             }

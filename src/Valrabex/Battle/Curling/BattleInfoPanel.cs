@@ -35,7 +35,7 @@ namespace Valrabex.Battle.Curling
             
             GameObject obj = ResourceManager.GetObject( "gage" );
             
-            GameObject panelObj = (GameObject)Instantiate( obj );
+            GameObject panelObj = Instantiate( obj );
             panelObj.transform.SetParent (this.transform);
             
             // プレイヤー名
@@ -57,7 +57,7 @@ namespace Valrabex.Battle.Curling
             
             // メーター
             obj = ResourceManager.GetObject( "gage3" );
-            GameObject meterObj = (GameObject)Instantiate( obj );
+            GameObject meterObj = Instantiate( obj );
             meterObj.transform.SetParent (panelObj.transform);
             m_MeterObj = meterObj;
             
@@ -75,7 +75,7 @@ namespace Valrabex.Battle.Curling
             
             // メーター枠
             obj = ResourceManager.GetObject( "gage2" );
-            meterObj = (GameObject)Instantiate( obj );
+            meterObj = Instantiate( obj );
             meterObj.transform.SetParent( panelObj.transform);
             
             Vector3 framePos = new Vector3( 0f, -0.15f, 0.02f);

@@ -32,7 +32,7 @@ namespace Valrabex.Battle.Curling
 
 			//背景
 			GameObject objframe = ResourceManager.GetObject( "recovery" );
-			GameObject gObj     = GameObject.Instantiate( objframe ) as GameObject;
+			GameObject gObj     = GameObject.Instantiate( objframe );
             gObj.transform.SetParent( transform );
             gObj.transform.localPosition = new Vector3( 0.0f, 0.0f, -0.02f );
 

@@ -118,7 +118,7 @@ namespace Valrabex.Battle.Curling
                     // m_Md runs from 0 to 1, so the angle goes from 90 to 180 degrees and rate
                     // eases from 1 to 0. At m_Md 0 the bar shows the old value m_MeterParamB; at 1
                     // it shows the target. At 0.5, rate = sin 135° ≈ 0.71.
-                    float rate = Mathf.Sin( ( Mathf.PI / 180.0f ) * ( m_Md * 90.0f + 90.0f ) );
+                    float rate = Mathf.Sin( Mathf.Deg2Rad * ( m_Md * 90.0f + 90.0f ) );
                     m_MeterParam = m_MeterParamS * ( 1.0f - rate ) + m_MeterParamB * rate;
                 }else{
                     // Otherwise the bar steps by m_Md per update toward the target and clamps so

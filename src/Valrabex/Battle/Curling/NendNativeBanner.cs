@@ -32,7 +32,7 @@ namespace Valrabex.Battle.Curling
         {
             m_bOnClicked = false;
             GameObject obj = ResourceManager.GetObject("square16");
-            GameObject newObj = GameObject.Instantiate( obj ) as GameObject;
+            GameObject newObj = GameObject.Instantiate( obj );
             m_NendAdObj = newObj;
             newObj.transform.SetParent( transform );
             Vector3 pos = new Vector3( 0.0f, 0.0f, -0.01f );
