@@ -64,13 +64,13 @@ namespace Valrabex.Battle.Curling
                 {
                     m_Url = ad.PromotionUrl;
 
-                    string str = ad.ShortText;
+                    string title = ad.ShortText;
                     // Text longer than 20 characters gets a line break after the 20th character;
                     // shorter text is kept as is.
-                    if(str.Length > 20){
-                        str = str.Insert(20, "\n");
+                    if(title.Length > 20){
+                        title = title.Insert(20, "\n");
                     }
-                    m_TitleText.SetText( str );
+                    m_TitleText.SetText( title );
                     Debug.LogFormat("Texture. str = {0}", ad.ShortText );
 
                     StartCoroutine(ad.LoadAdImage((texture) =>

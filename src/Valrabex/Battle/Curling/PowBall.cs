@@ -48,9 +48,9 @@ namespace Valrabex.Battle.Curling
             SetPositionZ(-0.41f);
             SetScale(m_Scale);
 
-            UInt32 num = Valrabex.GameData.Manage.GetStonePower();
+            UInt32 power = Valrabex.GameData.Manage.GetStonePower();
             m_Num = DrawNum.Create(this.gameObject, "number_ub", DrawNum.eALIGN.CENTER);
-            m_Num.SetNum(num);
+            m_Num.SetNum(power);
             // Slight negative local Z keeps the number just in front of the ball sprite.
             m_Num.SetPositionXYZ(0.0f, 0.0f, -0.001f);
             m_Num.SetActive(false);

@@ -517,8 +517,8 @@ namespace Valrabex.Battle.Curling
                 {
                     this.m_touch = 0;
                     this.m_StoneArray[this.m_StonePo].transform.gameObject.SetActive(true);
-                    Vector3 vi = new Vector3(0f, -3.3f, Valrabex.Common.DispPriority.STONE);
-                    this.m_StoneArray[this.m_StonePo].transform.position = vi;
+                    Vector3 startPos = new Vector3(0f, -3.3f, Valrabex.Common.DispPriority.STONE);
+                    this.m_StoneArray[this.m_StonePo].transform.position = startPos;
                     this.m_inputCScale = 5f;
                     this.m_inputCSP.SetActive(true);
                     this.m_inputCSP.transform.position = this.m_StoneArray[this.m_StonePo].transform.position;
