@@ -40,13 +40,13 @@ namespace Valrabex
 			GameObject home_gage = GameObject.Instantiate( prefab ) ;
 			home_gage.transform.SetParent( this.transform ) ;
 
-			m_ApMaxNum = Torrario.Common.DrawNum.Create( home_gage, "number_ap", Torrario.Common.DrawNum.eALIGN.LEFT ) as Torrario.Common.DrawNum ;
+			m_ApMaxNum = Torrario.Common.DrawNum.Create( home_gage, "number_ap", Torrario.Common.DrawNum.eALIGN.LEFT ) ;
 			m_ApMaxNum.SetPositionXYZ( +0.5f, +0.140f , -0.1f ) ;
-			m_ApNum = Torrario.Common.DrawNum.Create( home_gage, "number_ap", Torrario.Common.DrawNum.eALIGN.RIGHT ) as Torrario.Common.DrawNum ;
+			m_ApNum = Torrario.Common.DrawNum.Create( home_gage, "number_ap", Torrario.Common.DrawNum.eALIGN.RIGHT ) ;
 			m_ApNum.SetPositionXYZ( +0.2f, +0.140f , -0.1f ) ;
 
 			m_NowLV = (uint)Valrabex.GameData.Manage.GetLV().Get() ;
-			m_LvNum = Torrario.Common.DrawNum.Create( this.gameObject, "number_ap", Torrario.Common.DrawNum.eALIGN.CENTER ) as Torrario.Common.DrawNum ;
+			m_LvNum = Torrario.Common.DrawNum.Create( this.gameObject, "number_ap", Torrario.Common.DrawNum.eALIGN.CENTER ) ;
 			m_LvNum.SetPositionXYZ( -1.11f, -0.140f , -0.1f ) ;
 			m_LvNum.SetNum( m_NowLV ) ;
 
@@ -80,7 +80,7 @@ namespace Valrabex
 			Vector3 coinPos = new Vector3( 2.0f, 0.2f, 0.0f ) ;
 			coinTxt.transform.localPosition = coinPos ;
 
-			m_CoinNum = Torrario.Common.DrawNum.Create( coinTxt, "number_coin", Torrario.Common.DrawNum.eALIGN.LEFT )as Torrario.Common.DrawNum ;
+			m_CoinNum = Torrario.Common.DrawNum.Create( coinTxt, "number_coin", Torrario.Common.DrawNum.eALIGN.LEFT ) ;
 		
 			Vector3 pos = new Vector3( -0.3f, -0.35f, 0.0f ) ;
 			m_CoinNum.transform.localPosition = pos ;

@@ -128,12 +128,12 @@ namespace Valrabex {
             GameObject goj;
 
             prefab = ResourceManager.GetObject("home_bg");
-            m_BgObj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            m_BgObj = MonoBehaviour.Instantiate(prefab);
             Vector3 v = new Vector3(0, 0, 0);
             m_BgObj.transform.position = v;
 
             prefab = ResourceManager.GetObject("bt_album");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtAlbum = goj.GetComponent<TorrarioTouchButton>();
             m_BtAlbum.SetPositionXYZ(-2.0f, -2.95f, -1);
             m_BtAlbum.SetScale(0f);
@@ -156,7 +156,7 @@ namespace Valrabex {
 
 
             prefab = ResourceManager.GetObject("bt_shop");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtShop = goj.GetComponent<TorrarioTouchButton>();
             m_BtShop.SetPositionXYZ(0, -2.95f, -1);
             m_BtShop.SetScale(0f);
@@ -205,7 +205,7 @@ namespace Valrabex {
 
 
             prefab = ResourceManager.GetObject("bt_point");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtPoint = goj.GetComponent<TorrarioTouchButton>();
             m_BtPoint.SetPositionXYZ(2.0f, -2.95f, -1);
             m_BtPoint.SetScale(0f);
@@ -220,7 +220,7 @@ namespace Valrabex {
             m_EfBoyoPoint.Pause();
 
             prefab = ResourceManager.GetObject("bt_menu");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtMenu = goj.GetComponent<TorrarioTouchButton>();
             m_BtMenu.SetPositionXYZ(1, -3.8f, -1);
             m_BtMenu.SetScale(0f);
@@ -235,7 +235,7 @@ namespace Valrabex {
             m_EfBoyoMenu.Pause();
 
             prefab = ResourceManager.GetObject("botton_mov");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtMovie = goj.GetComponent<TorrarioTouchButton>();
             m_BtMovie.SetPositionXYZ(-1, -3.8f, -1);
             m_BtMovie.SetScale(0f);

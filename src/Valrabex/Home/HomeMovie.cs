@@ -59,7 +59,7 @@ namespace Valrabex.Home
 			
 			// The panel gets its own TorrarioGameObject at scale 0 so that WEffBoyon can grow it
 			// in when Open is called.
-			var classObj = m_PanelObj.AddComponent<Torrario.Common.TorrarioGameObject>() as Torrario.Common.TorrarioGameObject ;
+			var classObj = m_PanelObj.AddComponent<Torrario.Common.TorrarioGameObject>() ;
 			m_PanelObj.transform.SetParent( this.transform ) ;
 			classObj.SetScale( 0.0f ) ;
 			m_PanelOpen = Valrabex.Common.Effect.WEffBoyon.Add( classObj ) ;
@@ -123,7 +123,7 @@ namespace Valrabex.Home
 			}
 			{
 				var work = new GameObject( "Valrabex.Common.WholeBg" ) ;
-				m_Bg = work.AddComponent<Valrabex.Common.WholeBg>() as Valrabex.Common.WholeBg ;
+				m_Bg = work.AddComponent<Valrabex.Common.WholeBg>() ;
 				m_Bg.SetParent( this.gameObject ) ;
 				m_Bg.Init( "Default+1" );
 				m_Bg.SetAlphaSpeed( 0.08f );
@@ -132,7 +132,7 @@ namespace Valrabex.Home
 			}
 			{
 				var work = new GameObject( "MovieErrorPanel" ) ;
-				m_MovieErrorPanel = work.AddComponent<MovieErrorPanel>() as MovieErrorPanel ;
+				m_MovieErrorPanel = work.AddComponent<MovieErrorPanel>() ;
 				m_MovieErrorPanel.SetParent( this.gameObject ) ;
 				m_MovieErrorPanel.Init() ;
 			}

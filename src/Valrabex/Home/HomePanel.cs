@@ -38,7 +38,7 @@ namespace Valrabex.Home
 			string buttonPath = "home-panel" + areaData.GetID() ;
 			m_Bt.SetName( buttonPath ) ;
 
-			m_Num = Torrario.Common.DrawNum.Create( panel, "number_ap", Torrario.Common.DrawNum.eALIGN.CENTER ) as Torrario.Common.DrawNum ;
+			m_Num = Torrario.Common.DrawNum.Create( panel, "number_ap", Torrario.Common.DrawNum.eALIGN.CENTER ) ;
 			m_Num.SetPositionXYZ( 0.25f, -0.16f, -0.01f ) ;
 			m_Num.SetScale( 0.6f ) ;
 

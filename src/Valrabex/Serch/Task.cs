@@ -316,7 +316,7 @@ namespace Valrabex.Serch
 				if ( sdata == SerchPatternData.ePATTERN.COIN_10 ) {
 					m_SMes = SerchMessage.eMESTYPE.COIN;
 					// Base plus a tenth; e.g. base 250 gives 250 + 25 = 275.
-					coin = (uint)( Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10 );
+					coin = Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10;
 					Manage.AddCoin( coin );
 					Sound.SE_SERCH_COIN();
 				}
@@ -326,7 +326,7 @@ namespace Valrabex.Serch
 					m_SMes = SerchMessage.eMESTYPE.COIN;
 					// Divides before multiplying, so the remainder is dropped first: base 255
 					// gives 255 + 25*3 = 330.
-					coin = (uint)( Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3);
+					coin = Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3;
 					Manage.AddCoin( coin );
 					Sound.SE_SERCH_COIN();
 				}
@@ -350,7 +350,7 @@ namespace Valrabex.Serch
 					if( m_AreaData.GetNoFriendCount() == 0 ) {
 						//コイン、だれもいないフラグが100%で出現
 						m_SMes = SerchMessage.eMESTYPE.COIN;
-						coin = (uint)( Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3 );
+						coin = Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3;
 						Manage.AddCoin( coin );
 						Sound.SE_SERCH_COIN();
 					} else {
@@ -372,7 +372,7 @@ namespace Valrabex.Serch
 					if( m_AreaData.GetNoFriendCount() == 0 ) {
 						//コイン、だれもいないフラグが100%で出現
 						m_SMes = SerchMessage.eMESTYPE.COIN;
-						coin = (uint)( Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3 );
+						coin = Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3;
 						Manage.AddCoin( coin );
 						Sound.SE_SERCH_COIN();
 					} else {
@@ -392,7 +392,7 @@ namespace Valrabex.Serch
 					if( m_AreaData.GetNoFriendCount() == 0 ) {
 						//コイン、だれもいないフラグが100%で出現
 						m_SMes = SerchMessage.eMESTYPE.COIN;
-						coin = (uint)( Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3 );
+						coin = Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10*3;
 						// No SE_SERCH_COIN is played on this coin path, unlike the others.
 						Manage.AddCoin( coin );
 					} else {

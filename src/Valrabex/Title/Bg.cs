@@ -31,7 +31,7 @@ namespace Valrabex.Title
 			SetPositionXYZ( 0, 0, 0);
 			
 			GameObject g = ResourceManager.GetObject("t_bg");
-			m_Img = MonoBehaviour.Instantiate(g) as GameObject;
+			m_Img = MonoBehaviour.Instantiate(g);
 
 			m_Img.transform.SetParent( gameObject.transform );
         	Vector3 wk = new Vector3( 0, 0, -0.0f );

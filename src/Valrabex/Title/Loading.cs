@@ -63,7 +63,7 @@ namespace Valrabex.Title
 		public void Init(GameObject parentObj )
 		{
 			GameObject g = ResourceManager.GetObject("Loading");
-			GameObject gobj = MonoBehaviour.Instantiate(g) as GameObject;
+			GameObject gobj = MonoBehaviour.Instantiate(g);
 			m_gObj = gobj;
 			gobj.transform.SetParent( parentObj.transform );
 			m_Spr = gobj.GetComponent<SpriteRenderer>();

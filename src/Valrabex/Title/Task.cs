@@ -48,7 +48,7 @@ namespace Valrabex.Title
             GameObject gobj;
 
             g = ResourceManager.GetObject("title_bg");
-            gobj = MonoBehaviour.Instantiate( g ) as GameObject;
+            gobj = MonoBehaviour.Instantiate( g );
             gobj.transform.SetParent( gbg.transform );
 			Vector3 wk = new Vector3( 0, 0, -0.1f );
 			gobj.transform.localPosition = wk;
@@ -56,13 +56,13 @@ namespace Valrabex.Title
             m_BtStart.touchEnable = false;
 
 			g = ResourceManager.GetObject("T00_logo");
-			gobj = MonoBehaviour.Instantiate(g) as GameObject;
+			gobj = MonoBehaviour.Instantiate(g);
 			gobj.transform.SetParent( gbg.transform );
         	wk = new Vector3( 0, 1.4f, -0.2f );
  	       	gobj.transform.localPosition = wk;
 
 			g = ResourceManager.GetObject("game_start");
-			gobj = MonoBehaviour.Instantiate(g) as GameObject;
+			gobj = MonoBehaviour.Instantiate(g);
 			gobj.transform.SetParent( gbg.transform );
         	wk = new Vector3( 0, -2.0f, -0.2f );
  	       	gobj.transform.localPosition = wk;

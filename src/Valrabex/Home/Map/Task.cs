@@ -65,7 +65,7 @@ namespace Valrabex.Home.Map
 				float posY = areaData[i].GetPanelPosY() ;
 
 				var work = new GameObject( "HomePanel" ) ;
-				m_HomePanelArray[i] = work.AddComponent<HomePanel>() as HomePanel ;
+				m_HomePanelArray[i] = work.AddComponent<HomePanel>() ;
 				m_HomePanelArray[i].Init( areaData[i] ) ;
 				m_HomePanelArray[i].SetParent( m_CityObj ) ;
 				m_HomePanelArray[i].SetPositionXYZ( posX*0.01f, posY*0.01f, -0.05f ) ;
@@ -78,7 +78,7 @@ namespace Valrabex.Home.Map
 			m_GuideObj.transform.position = guideObjPos ;
 			m_GuideObj.SetActive( false ) ;
 
-			m_windowW = (float)Screen.GetDisplayScreenWidth() ;
+			m_windowW = Screen.GetDisplayScreenWidth() ;
 
 			// m_pos_xl is the left-end x and m_pos_xr is that value minus the overflow width.
 			// Example: with a 2000px city and a 1000px window, xl = 5.0 and xr = 5.0 - 10.0 =
@@ -104,13 +104,13 @@ namespace Valrabex.Home.Map
 
 			{
 				var work = new GameObject( "HomeMapArrow" ) ;
-				m_HomeMapArrow[0] = work.AddComponent<HomeMapArrow>() as HomeMapArrow ;
+				m_HomeMapArrow[0] = work.AddComponent<HomeMapArrow>() ;
 				m_HomeMapArrow[0].Init( false ) ;
 				m_HomeMapArrow[0].SetPositionXYZ( 2.3f, -2.0f, -1.2f ) ;
 			}
 			{
 				var work = new GameObject( "HomeMapArrow" ) ;
-				m_HomeMapArrow[1] = work.AddComponent<HomeMapArrow>() as HomeMapArrow ;
+				m_HomeMapArrow[1] = work.AddComponent<HomeMapArrow>() ;
 				m_HomeMapArrow[1].Init( true ) ;
 				m_HomeMapArrow[1].SetPositionXYZ( -2.3f, -2.0f, -1.2f ) ;
 			}
