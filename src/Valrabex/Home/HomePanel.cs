@@ -166,10 +166,10 @@ namespace Valrabex.Home
 					}
 					float nx ;
 					float ny ;
-					// 0.017453292 converts degrees to radians. sc = 1 - sin(90*(1-scale)) eases
-					// from 0 to 1, and ny adds a wobble of up to 0.25*m_RotPow.
-					ny = Mathf.Sin( 0.017453292f * m_Rot ) * m_RotPow * 0.25f ;
-					nx = Mathf.Sin( 0.017453292f * ( 90.0f * ( 1.0f - m_Scale ))) ;
+					// sc = 1 - sin(90*(1-scale)) eases from 0 to 1, and ny adds a wobble of up to
+					// 0.25*m_RotPow.
+					ny = Mathf.Sin( Mathf.Deg2Rad * m_Rot ) * m_RotPow * 0.25f ;
+					nx = Mathf.Sin( Mathf.Deg2Rad * ( 90.0f * ( 1.0f - m_Scale ))) ;
 
 					float sc = 1.0f-nx + ny ;
 					SetScale( sc ) ;

@@ -114,7 +114,7 @@ namespace Valrabex.Title
 	            	
 	           		m_StartRot += TorrarioSystem.FrameT(2f);
 	           		if ( m_StartRot >= 180f ) m_StartRot -= 180f;
-	           		float sinrot = Mathf.Sin( 0.017453292f * m_StartRot );
+	           		float sinrot = Mathf.Sin( Mathf.Deg2Rad * m_StartRot );
 		           	// Alpha pulses between 0.2 and 1.0 as the angle runs 0..180.
 		           	m_Col.a = sinrot * 0.8f + 0.2f;
 					m_StartSpr.color = m_Col;
@@ -141,7 +141,7 @@ namespace Valrabex.Title
 							m_StartRot = 180f;
 						}
 					}
-					float sinrot1 = Mathf.Sin( 0.017453292f * m_StartRot );
+					float sinrot1 = Mathf.Sin( Mathf.Deg2Rad * m_StartRot );
 					m_Col.a = sinrot1;
 					m_StartSpr.color = m_Col;
 
