@@ -129,8 +129,7 @@ namespace Valrabex {
 
             prefab = ResourceManager.GetObject("home_bg");
             m_BgObj = MonoBehaviour.Instantiate(prefab);
-            Vector3 v = new Vector3(0, 0, 0);
-            m_BgObj.transform.position = v;
+            m_BgObj.transform.position = new Vector3(0, 0, 0);
 
             prefab = ResourceManager.GetObject("bt_album");
             goj = MonoBehaviour.Instantiate(prefab);

@@ -19,8 +19,7 @@ namespace Valrabex
 
 		public static Rect GetDisplayScreenRect()
 		{
-			Rect index = Camera.main.rect;
-			return index;
+			return Camera.main.rect;
 		}
 
 		/// <summary>

@@ -35,8 +35,7 @@ namespace Valrabex.Serch
 			GameObject orgObj = ResourceManager.GetObject( "gage_chance1" );
 			GameObject obj = GameObject.Instantiate( orgObj );
 			obj.transform.SetParent( this.transform );
-			Vector3	v3 = new Vector3( 0f, 0f, 0f );
-			obj.transform.localPosition = v3;
+			obj.transform.localPosition = new Vector3( 0f, 0f, 0f );
 			m_GagePlateObj = obj;
 
 			float		posx = -1.525f;
@@ -47,8 +46,7 @@ namespace Valrabex.Serch
 				orgObj = ResourceManager.GetObject( "gage_chance2" );
 				obj = GameObject.Instantiate( orgObj );
 				obj.transform.SetParent( m_GagePlateObj.transform );
-				v3 = new Vector3( posx, 0f, -0.1f );
-				obj.transform.localPosition = v3;
+				obj.transform.localPosition = new Vector3( posx, 0f, -0.1f );
 				m_GageObj[i] = obj;
 				m_GageObj[i].SetActive( false );
 
@@ -57,8 +55,7 @@ namespace Valrabex.Serch
 			orgObj = ResourceManager.GetObject( "gage_chance3" );
 			obj = GameObject.Instantiate( orgObj );
 			obj.transform.SetParent( m_GagePlateObj.transform );
-			v3 = new Vector3( 0f, 0f, -0.2f );
-			obj.transform.localPosition = v3;
+			obj.transform.localPosition = new Vector3( 0f, 0f, -0.2f );
 			m_ChanceObj = obj;
 			m_ChanceObj.SetActive( false );
 
@@ -108,8 +105,7 @@ namespace Valrabex.Serch
 			GameObject		go = new GameObject( "ChanceGage" );
 			m_cg = go.AddComponent<ChanceGage>();
 			m_cg.SetParent( parent );
-			Vector3	v3 = new Vector3( 0f, -1.5f, -0.1f );
-			m_cg.transform.localPosition = v3;
+			m_cg.transform.localPosition = new Vector3( 0f, -1.5f, -0.1f );
 			m_cg.Init( areaData );
 		}
 

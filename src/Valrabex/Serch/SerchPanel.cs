@@ -78,15 +78,13 @@ namespace Valrabex.Serch
 			obj = GameObject.Instantiate( orgObj );
 			obj.transform.SetParent( this.gameObject.transform );
 			// Children here use world positions, offset by windowOfsY on y and parentZ on z.
-			Vector3		v = new Vector3( 4f, windowOfsY, -0.5f + parentZ );
-			obj.transform.position = v;
+			obj.transform.position = new Vector3( 4f, windowOfsY, -0.5f + parentZ );
 
 			// ぼうけんにひつようなAP
 			orgObj = ResourceManager.GetObject( "tansaku_useAP" );
 			obj = GameObject.Instantiate( orgObj );
 			obj.transform.SetParent( this.gameObject.transform );
-			Vector3		v2 = new Vector3( 2f, -2.8f + windowOfsY, -1.2f + parentZ );
-			obj.transform.position = v2;
+			obj.transform.position = new Vector3( 2f, -2.8f + windowOfsY, -1.2f + parentZ );
 			DrawNum		dn = DrawNum.Create(
 				obj,
 				"number_ap",
@@ -99,8 +97,7 @@ namespace Valrabex.Serch
 			orgObj = ResourceManager.GetObject( "tansakuWindow" );
 			GameObject	wObj = GameObject.Instantiate( orgObj );
 			wObj.transform.SetParent( this.gameObject.transform );
-			Vector3		v3 = new Vector3( 0f, windowOfsY, -5f + parentZ );
-			wObj.transform.position = v3;
+			wObj.transform.position = new Vector3( 0f, windowOfsY, -5f + parentZ );
 
 			// エリア名
 			string		areaName = areaData.GetName();
@@ -119,8 +116,7 @@ namespace Valrabex.Serch
 				orgObj = ResourceManager.GetObject( orgStr+i );
 				m_PanelObj[i] = GameObject.Instantiate( orgObj );
 				m_PanelObj[i].transform.SetParent( this.gameObject.transform );
-				Vector3		v4 = new Vector3( 0f, windowOfsY, -4f + parentZ );
-				m_PanelObj[i].transform.position = v4;
+				m_PanelObj[i].transform.position = new Vector3( 0f, windowOfsY, -4f + parentZ );
 
 				m_PanelObj[i].SetActive( false );
 			}
@@ -212,8 +208,7 @@ namespace Valrabex.Serch
 			// The panel shown now stays behind as a backdrop while the next one in the 0,1,2 cycle
 			// slides in over it from the right, at z -4.5 against -4.
 			m_PanelSecond = m_PanelObj[m_Po];
-			Vector3		v4 = new Vector3( 0f, windowOfsY, -4f + parentZ );
-			m_PanelSecond.transform.position = v4;
+			m_PanelSecond.transform.position = new Vector3( 0f, windowOfsY, -4f + parentZ );
 			m_PanelSecond.SetActive( true );
 
 			if( (++m_Po)>=3 )

@@ -34,8 +34,7 @@ namespace Valrabex.Title
 			m_Img = MonoBehaviour.Instantiate(g);
 
 			m_Img.transform.SetParent( gameObject.transform );
-        	Vector3 wk = new Vector3( 0, 0, -0.0f );
-        	m_Img.transform.localPosition = wk;
+			m_Img.transform.localPosition = new Vector3( 0, 0, -0.0f );
 
 			m_Spr = m_Img.GetComponent<SpriteRenderer>();
 			m_Alpha = 0f;

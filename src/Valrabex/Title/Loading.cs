@@ -82,8 +82,7 @@ namespace Valrabex.Title
 			// Degrees to radians; m_Rot runs 0..180, so the sprite dips from y -2 to -1.5 and
 			// back.
 			float sinrot = Mathf.Sin( Mathf.Deg2Rad * m_Rot );
-	        Vector3 wk = new Vector3( 0.0f, -2f + sinrot * 0.5f, -0.11f );
-	        m_gObj.transform.localPosition = wk;
+			m_gObj.transform.localPosition = new Vector3( 0.0f, -2f + sinrot * 0.5f, -0.11f );
 		}
 
 		private void Update()

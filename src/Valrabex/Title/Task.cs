@@ -50,22 +50,19 @@ namespace Valrabex.Title
             g = ResourceManager.GetObject("title_bg");
             gobj = MonoBehaviour.Instantiate( g );
             gobj.transform.SetParent( gbg.transform );
-			Vector3 wk = new Vector3( 0, 0, -0.1f );
-			gobj.transform.localPosition = wk;
+			gobj.transform.localPosition = new Vector3( 0, 0, -0.1f );
             m_BtStart = gobj.GetComponent<TorrarioTouchButton>();
             m_BtStart.touchEnable = false;
 
 			g = ResourceManager.GetObject("T00_logo");
 			gobj = MonoBehaviour.Instantiate(g);
 			gobj.transform.SetParent( gbg.transform );
-        	wk = new Vector3( 0, 1.4f, -0.2f );
- 	       	gobj.transform.localPosition = wk;
+			gobj.transform.localPosition = new Vector3( 0, 1.4f, -0.2f );
 
 			g = ResourceManager.GetObject("game_start");
 			gobj = MonoBehaviour.Instantiate(g);
 			gobj.transform.SetParent( gbg.transform );
-        	wk = new Vector3( 0, -2.0f, -0.2f );
- 	       	gobj.transform.localPosition = wk;
+			gobj.transform.localPosition = new Vector3( 0, -2.0f, -0.2f );
 			m_StartSpr = gobj.GetComponent<SpriteRenderer>();
 			m_StartRot = 0f;
 			m_Col = new Color( 1f, 1f, 1f, 0f );
@@ -141,8 +138,7 @@ namespace Valrabex.Title
 							m_StartRot = 180f;
 						}
 					}
-					float sinrot1 = Mathf.Sin( Mathf.Deg2Rad * m_StartRot );
-					m_Col.a = sinrot1;
+					m_Col.a = Mathf.Sin( Mathf.Deg2Rad * m_StartRot );
 					m_StartSpr.color = m_Col;
 
 	            	if ( m_Wait > 0f )

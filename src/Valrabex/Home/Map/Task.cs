@@ -74,8 +74,7 @@ namespace Valrabex.Home.Map
 
 			prefab = ResourceManager.GetObject( "areaguid" ) ;
 			m_GuideObj = Object.Instantiate( prefab ) ;
-		Vector3 guideObjPos = new Vector3( 0.0f, 3.3f, -2.5f ) ;
-			m_GuideObj.transform.position = guideObjPos ;
+			m_GuideObj.transform.position = new Vector3( 0.0f, 3.3f, -2.5f ) ;
 			m_GuideObj.SetActive( false ) ;
 
 			m_windowW = Screen.GetDisplayScreenWidth() ;
@@ -230,7 +229,6 @@ namespace Valrabex.Home.Map
 							m_HomeMapArrow[0].Open() ;
 							Status.SetMapPos( m_cityPos ) ;
 						}
-						float sub = m_dec ;
 						if( m_ScrollVec.x > 0.0f )
 						{
 							if( m_ScrollVec.x <= 0.0f )
