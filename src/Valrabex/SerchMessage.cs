@@ -35,7 +35,7 @@ namespace Valrabex {
 		
 		
 	
-		#region IGxTask
+		#region ITorrarioTask
 		public void Init( ITorrarioTaskControl con ) {
 		}
               
@@ -61,16 +61,16 @@ namespace Valrabex {
 		/// </summary>
 		public void MessageReq( eMESTYPE mes, uint coin, float yOfs )
 		{
-			string str = "tmes000";
-			if( mes == eMESTYPE.AP ) str = "tmes001";
-			if( mes == eMESTYPE.AP2 ) str = "tansaku_ap20";
-			if( mes == eMESTYPE.MES1 ) str = "tmes010";
-			if( mes == eMESTYPE.MES2 ) str = "tmes011";
-			if( mes == eMESTYPE.MES3 ) str = "tmes012";
-			if( mes == eMESTYPE.MES4 ) str = "tmes013";
+			string prefabName = "tmes000";
+			if( mes == eMESTYPE.AP ) prefabName = "tmes001";
+			if( mes == eMESTYPE.AP2 ) prefabName = "tansaku_ap20";
+			if( mes == eMESTYPE.MES1 ) prefabName = "tmes010";
+			if( mes == eMESTYPE.MES2 ) prefabName = "tmes011";
+			if( mes == eMESTYPE.MES3 ) prefabName = "tmes012";
+			if( mes == eMESTYPE.MES4 ) prefabName = "tmes013";
 			
-			GameObject obj = ResourceManager.GetObject( str );
-			GameObject newObj = GameObject.Instantiate( obj );
+			GameObject prefab = ResourceManager.GetObject( prefabName );
+			GameObject newObj = GameObject.Instantiate( prefab );
 			// The panel clears m_MesPanel through MessageClear when its timer ends, which is what
 			// ends MessageBusy; an earlier panel's timer leaves a newer panel in place.
 			m_MesPanel = newObj.GetComponent<SerchMessagePanel>();

@@ -29,7 +29,7 @@ namespace Valrabex.Serch
 
 		GameObject[]	m_PanelObj = new GameObject[3];
 
-		int				m_Po;
+		int				m_PanelNo;
 
 		float			parentZ = 1.1f;
 
@@ -63,7 +63,7 @@ namespace Valrabex.Serch
 		// ------------------------------
 		public void Init( AreaData areaData, Vector3 fromPos )
 		{
-			string		orgStr = areaData.GetPlaceImage();
+			string		placeImage = areaData.GetPlaceImage();
 			m_MoveFrom.x = fromPos.x;
 			m_MoveFrom.y = fromPos.y;
 			// The target is the current position, so callers must place the panel before calling
@@ -85,13 +85,13 @@ namespace Valrabex.Serch
 			obj = GameObject.Instantiate( orgObj );
 			obj.transform.SetParent( this.gameObject.transform );
 			obj.transform.position = new Vector3( 2f, -2.8f + windowOfsY, -1.2f + parentZ );
-			DrawNum		dn = DrawNum.Create(
+			DrawNum		apNum = DrawNum.Create(
 				obj,
 				"number_ap",
 				DrawNum.eALIGN.CENTER
 			);
-			dn.SetPositionXYZ( 0f, -0.08f, -0.1f );
-			dn.SetNum( areaData.NeedAp().Get() );
+			apNum.SetPositionXYZ( 0f, -0.08f, -0.1f );
+			apNum.SetNum( areaData.NeedAp().Get() );
 
 			// 枠表示
 			orgObj = ResourceManager.GetObject( "tansakuWindow" );
@@ -101,19 +101,19 @@ namespace Valrabex.Serch
 
 			// エリア名
 			string		areaName = areaData.GetName();
-			DrawText	t = DrawText.CreateTMP( wObj, DrawText.eALIGN.CENTER );
-			t.SetFontSize( 30 );
-			t.SetScale( 0.8f );
-			t.SetText( areaName );
-			t.SetColorARGB( 1f, 1f, 1f, 1f );
-			t.SetPositionXYZ( 0f, 1.5f, -0.1f );
+			DrawText	nameText = DrawText.CreateTMP( wObj, DrawText.eALIGN.CENTER );
+			nameText.SetFontSize( 30 );
+			nameText.SetScale( 0.8f );
+			nameText.SetText( areaName );
+			nameText.SetColorARGB( 1f, 1f, 1f, 1f );
+			nameText.SetPositionXYZ( 0f, 1.5f, -0.1f );
 
 			ChanceGage.Create( wObj, areaData );
 
 			for( int i=0; i<3; i++ )
 			{
 				// 背景
-				orgObj = ResourceManager.GetObject( orgStr+i );
+				orgObj = ResourceManager.GetObject( placeImage+i );
 				m_PanelObj[i] = GameObject.Instantiate( orgObj );
 				m_PanelObj[i].transform.SetParent( this.gameObject.transform );
 				m_PanelObj[i].transform.position = new Vector3( 0f, windowOfsY, -4f + parentZ );
@@ -121,8 +121,8 @@ namespace Valrabex.Serch
 				m_PanelObj[i].SetActive( false );
 			}
 
-			// m_Po starts at 0, so background 0 is shown first.
-			m_PanelSecond = m_PanelObj[m_Po];
+			// m_PanelNo starts at 0, so background 0 is shown first.
+			m_PanelSecond = m_PanelObj[m_PanelNo];
 			m_PanelSecond.SetActive( true );
 
 			m_Alpha = 0f;
@@ -207,16 +207,16 @@ namespace Valrabex.Serch
 		{
 			// The panel shown now stays behind as a backdrop while the next one in the 0,1,2 cycle
 			// slides in over it from the right, at z -4.5 against -4.
-			m_PanelSecond = m_PanelObj[m_Po];
+			m_PanelSecond = m_PanelObj[m_PanelNo];
 			m_PanelSecond.transform.position = new Vector3( 0f, windowOfsY, -4f + parentZ );
 			m_PanelSecond.SetActive( true );
 
-			if( (++m_Po)>=3 )
+			if( (++m_PanelNo)>=3 )
 			{
-				m_Po = 0;
+				m_PanelNo = 0;
 			}
 
-			m_PanelPrimary = m_PanelObj[m_Po];
+			m_PanelPrimary = m_PanelObj[m_PanelNo];
 			m_PanelPrimary.SetActive( true );
 
 			m_PrimaryPos = new Vector3( 5f, windowOfsY, -4.5f + parentZ );

@@ -43,7 +43,7 @@ namespace Valrabex.Serch
 
 		SerchMessage m_SerchMessageTask;
 		SerchMessage.eMESTYPE m_SMes;
-		uint m_mPo;
+		uint m_PatternNo;
 		#endregion
 
 		//Area
@@ -77,7 +77,7 @@ namespace Valrabex.Serch
 		}
 		#endregion
 
-		#region IGxTask
+		#region ITorrarioTask
 		public void Init( ITorrarioTaskControl con )
 		{
 			{
@@ -92,16 +92,16 @@ namespace Valrabex.Serch
 				ResourceManager.LoadGroup("SERCH0");
 			}
 		
-			GameObject obj, newObj;
+			GameObject prefab, newObj;
 	
 			//検索パネルクラス作成
 			newObj = new GameObject("SerchPanel" );
 			m_SerchPanel = newObj.AddComponent<SerchPanel>();
 			
 			//プレートの位置をホーム画面から移植
-			Vector3 damy = m_HomeMap.GetPlatePosition( m_AreaData );
+			Vector3 platePos = m_HomeMap.GetPlatePosition( m_AreaData );
 			
-			m_SerchPanel.Init( m_AreaData, damy );
+			m_SerchPanel.Init( m_AreaData, platePos );
 
 			// Z of -1.1 matches the sheet, with the search button at -1.2 in front and the back
 			// button at -1.0 behind.
@@ -110,8 +110,8 @@ namespace Valrabex.Serch
 		
 		
 			//Sheat
-			obj = ResourceManager.GetObject( "tansaku_window_sheet" );
-			newObj = GameObject.Instantiate( obj );
+			prefab = ResourceManager.GetObject( "tansaku_window_sheet" );
+			newObj = GameObject.Instantiate( prefab );
 			m_BgObj = newObj;
 			Vector3 pos = new Vector3(0, 0.5f, -1.1f);
 			newObj.transform.position = pos;
@@ -120,8 +120,8 @@ namespace Valrabex.Serch
 
 			//tansaku
 			//tansakuボタン追加
-			obj = ResourceManager.GetObject( "bt_tansaku2" );
-			newObj = GameObject.Instantiate( obj );
+			prefab = ResourceManager.GetObject( "bt_tansaku2" );
+			newObj = GameObject.Instantiate( prefab );
 			m_BtTansaku = newObj.GetComponent<TorrarioTouchButton>();
 			m_BtTansaku.SetPositionXYZ( 0, -1.8f, -1.2f  );
 			// Buttons start at scale 0 with touch off; they only become touchable once the open
@@ -144,8 +144,8 @@ namespace Valrabex.Serch
 		
 			//戻るボタン
 			//戻るボタン追加
-			obj = ResourceManager.GetObject( "bt_back" );
-			newObj = GameObject.Instantiate( obj );
+			prefab = ResourceManager.GetObject( "bt_back" );
+			newObj = GameObject.Instantiate( prefab );
 			m_BtBack = newObj.GetComponent<TorrarioTouchButton>();
 			m_BtBack.SetPositionXYZ( 0, -3.4f, -1.0f );
 			m_BtBack.touchEnable = false;
@@ -167,7 +167,7 @@ namespace Valrabex.Serch
 			m_bToBattleMode = false;
 
 			//検索演出パターン
-			m_mPo = 0;
+			m_PatternNo = 0;
 			m_SerchMessageTask = new SerchMessage();
 			con.AddChildTask( m_SerchMessageTask );
 
@@ -244,19 +244,19 @@ namespace Valrabex.Serch
 
 
 	
-					bool  ret = true;
+					bool  bEnoughAP = true;
 
 					//スタミナ
 					TorrarioEIData apData = Valrabex.GameData.Manage.GetAP();
 					// AP is checked every frame in MAIN but only acted on when the search button
 					// is released.
 					if( apData.Lt( m_NeedAP ) ) {
-						ret = false;
+						bEnoughAP = false;
 					}
 
 
 					if( m_BtTansaku.IsButtonUp() ) {
-						if( ret == true ) {
+						if( bEnoughAP == true ) {
 							//検索できる
 							m_bChanceToBattle = false;
 							Sound.SE_SERCH();
@@ -280,8 +280,8 @@ namespace Valrabex.Serch
 						} else {
 							Sound.SE_ERROR();
 							//これで起動
-							GameObject obj2 = new GameObject("HomeMovie");
-							m_HomeMovie = obj2.AddComponent<HomeMovie>();
+							GameObject movieObj = new GameObject("HomeMovie");
+							m_HomeMovie = movieObj.AddComponent<HomeMovie>();
 							m_HomeMovie.Init( true );
 							m_Seq = eSEQ.NO_AP;
 						}
@@ -302,18 +302,18 @@ namespace Valrabex.Serch
 			case eSEQ.SERCH: //検索中演出終了待ち
 				if( m_SerchPanel.Busy() ) break;
 				
-				SerchPatternData.ePATTERN sdata = Manage.GetSerchPattern( m_mPo );
+				SerchPatternData.ePATTERN pattern = Manage.GetSerchPattern( m_PatternNo );
 				if( m_bChanceToBattle ) {
 					// A pending chance overrides the rolled pattern and always forces a battle
 					// result.
-					sdata = SerchPatternData.ePATTERN.BATTLE;
+					pattern = SerchPatternData.ePATTERN.BATTLE;
 				}
 
 				// Stays 0 for non-coin results; MessageReq only draws the number for COIN.
 				uint coin = 0;
 
 				//コインが10%出現
-				if ( sdata == SerchPatternData.ePATTERN.COIN_10 ) {
+				if ( pattern == SerchPatternData.ePATTERN.COIN_10 ) {
 					m_SMes = SerchMessage.eMESTYPE.COIN;
 					// Base plus a tenth; e.g. base 250 gives 250 + 25 = 275.
 					coin = Manage.GetCoinBaseForSerch() + Manage.GetCoinBaseForSerch()/10;
@@ -322,7 +322,7 @@ namespace Valrabex.Serch
 				}
 
 				//コインが30%出現
-				if ( sdata == SerchPatternData.ePATTERN.COIN_30 ) {
+				if ( pattern == SerchPatternData.ePATTERN.COIN_30 ) {
 					m_SMes = SerchMessage.eMESTYPE.COIN;
 					// Divides before multiplying, so the remainder is dropped first: base 255
 					// gives 255 + 25*3 = 330.
@@ -332,7 +332,7 @@ namespace Valrabex.Serch
 				}
 
 				//AP回復出現
-				if ( sdata == SerchPatternData.ePATTERN.RECOVER_AP ) {
+				if ( pattern == SerchPatternData.ePATTERN.RECOVER_AP ) {
 					if( m_AreaData.IsUnlockFriends() ){
 						m_SMes = SerchMessage.eMESTYPE.AP2;
 						Manage.AddAP( NData.m_n20 );
@@ -344,7 +344,7 @@ namespace Valrabex.Serch
 				}
 
 				//確率アップ
-				if ( sdata == SerchPatternData.ePATTERN.PROBABILITY_UP ) {
+				if ( pattern == SerchPatternData.ePATTERN.PROBABILITY_UP ) {
 					// With no-friend count 0, a probability result becomes a coin reward with the
 					// 30% bonus instead.
 					if( m_AreaData.GetNoFriendCount() == 0 ) {
@@ -354,21 +354,21 @@ namespace Valrabex.Serch
 						Manage.AddCoin( coin );
 						Sound.SE_SERCH_COIN();
 					} else {
-						// Message type depends on m_mPo before the increment: MES2 when it was 1,
+						// Message type depends on m_PatternNo before the increment: MES2 when it was 1,
 						// otherwise MES1.
-						if( m_mPo == 1 ){
+						if( m_PatternNo == 1 ){
 							m_SMes = SerchMessage.eMESTYPE.MES2;
 							Sound.SE_SERCH_DARE();
 						}else{
 							m_SMes = SerchMessage.eMESTYPE.MES1;
 							Sound.SE_SERCH_OYA();
 						}
-						m_mPo++;
+						m_PatternNo++;
 					}
 				}
 
 				//確率ダウン
-				if ( sdata == SerchPatternData.ePATTERN.PROBABILITY_DOWN ) {
+				if ( pattern == SerchPatternData.ePATTERN.PROBABILITY_DOWN ) {
 					if( m_AreaData.GetNoFriendCount() == 0 ) {
 						//コイン、だれもいないフラグが100%で出現
 						m_SMes = SerchMessage.eMESTYPE.COIN;
@@ -378,14 +378,14 @@ namespace Valrabex.Serch
 					} else {
 						m_SMes = SerchMessage.eMESTYPE.MES3;
 						Sound.SE_SERCH_DAREMOINAI();
-						// m_mPo is a uint, so decrementing from 0 wraps to its maximum value.
-						m_mPo--;
+						// m_PatternNo is a uint, so decrementing from 0 wraps to its maximum value.
+						m_PatternNo--;
 					}
 				}
 
 				//プレイヤー戦誘い出現
 				//エリアごとに設定
-				if ( sdata == SerchPatternData.ePATTERN.BATTLE ) {
+				if ( pattern == SerchPatternData.ePATTERN.BATTLE ) {
 					//確率アップ、２０％等で、発生した場合は、リセット
 					m_AreaData.ClearCurrentCp();
 					
