@@ -728,13 +728,13 @@ namespace Valrabex {
                     if (!con.IsTaskActive(m_Battle))
                     {
                         Valrabex.Common.FadeController.FadeOut(FadeController.FADETYPE.MASK);
-                        GameData.FriendData baf = m_Battle.GetFriendData();
+                        GameData.FriendData battleFriend = m_Battle.GetFriendData();
                         m_Battle = null;
                         Valrabex.Common.Sound.MU_HOME();
 
                         if (m_FromSeq == eSEQ.ALBUM)
                         {
-                            m_Album = new Album.Task(baf, m_AlbumCallEventBack);
+                            m_Album = new Album.Task(battleFriend, m_AlbumCallEventBack);
                             con.AddChildTask(m_Album);
                             m_Seq = eSEQ.ALBUM;
                         }

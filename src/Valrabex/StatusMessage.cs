@@ -145,10 +145,10 @@ namespace Valrabex
                 int i = 0;
                 foreach ( var name in m_SprName ) {
                     //ゲームオブジェクト生成
-                    var obj = ResourceManager.GetObject( name );
+                    var prefab = ResourceManager.GetObject( name );
                     // All four notices are made up front and only shown or hidden later, so no
                     // object is created while one is on screen.
-                    m_Obj[ i ] = GameObject.Instantiate( obj );
+                    m_Obj[ i ] = GameObject.Instantiate( prefab );
 
                     //座標設定
                     Vector3 position = new Vector3( 0.0f, 0.0f, -9.0f );

@@ -46,7 +46,7 @@ namespace Valrabex.Home
 			SetPositionZ( -9.2f ) ;
 
 			GameObject prefab ;
-			GameObject panelTxtObj ;
+			GameObject childObj ;
 
 			prefab = ResourceManager.GetObject( "mov_panel" ) ; 
 			m_PanelObj = GameObject.Instantiate( prefab ) ;
@@ -72,24 +72,24 @@ namespace Valrabex.Home
 			}
 
 			prefab = ResourceManager.GetObject( "mov_panel_text" ) ; 
-			panelTxtObj = GameObject.Instantiate( prefab ) ;
+			childObj = GameObject.Instantiate( prefab ) ;
 			{
-				var renderer = panelTxtObj.GetComponent<Renderer>() ;
+				var renderer = childObj.GetComponent<Renderer>() ;
 				renderer.sortingLayerName = "Default+1" ;
 			}
-			panelTxtObj.transform.SetParent( m_PanelObj.transform ) ;
+			childObj.transform.SetParent( m_PanelObj.transform ) ;
 			{
 				Vector3 pos = new Vector3( 0.0f, 1.5f, -0.1f ) ;
-				panelTxtObj.transform.localPosition = pos ;
+				childObj.transform.localPosition = pos ;
 			}
 			prefab = ResourceManager.GetObject( "botton_close" ) ; 
-			panelTxtObj = GameObject.Instantiate( prefab ) ;
+			childObj = GameObject.Instantiate( prefab ) ;
 			{
-				var renderer = panelTxtObj.GetComponent<Renderer>() ;
+				var renderer = childObj.GetComponent<Renderer>() ;
 				renderer.sortingLayerName = "Default+1" ;
 			}
 			
-			m_BtClose = panelTxtObj.GetComponent<Torrario.TorrarioTouchButton>() ;
+			m_BtClose = childObj.GetComponent<Torrario.TorrarioTouchButton>() ;
 			m_BtClose.SetParent( m_PanelObj ) ;
 			m_BtClose.backKeyEnable = true ;
 			m_BtClose.SetPositionXYZ( 0.0f, -2.5f, -0.1f ) ;
@@ -98,13 +98,13 @@ namespace Valrabex.Home
 			Valrabex.Common.Effect.BTEffBoyon.Add( m_BtClose ) ;
 
 			prefab = ResourceManager.GetObject( "botton_mov2" ) ;
-			panelTxtObj = GameObject.Instantiate( prefab ) ;
+			childObj = GameObject.Instantiate( prefab ) ;
 			{
-				var renderer = panelTxtObj.GetComponent<Renderer>() ;
+				var renderer = childObj.GetComponent<Renderer>() ;
 				renderer.sortingLayerName = "Default+1" ;
 			}
 			
-			m_BtMovie = panelTxtObj.GetComponent<Torrario.TorrarioTouchButton>() ;
+			m_BtMovie = childObj.GetComponent<Torrario.TorrarioTouchButton>() ;
 			m_BtMovie.SetParent( m_PanelObj ) ;
 			m_BtMovie.SetPositionXYZ( 0.0f, -0.2f, -0.1f ) ;
 			m_BtMovie.touchPriority = Valrabex.Common.TouchPriority.MOVIE_MENU ;

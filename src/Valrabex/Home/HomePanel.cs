@@ -35,8 +35,8 @@ namespace Valrabex.Home
 			m_Bt.touchEnable = false ;
 			m_Bt.SetActive( false ) ;
 
-			string buttonPath = "home-panel" + areaData.GetID() ;
-			m_Bt.SetName( buttonPath ) ;
+			string buttonName = "home-panel" + areaData.GetID() ;
+			m_Bt.SetName( buttonName ) ;
 
 			m_Num = Torrario.Common.DrawNum.Create( panel, "number_ap", Torrario.Common.DrawNum.eALIGN.CENTER ) ;
 			m_Num.SetPositionXYZ( 0.25f, -0.16f, -0.01f ) ;
@@ -53,8 +53,8 @@ namespace Valrabex.Home
 				// The new badge shows while the area is not fully cleared and either friends are
 				// unlocked or the area itself is not cleared.
 				newB.SetNewDispCondition( ( bool isNew ) => {
-					bool cr = m_AreaData.IsAreaAllCrear() ;
-					if( cr == false )
+					bool bAllCleared = m_AreaData.IsAreaAllCrear() ;
+					if( bAllCleared == false )
 					{
 						if( m_AreaData.IsUnlockFriends() == true )
 						{
@@ -164,14 +164,14 @@ namespace Valrabex.Home
 							m_Rot -= 180.0f ;
 						}
 					}
-					float nx ;
-					float ny ;
-					// sc = 1 - sin(90*(1-scale)) eases from 0 to 1, and ny adds a wobble of up to
+					float shrink ;
+					float wobble ;
+					// sc = 1 - sin(90*(1-scale)) eases from 0 to 1, and wobble adds up to
 					// 0.25*m_RotPow.
-					ny = Mathf.Sin( Mathf.Deg2Rad * m_Rot ) * m_RotPow * 0.25f ;
-					nx = Mathf.Sin( Mathf.Deg2Rad * ( 90.0f * ( 1.0f - m_Scale ))) ;
+					wobble = Mathf.Sin( Mathf.Deg2Rad * m_Rot ) * m_RotPow * 0.25f ;
+					shrink = Mathf.Sin( Mathf.Deg2Rad * ( 90.0f * ( 1.0f - m_Scale ))) ;
 
-					float sc = 1.0f-nx + ny ;
+					float sc = 1.0f-shrink + wobble ;
 					SetScale( sc ) ;
 				}
 				break ;

@@ -82,8 +82,8 @@ namespace Valrabex.Home
             // A small negative Z puts this panel in front of whatever it is parented over.
             SetPositionZ( -0.01f );
 
-            var obj = ResourceManager.GetObject( "mov_panel" );
-            m_PanelObj = GameObject.Instantiate<GameObject>( obj );
+            var prefab = ResourceManager.GetObject( "mov_panel" );
+            m_PanelObj = GameObject.Instantiate<GameObject>( prefab );
 
             var comp = m_PanelObj.AddComponent<Torrario.Common.TorrarioGameObject>();
             comp.SetParent( this.gameObject );
@@ -94,31 +94,31 @@ namespace Valrabex.Home
             var rend = comp.GetComponent<Renderer>();
             // Drawn on the "Default+1" sorting layer so it renders above the scene on the default
             // layer.
-            rend.sortingLayerName = $"Default+1";
+            rend.sortingLayerName = "Default+1";
 
             m_PanelObj.transform.localPosition = new Vector3( 0.0f, 0.0f, -0.11f );
 
             m_PanelOpen = Common.Effect.WEffBoyon.Add( comp );
 
-            var text0 = Torrario.Common.DrawText.Create( m_PanelObj.gameObject, Torrario.Common.DrawText.eALIGN.CENTER );
-            text0.SetFontSize( 32 );
-            text0.SetLineSpacing( 1.0f );
+            var text = Torrario.Common.DrawText.Create( m_PanelObj.gameObject, Torrario.Common.DrawText.eALIGN.CENTER );
+            text.SetFontSize( 32 );
+            text.SetLineSpacing( 1.0f );
 
             // Only Japanese gets the Japanese message; every other language falls back to the
             // English text.
             if ( Torrario.Common.TorrarioSystem.CheckCurrentLanguage( Torrario.Common.TorrarioSystem.eLANGUAGE.JA ) ) {
-                text0.SetText( "動画の再生に失敗しました。" );
+                text.SetText( "動画の再生に失敗しました。" );
 
             } else {
-                text0.SetText( "Video playback failed." );
+                text.SetText( "Video playback failed." );
             }
 
-            text0.SetColorARGB( 1.0f, 1.0f, 1.0f, 1.0f );
-            text0.SetPositionXYZ( 0.0f, 0.50f, -0.10f );
+            text.SetColorARGB( 1.0f, 1.0f, 1.0f, 1.0f );
+            text.SetPositionXYZ( 0.0f, 0.50f, -0.10f );
 
             //　閉じるボタン
-            obj = ResourceManager.GetObject( "botton_close" );
-            var btObj = GameObject.Instantiate<GameObject>( obj );
+            prefab = ResourceManager.GetObject( "botton_close" );
+            var btObj = GameObject.Instantiate<GameObject>( prefab );
             m_BtClose = btObj.GetComponent<TorrarioTouchButton>();
             m_BtClose.SetParent( m_PanelObj.gameObject );
             m_BtClose.SetPositionXYZ( 0.0f, -2.0f, -0.01f );
@@ -129,7 +129,7 @@ namespace Valrabex.Home
             m_BtClose.touchPriority = Valrabex.Common.TouchPriority.EVENT_MENU;
 
             rend = btObj.GetComponent<Renderer>();
-            rend.sortingLayerName = $"Default+1";
+            rend.sortingLayerName = "Default+1";
 
             Valrabex.Common.Effect.BTEffBoyon.Add(m_BtClose);
         }

@@ -24,16 +24,16 @@ namespace Valrabex.Home.Map
 		public void Init( bool bL )
 		{
 			GameObject prefab ;
-			string buttonPath = string.Empty ;
+			string buttonName = string.Empty ;
 			// When bL is true, the prefab botton_change_0 is used and the button is named arrow_l.
 			if( bL == true )
 			{
-				buttonPath = "arrow_l";
+				buttonName = "arrow_l";
 				prefab = ResourceManager.GetObject( "botton_change_0" ) ;
 			}
 			else
 			{
-				buttonPath = "arrow_r";
+				buttonName = "arrow_r";
 				prefab = ResourceManager.GetObject( "botton_change_1" ) ;
 			}
 			GameObject arrow = Object.Instantiate( prefab ) ;
@@ -44,7 +44,7 @@ namespace Valrabex.Home.Map
 			m_Bt = arrow.GetComponent<Torrario.TorrarioTouchButton>() ;
 			m_Bt.touchEnable = false ;
 			m_Bt.SetActive( false ) ;
-			m_Bt.SetName( buttonPath );
+			m_Bt.SetName( buttonName );
 
 
 			m_Seq = eSEQ.DEFAULT ;

@@ -364,21 +364,21 @@ namespace Valrabex.Home.Map
 		/// </summary>
 		public Vector3 GetPlatePosition( AreaData areaData )
 		{
-			Vector3 Work = new Vector3() ;
-			AreaData[] areaData2 = Valrabex.GameData.Area.GetAreaDataArray() ;
+			Vector3 platePos = new Vector3() ;
+			AreaData[] allAreas = Valrabex.GameData.Area.GetAreaDataArray() ;
 			uint cnt = Valrabex.GameData.Area.GetAreaCount() ;
 			for( uint i=0; i<cnt; i++ )
 			{
-				if( areaData2[i] == areaData )
+				if( allAreas[i] == areaData )
 				{
 					Vector3 p = m_HomePanelArray[i].GetWorldPosition() ;
-					Work.x = p.x ;
-					Work.y = p.y ;
-					Work.z = p.z ;
+					platePos.x = p.x ;
+					platePos.y = p.y ;
+					platePos.z = p.z ;
 					break ;
 				}
 			}
-			return Work ;
+			return platePos ;
 		}
 	}
 }
