@@ -38,10 +38,10 @@ namespace Valrabex
 			m_Seq = 0;
 
 			GameObject objPrefab = ResourceManager.GetObject( name );
-			GameObject gObj      = Object.Instantiate( objPrefab );
-			m_BtObj              = gObj;
+			GameObject panelObj  = Object.Instantiate( objPrefab );
+			m_BtObj              = panelObj;
 
-			SpriteRenderer		spr0 = gObj.GetComponent<SpriteRenderer>();
+			SpriteRenderer		panelSpr = panelObj.GetComponent<SpriteRenderer>();
 
 			string	stImageB;
 			stImageB = friendData.GetImage() + "B";
@@ -52,14 +52,14 @@ namespace Valrabex
 				objPrefab = ResourceManager.GetObject( stImageB );
 				if( objPrefab != null )
 				{
-					GameObject gObj2 = Object.Instantiate( objPrefab );
-					SpriteRenderer spr1    = gObj2.GetComponent<SpriteRenderer>();
+					GameObject imageObj = Object.Instantiate( objPrefab );
+					SpriteRenderer imageSpr = imageObj.GetComponent<SpriteRenderer>();
 					// Uses the panel's sorting layer so the image is drawn with its panel.
-					spr1.sortingLayerName  = spr0.sortingLayerName;
+					imageSpr.sortingLayerName = panelSpr.sortingLayerName;
 
-					gObj2.transform.SetParent( m_BtObj.transform );
-					gObj2.transform.localPosition = new Vector3( 0, 0, -.1f );
-					gObj2.transform.localScale = new Vector3( 1f, 1f, 1f );
+					imageObj.transform.SetParent( m_BtObj.transform );
+					imageObj.transform.localPosition = new Vector3( 0, 0, -.1f );
+					imageObj.transform.localScale = new Vector3( 1f, 1f, 1f );
 				}
 				else
 				{

@@ -30,8 +30,8 @@ namespace Valrabex.Title
 		{
 			SetPositionXYZ( 0, 0, 0);
 			
-			GameObject g = ResourceManager.GetObject("t_bg");
-			m_Img = MonoBehaviour.Instantiate(g);
+			GameObject prefab = ResourceManager.GetObject("t_bg");
+			m_Img = MonoBehaviour.Instantiate(prefab);
 
 			m_Img.transform.SetParent( gameObject.transform );
 			m_Img.transform.localPosition = new Vector3( 0, 0, -0.0f );

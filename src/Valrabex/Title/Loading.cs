@@ -16,7 +16,7 @@ namespace Valrabex.Title
 
 		bool mBusy;
 		int mSeq;
-		GameObject m_gObj;
+		GameObject m_IndicatorObj;
 		SpriteRenderer m_Spr;
 		float m_Alpha;
 		float m_Wait;
@@ -62,9 +62,9 @@ namespace Valrabex.Title
 
 		public void Init(GameObject parentObj )
 		{
-			GameObject g = ResourceManager.GetObject("Loading");
-			GameObject gobj = MonoBehaviour.Instantiate(g);
-			m_gObj = gobj;
+			GameObject prefab = ResourceManager.GetObject("Loading");
+			GameObject gobj = MonoBehaviour.Instantiate(prefab);
+			m_IndicatorObj = gobj;
 			gobj.transform.SetParent( parentObj.transform );
 			m_Spr = gobj.GetComponent<SpriteRenderer>();
 			m_Alpha = 0f;
@@ -82,7 +82,7 @@ namespace Valrabex.Title
 			// Degrees to radians; m_Rot runs 0..180, so the sprite dips from y -2 to -1.5 and
 			// back.
 			float sinrot = Mathf.Sin( Mathf.Deg2Rad * m_Rot );
-			m_gObj.transform.localPosition = new Vector3( 0.0f, -2f + sinrot * 0.5f, -0.11f );
+			m_IndicatorObj.transform.localPosition = new Vector3( 0.0f, -2f + sinrot * 0.5f, -0.11f );
 		}
 
 		private void Update()

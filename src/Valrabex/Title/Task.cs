@@ -44,23 +44,23 @@ namespace Valrabex.Title
             // also removes its sprite.
             m_Loading.Init( gbg );
 
-            GameObject g;
+            GameObject prefab;
             GameObject gobj;
 
-            g = ResourceManager.GetObject("title_bg");
-            gobj = MonoBehaviour.Instantiate( g );
+            prefab = ResourceManager.GetObject("title_bg");
+            gobj = MonoBehaviour.Instantiate( prefab );
             gobj.transform.SetParent( gbg.transform );
 			gobj.transform.localPosition = new Vector3( 0, 0, -0.1f );
             m_BtStart = gobj.GetComponent<TorrarioTouchButton>();
             m_BtStart.touchEnable = false;
 
-			g = ResourceManager.GetObject("T00_logo");
-			gobj = MonoBehaviour.Instantiate(g);
+			prefab = ResourceManager.GetObject("T00_logo");
+			gobj = MonoBehaviour.Instantiate(prefab);
 			gobj.transform.SetParent( gbg.transform );
 			gobj.transform.localPosition = new Vector3( 0, 1.4f, -0.2f );
 
-			g = ResourceManager.GetObject("game_start");
-			gobj = MonoBehaviour.Instantiate(g);
+			prefab = ResourceManager.GetObject("game_start");
+			gobj = MonoBehaviour.Instantiate(prefab);
 			gobj.transform.SetParent( gbg.transform );
 			gobj.transform.localPosition = new Vector3( 0, -2.0f, -0.2f );
 			m_StartSpr = gobj.GetComponent<SpriteRenderer>();
