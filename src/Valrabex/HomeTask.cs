@@ -128,12 +128,11 @@ namespace Valrabex {
             GameObject goj;
 
             prefab = ResourceManager.GetObject("home_bg");
-            m_BgObj = MonoBehaviour.Instantiate(prefab) as GameObject;
-            Vector3 v = new Vector3(0, 0, 0);
-            m_BgObj.transform.position = v;
+            m_BgObj = MonoBehaviour.Instantiate(prefab);
+            m_BgObj.transform.position = new Vector3(0, 0, 0);
 
             prefab = ResourceManager.GetObject("bt_album");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtAlbum = goj.GetComponent<TorrarioTouchButton>();
             m_BtAlbum.SetPositionXYZ(-2.0f, -2.95f, -1);
             m_BtAlbum.SetScale(0f);
@@ -156,7 +155,7 @@ namespace Valrabex {
 
 
             prefab = ResourceManager.GetObject("bt_shop");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtShop = goj.GetComponent<TorrarioTouchButton>();
             m_BtShop.SetPositionXYZ(0, -2.95f, -1);
             m_BtShop.SetScale(0f);
@@ -205,7 +204,7 @@ namespace Valrabex {
 
 
             prefab = ResourceManager.GetObject("bt_point");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtPoint = goj.GetComponent<TorrarioTouchButton>();
             m_BtPoint.SetPositionXYZ(2.0f, -2.95f, -1);
             m_BtPoint.SetScale(0f);
@@ -220,7 +219,7 @@ namespace Valrabex {
             m_EfBoyoPoint.Pause();
 
             prefab = ResourceManager.GetObject("bt_menu");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtMenu = goj.GetComponent<TorrarioTouchButton>();
             m_BtMenu.SetPositionXYZ(1, -3.8f, -1);
             m_BtMenu.SetScale(0f);
@@ -235,7 +234,7 @@ namespace Valrabex {
             m_EfBoyoMenu.Pause();
 
             prefab = ResourceManager.GetObject("botton_mov");
-            goj = MonoBehaviour.Instantiate(prefab) as GameObject;
+            goj = MonoBehaviour.Instantiate(prefab);
             m_BtMovie = goj.GetComponent<TorrarioTouchButton>();
             m_BtMovie.SetPositionXYZ(-1, -3.8f, -1);
             m_BtMovie.SetScale(0f);
@@ -729,13 +728,13 @@ namespace Valrabex {
                     if (!con.IsTaskActive(m_Battle))
                     {
                         Valrabex.Common.FadeController.FadeOut(FadeController.FADETYPE.MASK);
-                        GameData.FriendData baf = m_Battle.GetFriendData();
+                        GameData.FriendData battleFriend = m_Battle.GetFriendData();
                         m_Battle = null;
                         Valrabex.Common.Sound.MU_HOME();
 
                         if (m_FromSeq == eSEQ.ALBUM)
                         {
-                            m_Album = new Album.Task(baf, m_AlbumCallEventBack);
+                            m_Album = new Album.Task(battleFriend, m_AlbumCallEventBack);
                             con.AddChildTask(m_Album);
                             m_Seq = eSEQ.ALBUM;
                         }

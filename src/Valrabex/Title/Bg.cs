@@ -30,12 +30,11 @@ namespace Valrabex.Title
 		{
 			SetPositionXYZ( 0, 0, 0);
 			
-			GameObject g = ResourceManager.GetObject("t_bg");
-			m_Img = MonoBehaviour.Instantiate(g) as GameObject;
+			GameObject prefab = ResourceManager.GetObject("t_bg");
+			m_Img = MonoBehaviour.Instantiate(prefab);
 
 			m_Img.transform.SetParent( gameObject.transform );
-        	Vector3 wk = new Vector3( 0, 0, -0.0f );
-        	m_Img.transform.localPosition = wk;
+			m_Img.transform.localPosition = new Vector3( 0, 0, -0.0f );
 
 			m_Spr = m_Img.GetComponent<SpriteRenderer>();
 			m_Alpha = 0f;

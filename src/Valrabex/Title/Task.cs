@@ -44,28 +44,25 @@ namespace Valrabex.Title
             // also removes its sprite.
             m_Loading.Init( gbg );
 
-            GameObject g;
+            GameObject prefab;
             GameObject gobj;
 
-            g = ResourceManager.GetObject("title_bg");
-            gobj = MonoBehaviour.Instantiate( g ) as GameObject;
+            prefab = ResourceManager.GetObject("title_bg");
+            gobj = MonoBehaviour.Instantiate( prefab );
             gobj.transform.SetParent( gbg.transform );
-			Vector3 wk = new Vector3( 0, 0, -0.1f );
-			gobj.transform.localPosition = wk;
+			gobj.transform.localPosition = new Vector3( 0, 0, -0.1f );
             m_BtStart = gobj.GetComponent<TorrarioTouchButton>();
             m_BtStart.touchEnable = false;
 
-			g = ResourceManager.GetObject("T00_logo");
-			gobj = MonoBehaviour.Instantiate(g) as GameObject;
+			prefab = ResourceManager.GetObject("T00_logo");
+			gobj = MonoBehaviour.Instantiate(prefab);
 			gobj.transform.SetParent( gbg.transform );
-        	wk = new Vector3( 0, 1.4f, -0.2f );
- 	       	gobj.transform.localPosition = wk;
+			gobj.transform.localPosition = new Vector3( 0, 1.4f, -0.2f );
 
-			g = ResourceManager.GetObject("game_start");
-			gobj = MonoBehaviour.Instantiate(g) as GameObject;
+			prefab = ResourceManager.GetObject("game_start");
+			gobj = MonoBehaviour.Instantiate(prefab);
 			gobj.transform.SetParent( gbg.transform );
-        	wk = new Vector3( 0, -2.0f, -0.2f );
- 	       	gobj.transform.localPosition = wk;
+			gobj.transform.localPosition = new Vector3( 0, -2.0f, -0.2f );
 			m_StartSpr = gobj.GetComponent<SpriteRenderer>();
 			m_StartRot = 0f;
 			m_Col = new Color( 1f, 1f, 1f, 0f );
@@ -114,7 +111,7 @@ namespace Valrabex.Title
 	            	
 	           		m_StartRot += TorrarioSystem.FrameT(2f);
 	           		if ( m_StartRot >= 180f ) m_StartRot -= 180f;
-	           		float sinrot = Mathf.Sin( 0.017453292f * m_StartRot );
+	           		float sinrot = Mathf.Sin( Mathf.Deg2Rad * m_StartRot );
 		           	// Alpha pulses between 0.2 and 1.0 as the angle runs 0..180.
 		           	m_Col.a = sinrot * 0.8f + 0.2f;
 					m_StartSpr.color = m_Col;
@@ -141,8 +138,7 @@ namespace Valrabex.Title
 							m_StartRot = 180f;
 						}
 					}
-					float sinrot1 = Mathf.Sin( 0.017453292f * m_StartRot );
-					m_Col.a = sinrot1;
+					m_Col.a = Mathf.Sin( Mathf.Deg2Rad * m_StartRot );
 					m_StartSpr.color = m_Col;
 
 	            	if ( m_Wait > 0f )

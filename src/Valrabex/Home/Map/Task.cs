@@ -65,7 +65,7 @@ namespace Valrabex.Home.Map
 				float posY = areaData[i].GetPanelPosY() ;
 
 				var work = new GameObject( "HomePanel" ) ;
-				m_HomePanelArray[i] = work.AddComponent<HomePanel>() as HomePanel ;
+				m_HomePanelArray[i] = work.AddComponent<HomePanel>() ;
 				m_HomePanelArray[i].Init( areaData[i] ) ;
 				m_HomePanelArray[i].SetParent( m_CityObj ) ;
 				m_HomePanelArray[i].SetPositionXYZ( posX*0.01f, posY*0.01f, -0.05f ) ;
@@ -74,11 +74,10 @@ namespace Valrabex.Home.Map
 
 			prefab = ResourceManager.GetObject( "areaguid" ) ;
 			m_GuideObj = Object.Instantiate( prefab ) ;
-		Vector3 guideObjPos = new Vector3( 0.0f, 3.3f, -2.5f ) ;
-			m_GuideObj.transform.position = guideObjPos ;
+			m_GuideObj.transform.position = new Vector3( 0.0f, 3.3f, -2.5f ) ;
 			m_GuideObj.SetActive( false ) ;
 
-			m_windowW = (float)Screen.GetDisplayScreenWidth() ;
+			m_windowW = Screen.GetDisplayScreenWidth() ;
 
 			// m_pos_xl is the left-end x and m_pos_xr is that value minus the overflow width.
 			// Example: with a 2000px city and a 1000px window, xl = 5.0 and xr = 5.0 - 10.0 =
@@ -104,13 +103,13 @@ namespace Valrabex.Home.Map
 
 			{
 				var work = new GameObject( "HomeMapArrow" ) ;
-				m_HomeMapArrow[0] = work.AddComponent<HomeMapArrow>() as HomeMapArrow ;
+				m_HomeMapArrow[0] = work.AddComponent<HomeMapArrow>() ;
 				m_HomeMapArrow[0].Init( false ) ;
 				m_HomeMapArrow[0].SetPositionXYZ( 2.3f, -2.0f, -1.2f ) ;
 			}
 			{
 				var work = new GameObject( "HomeMapArrow" ) ;
-				m_HomeMapArrow[1] = work.AddComponent<HomeMapArrow>() as HomeMapArrow ;
+				m_HomeMapArrow[1] = work.AddComponent<HomeMapArrow>() ;
 				m_HomeMapArrow[1].Init( true ) ;
 				m_HomeMapArrow[1].SetPositionXYZ( -2.3f, -2.0f, -1.2f ) ;
 			}
@@ -230,7 +229,6 @@ namespace Valrabex.Home.Map
 							m_HomeMapArrow[0].Open() ;
 							Status.SetMapPos( m_cityPos ) ;
 						}
-						float sub = m_dec ;
 						if( m_ScrollVec.x > 0.0f )
 						{
 							if( m_ScrollVec.x <= 0.0f )
@@ -366,21 +364,21 @@ namespace Valrabex.Home.Map
 		/// </summary>
 		public Vector3 GetPlatePosition( AreaData areaData )
 		{
-			Vector3 Work = new Vector3() ;
-			AreaData[] areaData2 = Valrabex.GameData.Area.GetAreaDataArray() ;
+			Vector3 platePos = new Vector3() ;
+			AreaData[] allAreas = Valrabex.GameData.Area.GetAreaDataArray() ;
 			uint cnt = Valrabex.GameData.Area.GetAreaCount() ;
 			for( uint i=0; i<cnt; i++ )
 			{
-				if( areaData2[i] == areaData )
+				if( allAreas[i] == areaData )
 				{
 					Vector3 p = m_HomePanelArray[i].GetWorldPosition() ;
-					Work.x = p.x ;
-					Work.y = p.y ;
-					Work.z = p.z ;
+					platePos.x = p.x ;
+					platePos.y = p.y ;
+					platePos.z = p.z ;
 					break ;
 				}
 			}
-			return Work ;
+			return platePos ;
 		}
 	}
 }
