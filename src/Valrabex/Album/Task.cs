@@ -407,19 +407,18 @@ namespace Valrabex.Album {
 					// The offset moves 0.2 per FrameT step up to the full page width: 7.68 / 0.2 =
 					// 38.4, so 39 steps. It is then clamped to exactly ±7.68, which puts the new
 					// page at exactly 0, the position where AlbumPage enables touch.
-					float aa = m_SlideW;
 					if ( m_SlidePoSave != m_SlidePo ) {
 						if ( m_SlideVec > 0 ) {
 							m_SlideX += Torrario.Common.TorrarioSystem.FrameT( 0.2f );
-							if ( m_SlideX >= aa ) {
-								m_SlideX = aa;
+							if ( m_SlideX >= m_SlideW ) {
+								m_SlideX = m_SlideW;
 								m_SlidePoSave = m_SlidePo;
 							}
 						}
 						else {
 							m_SlideX -= Torrario.Common.TorrarioSystem.FrameT( 0.2f );
-							if ( m_SlideX <= -aa ) {
-								m_SlideX = -aa;
+							if ( m_SlideX <= -m_SlideW ) {
+								m_SlideX = -m_SlideW;
 								m_SlidePoSave = m_SlidePo;
 							}
 						}
@@ -632,8 +631,8 @@ namespace Valrabex.Album {
 			{
 				case eLDSEQ.LOAD:
 					if ( m_bLoad == false ) {
-						foreach( var aw in m_TouchArray ) {
-							aw.CreateIcon();
+						foreach( var icon in m_TouchArray ) {
+							icon.CreateIcon();
 						}
 						m_bLoad = true;
 					}
@@ -642,8 +641,8 @@ namespace Valrabex.Album {
 
 				case eLDSEQ.UNLOAD:
 					if ( m_bLoad == true ) {
-						foreach( var aw in m_TouchArray ) {
-							aw.DestroyIcon();
+						foreach( var icon in m_TouchArray ) {
+							icon.DestroyIcon();
 						}
 						m_bLoad = false;
 					}
@@ -661,28 +660,28 @@ namespace Valrabex.Album {
 				case eSEQ.INIT:
 					for ( int i = 0; i < NUM_BUTTON; i++ ) {
 						GameObject obj = new GameObject("IconButton");
-						IconButton albumWorldIcon = obj.AddComponent<IconButton>();
+						IconButton icon = obj.AddComponent<IconButton>();
 						obj.transform.SetParent( this.transform );
 						// Ids run on across pages: page 3, button 7 gives 37.
-						albumWorldIcon.Init( (uint)(m_Idx*NUM_BUTTON+i) );
-						m_TouchArray[i] = albumWorldIcon;
-						albumWorldIcon.IconLoadSet();
+						icon.Init( (uint)(m_Idx*NUM_BUTTON+i) );
+						m_TouchArray[i] = icon;
+						icon.IconLoadSet();
 						
-						albumWorldIcon.m_TouchRect.x = 0;	//	タッチエリアを拡大しています
-						albumWorldIcon.m_TouchRect.y = 0;
-						albumWorldIcon.m_TouchRect.width = 1.4f;
-						albumWorldIcon.m_TouchRect.height = 1.4f;
-						albumWorldIcon.m_DispDebugArea = false;
+						icon.m_TouchRect.x = 0;	//	タッチエリアを拡大しています
+						icon.m_TouchRect.y = 0;
+						icon.m_TouchRect.width = 1.4f;
+						icon.m_TouchRect.height = 1.4f;
+						icon.m_DispDebugArea = false;
 
 						// i/5 picks the column, x = -1.15 or 1.15. i%5 picks the row, y = 3.5,
 						// 1.8, 0.1, -1.6 or -3.3.
 						float x =  -1.15f + ((float)(i/5)*2.3f);
                         float y =  3.5f - ((float)(i%5)*1.7f);
 						Vector3 _pos = new Vector3( x, y, -0.1f );
-						albumWorldIcon.transform.localPosition = _pos;
+						icon.transform.localPosition = _pos;
 
 						// Each IconMove animates the two buttons of one row together.
-						m_IconMove[i%5].SetToPos( i/5, albumWorldIcon );
+						m_IconMove[i%5].SetToPos( i/5, icon );
 					}
 					m_Seq = eSEQ.MAIN;
 					break;
@@ -877,7 +876,7 @@ namespace Valrabex.Album {
 			int				m_Idx;
 			float			m_Wait;
 			float			m_t;
-			int				m_bBusy;	//	0:静止	1:オープン　2:クローズ
+			int				m_Move;	//	0:静止	1:オープン　2:クローズ
 
 			public IconMove()
 			{
@@ -894,13 +893,13 @@ namespace Valrabex.Album {
 
 			public void SetToPos( int btIdx, IconButton but )
 			{
-				Vector3 aa = but.transform.localPosition;
+				Vector3 pos = but.transform.localPosition;
 
 				m_ToPos[btIdx] = new Vector3();
-				m_ToPos[btIdx].Set( aa.x, aa.y, aa.z );
+				m_ToPos[btIdx].Set( pos.x, pos.y, pos.z );
 
 				m_FromPos[btIdx] = new Vector3();
-				m_FromPos[btIdx].Set( aa.x, aa.y - 15.0f , aa.z );
+				m_FromPos[btIdx].Set( pos.x, pos.y - 15.0f , pos.z );
 
 				m_TouchArray[btIdx] = but;
 			}
@@ -912,7 +911,7 @@ namespace Valrabex.Album {
 					return false;
 				}
 
-				m_bBusy = 1;
+				m_Move = 1;
 				m_t = 0;
 
                 ComputePosition();
@@ -925,7 +924,7 @@ namespace Valrabex.Album {
 				// Close reverses the stagger: row 0 waits 6 and row 4 waits 2.
 				m_Wait = 5-m_Idx+1;
 
-				m_bBusy = 2;
+				m_Move = 2;
 				m_t = 1.0f;
 
 				return true;
@@ -936,15 +935,15 @@ namespace Valrabex.Album {
 			{
 				// This is a sine ease-out from 15 units below to the target. At t = 0.5 the blend
 				// is about 0.71 of the way.
-				float bb = Mathf.Sin( Mathf.PI * 0.5f * m_t);
+				float blend = Mathf.Sin( Mathf.PI * 0.5f * m_t);
 
 				for ( int i = 0; i < 2; i++ ) {
 					Vector3 _pos = new Vector3();
-					float aa = (m_FromPos[i].x) * ( 1.0f - bb ) + m_ToPos[i].x * ( bb );
-					float ab = (m_FromPos[i].y) * ( 1.0f - bb ) + m_ToPos[i].y * ( bb );
+					float x = (m_FromPos[i].x) * ( 1.0f - blend ) + m_ToPos[i].x * ( blend );
+					float y = (m_FromPos[i].y) * ( 1.0f - blend ) + m_ToPos[i].y * ( blend );
 
-					_pos.x = aa;
-					_pos.y = ab;
+					_pos.x = x;
+					_pos.y = y;
 					_pos.z = m_ToPos[i].z;
 
 					IconButton child = m_TouchArray[i];
@@ -956,7 +955,7 @@ namespace Valrabex.Album {
 
 			public bool Update()
 			{
-				if ( m_bBusy == 1 ) {
+				if ( m_Move == 1 ) {
 					if ( m_Wait > 0 ) {
 						m_Wait -= Torrario.Common.TorrarioSystem.FrameT(1.0f);
 						if ( m_Wait <= 0 ) {
@@ -967,12 +966,12 @@ namespace Valrabex.Album {
 						m_t += Torrario.Common.TorrarioSystem.FrameT( 0.03f );
 						if ( m_t >= 1.0f ) {
 							m_t = 1.0f;
-                            m_bBusy = 0;
+                            m_Move = 0;
 						}
 					}
 				}
 
-				if ( m_bBusy == 2 ) {
+				if ( m_Move == 2 ) {
 					if ( m_Wait > 0 ) {
 						m_Wait -= Torrario.Common.TorrarioSystem.FrameT(1.0f);
 						if ( m_Wait <= 0 ) {
@@ -983,14 +982,14 @@ namespace Valrabex.Album {
 						m_t -= Torrario.Common.TorrarioSystem.FrameT( 0.03f );
 						if ( m_t <= 0 ) {
 							m_t = 0;
-							m_bBusy = 0;
+							m_Move = 0;
 						}
 					}
 				}
 
 				ComputePosition();
 
-				if ( m_bBusy != 0 ) {
+				if ( m_Move != 0 ) {
 					return true;
 				}
 
