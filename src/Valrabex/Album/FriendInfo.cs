@@ -57,8 +57,8 @@ namespace Valrabex.Album
 		{
 			// t eases from 0 to 1 as a quarter sine wave, so the popup slides fast at first and
 			// settles on m_ToPos.
-			float t = Mathf.Sin( 1.57079632f * m_Alpha );
-			float s = Mathf.Sin( 3.14159265f * m_Alpha );
+			float t = Mathf.Sin( Mathf.PI * 0.5f * m_Alpha );
+			float s = Mathf.Sin( Mathf.PI * m_Alpha );
 			float x = m_ToPos.x * t + m_FromPos.x * ( 1f - t );
 			float y = m_ToPos.y * t + m_FromPos.y * ( 1f - t );
 			SetPositionX( x );
@@ -320,9 +320,9 @@ namespace Valrabex.Album
 						// unlocks it again.
 						m_BattleButton.touchEnable = false;
 						m_BattleButton.SetColorARGB( 1, .5f, .5f, .5f );
-						uint decParam = (uint)Manage.GetAP().Get();
+						uint ap = (uint)Manage.GetAP().Get();
 						// A battle costs 20 AP; below that the player sees a notice instead.
-						if( decParam < 20 )
+						if( ap < 20 )
 						{
 							Sound.SE_ERROR();
 

@@ -65,16 +65,14 @@ namespace Valrabex.Album
 
 		void ComputePosition()
 		{
-			float t = m_t;
-
 			float x;
 			if( m_bL )
 			{
-				x = m_Pos.x - 1.6f * t;
+				x = m_Pos.x - 1.6f * m_t;
 			}
 			else
 			{
-				x = m_Pos.x + 1.6f * t;
+				x = m_Pos.x + 1.6f * m_t;
 			}
 
 			SetPositionX( x );
@@ -148,7 +146,7 @@ namespace Valrabex.Album
 			m_t   = 1f;
 			ComputePosition();
 
-			m_Seq = eSEQ.OPEN;;
+			m_Seq = eSEQ.OPEN;
 		}
 
 		public void Close()
