@@ -42,7 +42,7 @@ namespace Valrabex.Social
             // task exists.
             m_bBusy = true;
             GameObject g = ResourceManager.GetObject( "mov_panel" );
-            m_PanelObj = MonoBehaviour.Instantiate( g ) as GameObject;
+            m_PanelObj = MonoBehaviour.Instantiate( g );
 
             TorrarioGameObject panelModel = m_PanelObj.AddComponent<TorrarioGameObject>();
             // Panel, buttons, capture sprite and backdrop all use the same sorting layer so they
@@ -56,12 +56,12 @@ namespace Valrabex.Social
 
 
             g = ResourceManager.GetObject( "botton_sns2" );
-            GameObject gsns = MonoBehaviour.Instantiate( g ) as GameObject;
+            GameObject gsns = MonoBehaviour.Instantiate( g );
             gsns.transform.SetParent( m_PanelObj.transform );
             gsns.GetComponent<Renderer>().sortingLayerName = "Default+1";
             wk = new Vector3( 0f, -1.6f, -0.01f );
             gsns.transform.localPosition = wk;
-            m_BtShare = gsns.GetComponent<TorrarioTouchButton>() as TorrarioTouchButton;
+            m_BtShare = gsns.GetComponent<TorrarioTouchButton>();
             // Buttons start untouchable and are enabled in the INIT step of Main, so a tap
             // arriving during construction is ignored.
             m_BtShare.touchEnable = false;
@@ -70,9 +70,9 @@ namespace Valrabex.Social
 
 
             g = ResourceManager.GetObject( "botton_close" );
-            GameObject gclose = MonoBehaviour.Instantiate( g ) as GameObject;
+            GameObject gclose = MonoBehaviour.Instantiate( g );
             gclose.GetComponent<Renderer>().sortingLayerName = "Default+1";
-            m_BtBack = gclose.GetComponent<TorrarioTouchButton>() as TorrarioTouchButton;
+            m_BtBack = gclose.GetComponent<TorrarioTouchButton>();
             m_BtBack.SetParent( m_PanelObj.gameObject );
             m_BtBack.SetPositionXYZ( 0f, -2.4f, -0.01f );
             m_BtBack.touchEnable = false;
@@ -98,7 +98,7 @@ namespace Valrabex.Social
                     float sc = 0.4f * wFitScale;
 
                     GameObject shotobj = new GameObject( "cap-spr" );
-                    SpriteRenderer sprr = shotobj.AddComponent<SpriteRenderer>() as SpriteRenderer;
+                    SpriteRenderer sprr = shotobj.AddComponent<SpriteRenderer>();
                     sprr.sprite = spr;
                     shotobj.GetComponent<Renderer>().sortingLayerName = "Default+1";
                     shotobj.transform.SetParent( m_PanelObj.transform );
@@ -230,7 +230,7 @@ namespace Valrabex.Social
         public void Init( ITorrarioTaskControl con )
         {
             GameObject g = ResourceManager.GetObject( "mov_panel" );
-            m_PanelObj = MonoBehaviour.Instantiate( g ) as GameObject;
+            m_PanelObj = MonoBehaviour.Instantiate( g );
 
             TorrarioGameObject panelModel = m_PanelObj.AddComponent<TorrarioGameObject>();
             // Panel starts at zero scale so the open effect grows it in from nothing.
@@ -239,28 +239,28 @@ namespace Valrabex.Social
             m_PanelObj.transform.localPosition = wk;
             m_PanelOpen = WEffBoyon.Add( panelModel );
 
-            DrawText noIMAGE = DrawText.Create( m_PanelObj.gameObject, DrawText.eALIGN.CENTER );
-            m_text1 = noIMAGE;
-            noIMAGE.SetFontSize( 32 );
-            noIMAGE.SetLineSpacing( 1f );
-            noIMAGE.SetText( "ゲームの画面をキャプチャー\nして投稿するには、\nストレージの権限が必要です。\n\n権限を設定する画面を\n開きますか？" );
-            noIMAGE.SetColorARGB( 1f, 1f, 1f, 1f );
-            noIMAGE.SetPositionXYZ( 0f, 0.5f, -0.1f );
+            DrawText text = DrawText.Create( m_PanelObj.gameObject, DrawText.eALIGN.CENTER );
+            m_text1 = text;
+            text.SetFontSize( 32 );
+            text.SetLineSpacing( 1f );
+            text.SetText( "ゲームの画面をキャプチャー\nして投稿するには、\nストレージの権限が必要です。\n\n権限を設定する画面を\n開きますか？" );
+            text.SetColorARGB( 1f, 1f, 1f, 1f );
+            text.SetPositionXYZ( 0f, 0.5f, -0.1f );
 
-            noIMAGE = DrawText.Create( m_PanelObj.gameObject, DrawText.eALIGN.CENTER );
-            m_text2 = noIMAGE;
-            noIMAGE.SetFontSize( 32 );
-            noIMAGE.SetLineSpacing( 1f );
-            noIMAGE.SetText( "今後表示しないが\n選択されています。\n\nストレージの権限を\n設定するには、\n[設定]->[アプリ]->[権限]\nより設定を行って下さい。" );
-            noIMAGE.SetColorARGB( 1f, 1f, 1f, 1f );
-            noIMAGE.SetPositionXYZ( 0f, 0.5f, -0.1f );
+            text = DrawText.Create( m_PanelObj.gameObject, DrawText.eALIGN.CENTER );
+            m_text2 = text;
+            text.SetFontSize( 32 );
+            text.SetLineSpacing( 1f );
+            text.SetText( "今後表示しないが\n選択されています。\n\nストレージの権限を\n設定するには、\n[設定]->[アプリ]->[権限]\nより設定を行って下さい。" );
+            text.SetColorARGB( 1f, 1f, 1f, 1f );
+            text.SetPositionXYZ( 0f, 0.5f, -0.1f );
             // The second message is built up front but hidden until MESSAGE_CHANGE swaps it in.
             m_text2.SetActive( false );
             
 
             g = ResourceManager.GetObject( "botton_yes" );
-            GameObject gsns = MonoBehaviour.Instantiate( g ) as GameObject;
-            m_BtYes = gsns.GetComponent<TorrarioTouchButton>() as TorrarioTouchButton;
+            GameObject gyes = MonoBehaviour.Instantiate( g );
+            m_BtYes = gyes.GetComponent<TorrarioTouchButton>();
             m_BtYes.SetParent( m_PanelObj.gameObject );
             m_BtYes.SetPositionXYZ( 1f , -2f, -0.01f );
             m_BtYes.touchEnable = false;
@@ -269,8 +269,8 @@ namespace Valrabex.Social
             
 
             g = ResourceManager.GetObject( "botton_no" );
-            GameObject gclose = MonoBehaviour.Instantiate( g ) as GameObject;
-            m_BtNo = gclose.GetComponent<TorrarioTouchButton>() as TorrarioTouchButton;
+            GameObject gno = MonoBehaviour.Instantiate( g );
+            m_BtNo = gno.GetComponent<TorrarioTouchButton>();
             m_BtNo.SetParent( m_PanelObj.gameObject );
             m_BtNo.SetPositionXYZ( -1f, -2f, -0.01f );
             m_BtNo.touchEnable = false;

@@ -44,8 +44,8 @@ namespace Valrabex.Social
         public void Init( ITorrarioTaskControl con )
         {
             GameObject g = ResourceManager.GetObject( "botton_sns" );
-            GameObject gsns = MonoBehaviour.Instantiate( g ) as GameObject;
-            m_Bt = gsns.GetComponent<TorrarioTouchButton>() as TorrarioTouchButton;
+            GameObject gsns = MonoBehaviour.Instantiate( g );
+            m_Bt = gsns.GetComponent<TorrarioTouchButton>();
             m_Bt.touchEnable = false;
             m_Bt.SetScale( 0f );
             m_EfScaleBt = EffScale.Add( m_Bt );
@@ -154,10 +154,10 @@ namespace Valrabex.Social
         /// </summary>
         public static bool Busy()
         {
-            bool f = false;
-            if ( ( m_PanelTask != null ) && ( m_PanelTask.Busy() ) ) f = true;
-            if ( m_Bt.IsButtonPush() ) f = true;
-            return f;
+            bool busy = false;
+            if ( ( m_PanelTask != null ) && ( m_PanelTask.Busy() ) ) busy = true;
+            if ( m_Bt.IsButtonPush() ) busy = true;
+            return busy;
         }
     }
 }
