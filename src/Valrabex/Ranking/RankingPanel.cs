@@ -51,8 +51,8 @@ namespace Valrabex.Ranking
 		{
 			// m_t gives a quarter-sine rise from y=-10 to 0, and m_t2 adds a half-sine lift that
 			// peaks and returns. Example: m_t=1 and m_t2=0.5 give y=0.5.
-			float	t = Mathf.Sin( 1.5707964f * m_t );
-			float	t2 = Mathf.Sin( 3.1415927f * m_t2 );
+			float	t = Mathf.Sin( Mathf.PI * 0.5f * m_t );
+			float	t2 = Mathf.Sin( Mathf.PI * m_t2 );
 			SetPositionY( -10f * (1f-t) + t2 * 0.5f );
 		}
 
@@ -65,9 +65,9 @@ namespace Valrabex.Ranking
 			SetScaleXYZ( 1f, 1f, 1f );
 
 			// 現在のクラス
-			string	orgStr = Valrabex.GameData.EventData.GetNowTomokatuPointToClassIcon();
+			string	classIcon = Valrabex.GameData.EventData.GetNowTomokatuPointToClassIcon();
 			uint	point = Valrabex.GameData.Manage.GetTomoKatuPoint();
-			orgObj = ResourceManager.GetObject( orgStr );
+			orgObj = ResourceManager.GetObject( classIcon );
 			GameObject	obj = Object.Instantiate( orgObj );
 			obj.transform.SetParent( m_PanelObj.transform );
 			Vector3	v3 = new Vector3( 0f, 2.9f, -0.01f );
