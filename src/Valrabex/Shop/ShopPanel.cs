@@ -33,15 +33,15 @@ namespace Valrabex.Shop {
 		void SetTrans() {
 			// m_t eases the panel from y=-10 to 0; m_t2 adds a 0.5 bump that peaks at 0.5 and
 			// returns to 0 at 1.
-			var tt = Mathf.Sin( 90*Mathf.Deg2Rad*m_t );
-			var tt2 = Mathf.Sin( 180*Mathf.Deg2Rad*m_t2 );
-			SetPositionY( (-10*( 1.0f-tt )) + tt2*0.5f );
+			var slide = Mathf.Sin( 90*Mathf.Deg2Rad*m_t );
+			var bump = Mathf.Sin( 180*Mathf.Deg2Rad*m_t2 );
+			SetPositionY( (-10*( 1.0f-slide )) + bump*0.5f );
 
-			var tt3 = Mathf.Sin( 90*Mathf.Deg2Rad*m_ct );
-			var tt4 = Mathf.Sin( 180*Mathf.Deg2Rad*m_ct2 );
+			var width = Mathf.Sin( 90*Mathf.Deg2Rad*m_ct );
+			var dip = Mathf.Sin( 180*Mathf.Deg2Rad*m_ct2 );
 			// Horizontal scale is sin(90°·m_ct) minus a 0.1 overshoot dip from m_ct2; at m_ct=1,
 			// m_ct2=0.5 the scale is 0.9.
-			SetScaleX( tt3-tt4*0.1f );
+			SetScaleX( width-dip*0.1f );
 		}
 		#endregion
 

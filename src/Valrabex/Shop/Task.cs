@@ -80,21 +80,21 @@ public sealed class Task : ITorrarioTask {
 			if( m_ShopPanel.Busy() == true ) {
 				break;
 			}
-			bool	ExitFlag;		ExitFlag	= false;
+			bool	ChangeFlag;		ChangeFlag	= false;
 			// In the main shop the other-shop button switches pages; in the secret shop the back
 			// button switches back instead of leaving.
 			foreach( ShopBase sb in m_ShopBaseArray ) {
 				if( sb.GetIdx() == 0 ) {
 					if( m_CurrentShop == 0 ) {
 						if( sb.IsOtherShopButtonUp() == true ) {
-							ExitFlag	= true;
+							ChangeFlag	= true;
 						}
 						if( sb.IsBackButtonUp() == true ) {
 							m_ShopBG.Close();
 							m_ShopPanel.LastClose();
 							Sound.SE_CANCEL();
 							m_Seq		= eSEQ.EXIT;
-							// Leaves the loop only; ExitFlag can still be set if the other-shop
+							// Leaves the loop only; ChangeFlag can still be set if the other-shop
 							// button went up in the same frame, but leaving wins below.
 							break;
 						}
@@ -102,12 +102,12 @@ public sealed class Task : ITorrarioTask {
 				} else {
 					if( m_CurrentShop == 1 ) {
 						if( sb.IsBackButtonUp() == true ) {
-							ExitFlag		= true;
+							ChangeFlag		= true;
 						}
 					}
 				}
 			}
-			if( ExitFlag == true && m_Seq == eSEQ.MAIN ) {
+			if( ChangeFlag == true && m_Seq == eSEQ.MAIN ) {
 				Sound.SE_OK();
 				m_ShopPanel.ChangeClose();
 				m_Seq			= eSEQ.CHANGE;
