@@ -523,7 +523,7 @@ namespace Valrabex.Option
                 // unloads the resource group.
                 con.Destroy();
                 break;
-            // CHANGE is never set by the code shown here.
+            // Nothing sets CHANGE.
             case eSEQ.CHANGE:
                 m_Seq = eSEQ.MAIN;
                 break;
